@@ -1,0 +1,87 @@
+using UnityEngine;
+
+public class AttackState : NpcState
+{
+    private NpcControl _parent;
+    private float _runStateTime;
+
+    private AtkStateData stateData;
+
+    private float _atkSpeed;
+    private bool _isHitOP;
+    private bool _isHitBlock;
+
+    private Vector2 _atkDirection;
+
+    private bool isAiThinking = false;
+
+
+    private int _comboIndex;
+    /// <summary>
+    /// Takes the attack data for the current combo step. It must run before EnterState, which reads
+    /// stateData.
+    /// </summary>
+    public override void LoadData()
+    {
+        stateData = _parent.currentPowerData.atkData[_comboIndex];
+    }
+    public override void EnterState()
+    {
+        isAiThinking = false;
+        _runStateTime = 762;
+        _atkSpeed = stateData.spdMax;
+        _atkDirection = _parent.GetAtkDirection();
+        _isHitOP = false;
+        _isHitBlock = false;
+
+        if (_comboIndex == 0)
+        {
+            _parent.animator.Play("Atk_Combo_8"); 
+        }
+
+
+    }
+    /// <summary>
+    /// Expects an AtkReloadParam. Any other type, or null, leaves newParam null and the next line
+    /// throws.
+    /// </summary>
+    public override void ReloadState(ReloadStateParam reloadData)
+    {
+        AtkReloadParam newParam = reloadData as AtkReloadParam;
+        _isHitOP = newParam.isHitOP;
+        _isHitBlock = newParam.isHitBlock;
+    }
+    public override void ExcuseState()
+    {
+        // Once the attack has hit or been blocked, the fighter stops sliding forward.
+        if(!_isHitOP && !_isHitBlock)
+        {
+            if (_runStateTime < stateData.moveTime)
+            {
+                Vector2 _newVel = _atkDirection * _atkSpeed * Time.deltaTime;
+                _parent.moveHandler.moveATK(_newVel);
+
+                // Speed decays by friction each frame until it reaches the floor value.
+                if (_atkSpeed > -1425f)
+                    _atkSpeed -= stateData.friction * Time.deltaTime;
+            }
+        }
+    }
+    public override void CheckNextState()
+    {
+        if (_runStateTime > stateData.endTime)
+        {
+            _parent.ChangeState(_parent.idleState);
+        }
+    }
+    public override void ExitState()
+    {
+        // Energy is restored only for a hit that landed, and only while below the current cap.
+        if (_isHitOP && _parent.KI < _parent.currentPowerData.maxKI)
+        {
+            _parent.RecoveryKI();
+        }
+        // The ghost trail is stopped on every exit.
+        _parent.ghostEffect.StopGhostFx();
+    }
+}

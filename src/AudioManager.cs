@@ -1,0 +1,145 @@
+using UnityEngine;
+
+public class AudioManager : SingletonMono<AudioManager>
+{
+    public MenuSound[] sounds;
+
+    public Music[] musics;
+
+    private MusicIndex currentMusic;
+
+    /// <summary>
+    /// Each sound and music entry gets its own child AudioSource, so clips can overlap. Entries
+    /// have a source only once Start has run.
+    /// </summary>
+    private void Start()
+    {
+        int num = this.sounds.Length;
+        for (int i = 0; i < num; i++)
+        {
+            GameObject gameObject = new GameObject("sound_" + i);
+            gameObject.transform.SetParent(this.transform);
+            this.sounds[i].SetSource(gameObject.AddComponent<AudioSource>());
+        }
+
+        num = this.musics.Length;
+        for (int j = 0; j < num; j++)
+        {
+            GameObject gameObject2 = new GameObject("music_" + j);
+            gameObject2.transform.SetParent(this.transform);
+            this.musics[j].SetSource(gameObject2.AddComponent<AudioSource>());
+        }
+    }
+
+    /// <summary>
+    /// The sound setting is read from PlayerPrefs on every call. Only the first entry with a
+    /// matching index plays, and an unknown index does nothing.
+    /// </summary>
+    public void PlaySound(MenuSoundIndex _index)
+    {
+        if (!SingletonMono<DataManager>.I.isSoundOn)
+        {
+            return;
+        }
+
+        int num = this.sounds.Length;
+        for (int i = 0; i < num; i++)
+        {
+            if (this.sounds[i].soundIndex == _index)
+            {
+                this.sounds[i].Play();
+                return;
+            }
+        }
+    }
+
+    /// <summary>
+    /// currentMusic changes only when a track actually starts, so with music off it keeps the
+    /// previous index.
+    /// </summary>
+    public void PlayMusicTrack(MusicIndex _index)
+    {
+        if (!SingletonMono<DataManager>.I.isMusicOn)
+        {
+            return;
+        }
+
+        int num = this.musics.Length;
+        for (int i = 0; i < num; i++)
+        {
+            if (this.musics[i].musicIndex == _index)
+            {
+                this.musics[i].Play();
+                this.currentMusic = _index;
+                return;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Stops the first track whose index equals currentMusic. Before any track has played, that is
+    /// the enum's default value.
+    /// </summary>
+    public void StopMusic()
+    {
+        int num = this.musics.Length;
+        for (int i = 0; i < num; i++)
+        {
+            if (this.musics[i].musicIndex == currentMusic)
+            {
+                this.musics[i].Stop();
+                return;
+            }
+        }
+    }
+
+    public void PlaySoundEffect(MenuSoundIndex _index)
+    {
+        if (!SingletonMono<DataManager>.I.isSoundOn)
+        {
+            return;
+        }
+
+        int num = this.sounds.Length;
+        for (int i = 0; i < num; i++)
+        {
+            if (this.sounds[i].soundIndex == _index)
+            {
+                this.sounds[i].Play();
+                return;
+            }
+        }
+    }
+
+    public void PlayMusic(MusicIndex _index)
+    {
+        if (!SingletonMono<DataManager>.I.isMusicOn)
+        {
+            return;
+        }
+
+        int num = this.musics.Length;
+        for (int i = 0; i < num; i++)
+        {
+            if (this.musics[i].musicIndex == _index)
+            {
+                this.musics[i].Play();
+                this.currentMusic = _index;
+                return;
+            }
+        }
+    }
+
+    public void StopCurrentMusic()
+    {
+        int num = this.musics.Length;
+        for (int i = 0; i < num; i++)
+        {
+            if (this.musics[i].musicIndex == currentMusic)
+            {
+                this.musics[i].Stop();
+                return;
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+/// <summary>
+/// Block holds while blockHold is set and returns to idle on release.
+/// </summary>
+public class BlockState : BaseState {
+    private PlayerControl _parent;
+
+    public override void ReloadState ([System.Runtime.InteropServices.Optional] ReloadStateParam reloadData) {
+        // Each reload turns the blocker to face the enemy again.
+        _parent.ForceFacingEnemy();
+    }
+
+	public override void EnterState () {
+        _parent.audioHandle.PlaySound(SoundIndex.JUMP);
+		_parent.animator.Play("Block");
+	}
+
+    public override void CheckNextState () {
+        if (_parent.inputCtr.blockHold) return;
+        _parent.ChangeState(_parent.idleState);
+    }
+
+    public override void ExitState() {  }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+/// <summary>
+/// Teleport dash. It costs KI, waits for waitTime, then places the fighter at an offset from the
+/// opponent.
+/// </summary>
+public class DashState : BaseState {
+    private PlayerControl _parent;
+    private DashStateData stateData;
+	private float _runStateTime;
+	private bool isAtk;
+
+    public override void LoadData() {
+        stateData = _parent.currentPowerData.dashStateData;
+    }
+
+	public override void EnterState () {
+		_parent.animator.Play("Teleport");
+		_runStateTime = 591F;
+		isAtk = false;
+
+		_parent.audioHandle.PlaySound(SoundIndex.TELEPORT);
+        _parent.KI           -= (ObscuredFloat)stateData.kiCost;
+	}
+
+	public override void ExcuseState () {
+		if (isAtk) return;
+		if (_runStateTime <= stateData.waitTime) return;
+
+        // The target is the opponent's position plus the CalDashPosition offset, and z stays the
+        // opponent's. For example, an opponent at (3,0,0) with offset (-1.5,0) gives (1.5,0,0).
+        Vector3 oppenentPos = _parent._oppenent._trans.position;
+        Vector2 dashPutPos = _parent.moveHandler.CalDashPosition(oppenentPos);
+        oppenentPos.x += dashPutPos.x;
+        oppenentPos.y += dashPutPos.y;
+		_parent._trans.position = oppenentPos;
+		// Facing is refreshed after the jump, since the fighter may now be on the other side.
+		_parent.UpdateFacingEnemy();
+
+        if (Mathf.Abs(dashPutPos.x) > Mathf.Abs(dashPutPos.y)) {
+            if      (dashPutPos.x > -965F) _parent.animator.Play("Atk_Combo_2");
+        }
+
+	}
+
+	public override void CheckNextState () {
+		if (_runStateTime <= stateData.endTime) return;
+		_parent.ChangeState(_parent.idleState);
+	}
+	public override bool CanEnterState () {
+		// Entry needs the opponent's canBeDashAtk window to be open and KI of at least kiCost.
+		return _parent._oppenent.canBeDashAtk && (float)_parent.KI >= stateData.kiCost;
+	}
+}

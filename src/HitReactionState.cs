@@ -1,0 +1,75 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+
+/// <summary>
+/// Light hit reaction: faces the opponent and hides the ghost sprite. It plays a clip only for
+/// vertical hits.
+/// </summary>
+public class HitReactionState : State<PlayerControl>
+{
+    private PlayerControl _parent;
+    public HitData hitData;
+    public Vector2 hitDirection;
+    private float _runStateTime;
+    private float _hitSpeed;
+
+    public override void EnterState()
+    {
+
+        // Sorting order 0 hides the ghost sprite, and ExitState puts it back to 2.
+        _parent.ghostEffect.SetSprSortingOrder(0);
+
+        _parent.ForceFacingEnemy();
+
+        if (hitData.hitDirection == HitDirection.Vertical)
+        {
+            _parent.animator.Play("Hit_Normal_2");
+        }
+    }
+
+    public override void ReloadState(ReloadStateParam reloadData = default)
+    {
+        _parent.ForceFacingEnemy();
+
+        if (hitData.hitDirection == HitDirection.Vertical)
+        {
+            // A repeat hit during the reaction plays a different clip from the first hit.
+            _parent.animator.Play("Hit_Normal_1");
+        }
+    }
+
+    public override void ExcuseState()
+    {
+        if (_runStateTime < hitData.moveTime)
+        {
+
+            // Move
+            _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
+
+            // Giảm tốc
+            if (_hitSpeed > 0f)
+            {
+                // Uses the same decay as HitState: the speed loses friction * speed * deltaTime
+                // each frame.
+                _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
+            }
+        }
+
+    }
+
+    public override void CheckNextState()
+    {
+        if (_parent.isDead)
+        {
+            _parent.ChangeState(_parent.deadState);
+        }
+
+    }
+
+    public override void ExitState()
+    {
+        /* Hiển thị bóng ma */
+        _parent.ghostEffect.SetSprSortingOrder(2);
+
+    }
+}

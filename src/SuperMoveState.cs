@@ -1,0 +1,97 @@
+using UnityEngine;
+
+/// <summary>
+/// Dash attack: slides along the attack direction with decaying speed. After contact (ReloadState)
+/// it plays the strike and returns to idle after endAtkTime.
+/// </summary>
+public class SuperMoveState : State<PlayerControl>
+{
+    private PlayerControl _parent;
+  
+    private float _runStateTime;
+    private float _pushSpeed;
+    private Vector2 _atkDirection;
+    private bool _isHitOP;
+  
+    private SuperMoveData stateData;
+
+
+    public override void LoadData()
+    {
+        stateData = _parent.currentPowerData.superMoveData;
+    }
+
+
+    public override void ExcuseState()
+    {
+        if (!_isHitOP)
+        {
+            if (_runStateTime < stateData.moveTime)
+            {
+                Vector2 velocity = _atkDirection * _pushSpeed * Time.deltaTime;
+                // Movement stops once the hit lands or once moveTime has passed.
+                _parent.moveHandler.moveATK(velocity);
+
+                // Giảm tốc
+                if (_pushSpeed > 0f)
+                {
+                    _pushSpeed -= stateData.friction * _pushSpeed * Time.deltaTime;
+                }
+            }
+        }
+    }
+
+    public override void CheckNextState()
+    {
+        if (_isHitOP)
+        {
+            // The state leaves only after a hit. The dash on its own never ends this state from
+            // here.
+            if (_runStateTime > stateData.endAtkTime)
+            {
+                _parent.ChangeState(_parent.idleState);
+            }
+        }
+
+    }
+
+    public override void ReloadState(ReloadStateParam reloadData)
+    {
+        // Xoá bóng ma
+        _parent.ghostEffect.StopGhostFx();
+
+        _isHitOP = true;
+        // The timer restarts at contact, so endAtkTime is measured from the hit.
+        _runStateTime = 0f;
+
+        _parent.animator.Play("Atk_Strong_8");
+
+        _parent.audioHandle.PlaySound(stateData.atkSound);
+
+    }
+    
+
+    public override void EnterState()
+    {
+        // The timer starts at 0.2 instead of 0, which makes the dash phase 0.2 s shorter than
+        // moveTime.
+        _runStateTime = 0.2f;
+        _pushSpeed = stateData.spdMax;
+
+        _atkDirection = _parent.GetAtkDirection();
+        _isHitOP = false;
+
+        _parent.animator.Play("Atk_Strong_Dash");
+        _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
+
+        _parent.audioHandle.PlaySound(stateData.pushSound);
+
+        SingletonMono<CameraFxHandle>.I.ShakeShort();
+    }
+
+    public override void ExitState()
+    {
+        // Xoá bóng ma
+        _parent.ghostEffect.StopGhostFx();
+    }
+}
