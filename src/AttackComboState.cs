@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// One step of the combo. _comboIndex selects which atkData entry drives it.
 /// </summary>
-public class AttackComboState : BaseState {
+public class AttackComboState : BasicState {
 	private int _comboIndex;
     private PlayerControl _parent;
 	private float _runStateTime;
@@ -14,6 +14,12 @@ public class AttackComboState : BaseState {
     bool _isHitOP;
 	bool _isHitBlock;
     Vector2 _atkDirection;
+
+    public AttackComboState(PlayerControl fighter, int comboIndex) {
+        _stateID = StateID.AtkComboStateID;
+        _parent = fighter;
+        _comboIndex = comboIndex;
+    }
 
 	public override void ExcuseState () {
         // The push stops as soon as the attack lands on the opponent or on a block.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class AttackState : NpcState
+public class AttackState : BasicState
 {
     private NpcControl _parent;
     private float _runStateTime;
@@ -17,6 +17,14 @@ public class AttackState : NpcState
 
 
     private int _comboIndex;
+
+    public AttackState(NpcControl fighter, int comboIndex)
+    {
+        _stateID = StateID.AtkComboStateID;
+        _parent = fighter;
+        _comboIndex = comboIndex;
+    }
+
     /// <summary>
     /// Takes the attack data for the current combo step. It must run before EnterState, which reads
     /// stateData.

@@ -4,8 +4,13 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// Block holds while blockHold is set and returns to idle on release.
 /// </summary>
-public class BlockState : BaseState {
+public class BlockState : BasicState {
     private PlayerControl _parent;
+
+    public BlockState(PlayerControl fighter) {
+        _stateID = StateID.BlockStateID;
+        _parent = fighter;
+    }
 
     public override void ReloadState ([System.Runtime.InteropServices.Optional] ReloadStateParam reloadData) {
         // Each reload turns the blocker to face the enemy again.

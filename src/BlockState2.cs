@@ -1,9 +1,15 @@
 using UnityEngine;
 
-public class BlockState2 : NpcState
+public class BlockState2 : BasicState
 {
     private NpcControl _parent;
     private float blockTime;
+
+    public BlockState2(NpcControl fighter)
+    {
+        _stateID = StateID.BlockStateID;
+        _parent = fighter;
+    }
 
 
     public override void ReloadState(ReloadStateParam reloadData = null)

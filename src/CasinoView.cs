@@ -409,7 +409,7 @@ public class CasinoView : View
         }
         else if (type == CasinoRewardType.FIGHTER)
         {
-            SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.ZENIE, 0, ConfigDataManager.configFighter.records[fighterConfigId].name);
+            SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.ZENI, 0, ConfigDataManager.configFighter.records[fighterConfigId].name);
             content.msg = string.Format("Congratulations! You unlock {0}!!", ConfigDataManager.configFighter.records[fighterConfigId].name);
 
             // Clearing the cache makes PrepairRewardData pick the next locked fighter. Setup then

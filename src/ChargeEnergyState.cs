@@ -1,12 +1,19 @@
 using UnityEngine;
 
 
-public class ChargeEnergyState : NpcState
+public class ChargeEnergyState : BasicState
 {
     private NpcControl _parent;
     private bool isActiveCharge;
     private float waitTime;
     private bool isMaxKi;
+
+    public ChargeEnergyState(NpcControl fighter)
+    {
+        _stateID = StateID.ChargeEnergyStateID;
+        _parent = fighter;
+    }
+
     public override void EnterState()
     {
         isMaxKi = false;

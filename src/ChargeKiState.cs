@@ -4,11 +4,16 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// Charging KI. A block press switches to the counter state at any time.
 /// </summary>
-public class ChargeKiState : BaseState {
+public class ChargeKiState : BasicState {
     private PlayerControl _parent;
 	bool isActiveCharge;
 	float waitTime;
 	bool isMaxKi;
+
+    public ChargeKiState(PlayerControl fighter) {
+        _stateID = StateID.ChargeEnergyStateID;
+        _parent = fighter;
+    }
 
 	public override void CheckNextState () {
 		if (_parent.inputCtr.blockPress) {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Waits in a prepare pose. ReloadState switches it to the active push, and the AI picks the
 /// follow-up once counterTime has passed.
 /// </summary>
-public class CounterState : NpcState
+public class CounterState : BasicState
 {
     private NpcControl _parent;
     private float _runStateTime;
@@ -17,6 +17,12 @@ public class CounterState : NpcState
 
     private int spawnProjectileIndex;
     private int spawnFXIndex;
+
+    public CounterState(NpcControl fighter)
+    {
+        _stateID = StateID.CounterStateID;
+        _parent = fighter;
+    }
 
 
 

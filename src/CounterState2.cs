@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// Counter. Entry opens a counter window, and ReloadState marks the counter as triggered. After
 /// that, projectiles spawn at their timeCreate until counterTime.
 /// </summary>
-public class CounterState2 : BaseState {
+public class CounterState2 : BasicState {
     private PlayerControl _parent;
     private float _runStateTime;
     private float _counterSpeed;

@@ -5,11 +5,16 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// Teleport dash. It costs KI, waits for waitTime, then places the fighter at an offset from the
 /// opponent.
 /// </summary>
-public class DashState : BaseState {
+public class DashState : BasicState {
     private PlayerControl _parent;
     private DashStateData stateData;
 	private float _runStateTime;
 	private bool isAtk;
+
+    public DashState(PlayerControl fighter) {
+        _stateID = StateID.DashStateID;
+        _parent = fighter;
+    }
 
     public override void LoadData() {
         stateData = _parent.currentPowerData.dashStateData;

@@ -1,10 +1,17 @@
 using UnityEngine;
 
 
-public class DashState2 : NpcState
+public class DashState2 : BasicState
 {
     private NpcControl _parent;
     private DashStateData stateData;
+
+    public DashState2(NpcControl fighter)
+    {
+        _stateID = StateID.DashStateID;
+        _parent = fighter;
+    }
+
     public override void LoadData()
     {
         stateData = _parent.currentPowerData.dashStateData;

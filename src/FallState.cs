@@ -4,11 +4,16 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// Falling state. It applies gravity until the controller lands, then plays the landing animation.
 /// </summary>
-public class FallState : BaseState {
+public class FallState : BasicState {
     private NpcControl _parent;
 	private float gravity;
 
     Vector2 _velocity;
+
+    public FallState(NpcControl fighter) {
+        _stateID = StateID.WinStateID;
+        _parent = fighter;
+    }
 
     public override void EnterState () {
         SingletonMono<GameManager>.I.isWin = false;

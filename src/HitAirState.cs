@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class HitAirState : NpcState
+public class HitAirState : BasicState
 {
     private NpcControl _parent;
 
@@ -9,6 +9,12 @@ public class HitAirState : NpcState
     private float _runStateTime;
     private float _hitSpeed;
     public Vector2 hitDirection;
+
+    public HitAirState(NpcControl fighter)
+    {
+        _stateID = StateID.HitNormalStateID;
+        _parent = fighter;
+    }
 
     public override void EnterState()
     {

@@ -5,13 +5,19 @@ using UnityEngine;
 /// Light hit reaction: faces the opponent and hides the ghost sprite. It plays a clip only for
 /// vertical hits.
 /// </summary>
-public class HitReactionState : State<PlayerControl>
+public class HitReactionState : BasicState
 {
     private PlayerControl _parent;
     public HitData hitData;
     public Vector2 hitDirection;
     private float _runStateTime;
     private float _hitSpeed;
+
+    public HitReactionState(PlayerControl fighter)
+    {
+        _stateID = StateID.HitNormalStateID;
+        _parent = fighter;
+    }
 
     public override void EnterState()
     {

@@ -6,13 +6,19 @@ using UnityEngine;
 /// Knockback state: the character is pushed away from the opponent, bounces off walls and the
 /// ceiling, and slows down every frame.
 /// </summary>
-public class HitState : State<PlayerControl>
+public class HitState : BasicState
 {
     private PlayerControl _parent;
     public HitData hitData;
     public Vector2 hitDirection;
     private float _runStateTime;
     private float _hitSpeed;
+
+    public HitState(PlayerControl fighter)
+    {
+        _stateID = StateID.HitHardStateID;
+        _parent = fighter;
+    }
 
     public override void CheckNextState()
     {

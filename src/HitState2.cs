@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Ground hit reaction. hitData must be assigned before EnterState, which reads pushForce.
 /// </summary>
-public class HitState2 : NpcState
+public class HitState2 : BasicState
 {
     private NpcControl _parent;
 
@@ -13,6 +13,12 @@ public class HitState2 : NpcState
     private float _runStateTime;
     private float _hitSpeed;
     public Vector2 hitDirection;
+
+    public HitState2(NpcControl fighter)
+    {
+        _stateID = StateID.HitHardStateID;
+        _parent = fighter;
+    }
 
 
     public override void CheckNextState()

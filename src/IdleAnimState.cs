@@ -4,9 +4,15 @@ using UnityEngine;
 /// <summary>
 /// Idle pose that keeps turning toward the opponent. Holding block switches to the block state.
 /// </summary>
-public class IdleAnimState : State<PlayerControl>
+public class IdleAnimState : BasicState
 {
     private PlayerControl _parent;
+
+    public IdleAnimState(PlayerControl fighter)
+    {
+        _stateID = StateID.IdleStateID;
+        _parent = fighter;
+    }
 
 
     public override void LoadData()

@@ -1,8 +1,15 @@
 using UnityEngine;
 
-public class IdleState: NpcState
+public class IdleState: BasicState
 {
     private NpcControl _parent; // lấy được những cái gì từ player
+
+    public IdleState(NpcControl fighter)
+    {
+        _stateID = StateID.IdleStateID;
+        _parent = fighter;
+    }
+
     public override void EnterState()
     {
         _parent.animator.Play("idle_1_1");

@@ -151,7 +151,7 @@ public class Kameha : BaseSkill
 		// The opponent has pushed the beam back past its caps.
 		if (nowWidth < startPointWidth + endPointWidth)
 		{
-			SuperSkillReloadParam superSkillReloadParam = new SuperSkillReloadParam(isIn: true, isOut: true, isFinish: true);
+			SuperSkillReloadParam superSkillReloadParam = new SuperSkillReloadParam(true, true, true);
 			Owner.currentState.ReloadState(superSkillReloadParam);
 		}
 	}
@@ -220,7 +220,7 @@ public class Kameha : BaseSkill
 						{
 							isMaxWidth = true;
 							component.OppenentPushSpeed(moveSpeed2);
-							SuperSkillReloadParam superSkillReloadParam = new SuperSkillReloadParam(isIn: false, isOut: true, isFinish: false);
+							SuperSkillReloadParam superSkillReloadParam = new SuperSkillReloadParam(false, true, false);
 							Owner.currentState.ReloadState(superSkillReloadParam);
 							break;
 						}
@@ -251,7 +251,7 @@ public class Kameha : BaseSkill
 			component2.parent.OnGetHit(hitData, array[i].point);
 			Transform transform2 = Owner.effectSpam.SpawnPrefab(hitData.hitFx);
 			transform2.position = array[i].point;
-			SuperSkillReloadParam superSkillReloadParam2 = new SuperSkillReloadParam(isIn: true, isOut: false, isFinish: false);
+			SuperSkillReloadParam superSkillReloadParam2 = new SuperSkillReloadParam(true, false, false);
 			Owner.currentState.ReloadState(superSkillReloadParam2);
 		}
 	}

@@ -4,12 +4,18 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// Knocked-down state. A grounded entry plays the death impact, and an airborne one keeps falling.
 /// </summary>
-public class KnockDownState : BaseState {
+public class KnockDownState : BasicState {
     private PlayerControl _parent;
 	private float gravity;
 	private float friction;
 
     Vector2 _velocity;
+
+    public KnockDownState(PlayerControl fighter) {
+        _stateID = StateID.DeadStateID;
+        _parent = fighter;
+    }
+
 	//-------------------------------------------------------------------------------------------------------------
 	public override void EnterState () {
         // The loop breaks after one pass, so it acts as an if: only a grounded entry plays the

@@ -1,11 +1,17 @@
 using UnityEngine;
-public class KnockdownState : NpcState
+public class KnockdownState : BasicState
 {
     private NpcControl _parent;
 
     private float gravity;
     private float friction;
     private Vector2 _velocity;
+
+    public KnockdownState(NpcControl fighter)
+    {
+        _stateID = StateID.DeadStateID;
+        _parent = fighter;
+    }
 
     public override void EnterState()
     {

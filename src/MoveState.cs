@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MoveState : State<PlayerControl>
+public class MoveState : BasicState
 {
     private PlayerControl _parent;
     private Vector2 _velocity;

@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// Basic ranged skill. Entry pays kiCost, the state spawns one particle effect and one projectile
 /// at their configured times, and aiControl takes over after endTime.
 /// </summary>
-public class NormalMoveState : BaseState {
+public class NormalMoveState : BasicState {
     private NpcControl _parent;
 	private bool isLeftHand = false;
     
@@ -14,6 +14,11 @@ public class NormalMoveState : BaseState {
 
     private bool isSpawnParticle = false;
     private bool isSpawnProjectile = false;
+
+    public NormalMoveState(NpcControl fighter) {
+        _stateID = StateID.NormalMoveStateID;
+        _parent = fighter;
+    }
 
     //-------------------------------------------------------------------------------------------------------------
     public override void ExcuseState () {

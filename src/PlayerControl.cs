@@ -6,31 +6,31 @@ public class PlayerControl : BaseCharacter
     [HideInInspector]
     public InputManager inputCtr;
 
-    public PlayerIdleState idleState;
+    public IdleAnimState idleState;
 
     public PlayerMoveState moveState;
 
-    public PlayerAtkComboState[] atkComboState;
+    public AttackComboState[] atkComboState;
 
-    public PlayerDashState dashState;
+    public DashState dashState;
 
-    public PlayerBlockState blockState;
+    public BlockState blockState;
 
     public PlayerCounterState counterState;
 
-    public PlayerChargeEnergyState chargeEnergyState;
+    public ChargeKiState chargeEnergyState;
 
-    public PlayerNormalMoveState normalMoveState;
+    public ProjectileSkillState normalMoveState;
 
-    public PlayerUltimateMoveState ultimateMoveState;
+    public UltimateMoveState2 ultimateMoveState;
 
-    public PlayerSuperMoveState superMoveState;
+    public SuperMoveState superMoveState;
 
-    public PlayerHitNormalState hitNormalState;
+    public HitReactionState hitNormalState;
 
-    public PlayerHitHardState hitHardState;
+    public HitState hitHardState;
 
-    public PlayerDeadState deadState;
+    public KnockDownState deadState;
 
     public PlayerWinState winState;
 
@@ -74,23 +74,23 @@ public class PlayerControl : BaseCharacter
 
     private void InitState()
     {
-        idleState = new PlayerIdleState(this);
+        idleState = new IdleAnimState(this);
         moveState = new PlayerMoveState(this);
-        atkComboState = new PlayerAtkComboState[6];
+        atkComboState = new AttackComboState[6];
         for (int i = 0; i < 4; i++)
         {
-            atkComboState[i] = new PlayerAtkComboState(this, i);
+            atkComboState[i] = new AttackComboState(this, i);
         }
-        dashState = new PlayerDashState(this);
-        blockState = new PlayerBlockState(this);
+        dashState = new DashState(this);
+        blockState = new BlockState(this);
         counterState = new PlayerCounterState(this);
-        chargeEnergyState = new PlayerChargeEnergyState(this);
-        normalMoveState = new PlayerNormalMoveState(this);
-        ultimateMoveState = new PlayerUltimateMoveState(this);
-        superMoveState = new PlayerSuperMoveState(this);
-        hitNormalState = new PlayerHitNormalState(this);
-        hitHardState = new PlayerHitHardState(this);
-        deadState = new PlayerDeadState(this);
+        chargeEnergyState = new ChargeKiState(this);
+        normalMoveState = new ProjectileSkillState(this);
+        ultimateMoveState = new UltimateMoveState2(this);
+        superMoveState = new SuperMoveState(this);
+        hitNormalState = new HitReactionState(this);
+        hitHardState = new HitState(this);
+        deadState = new KnockDownState(this);
         winState = new PlayerWinState(this);
         LoadLevelPower();
         currentState = new NullState();

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Ki-costing shot: the particle and the projectile each spawn after their own timeCreate, and the
 /// state returns to idle after endTime.
 /// </summary>
-public class ProjectileSkillState : State<PlayerControl>
+public class ProjectileSkillState : BasicState
 {
     private PlayerControl _parent;
     private bool isLeftHand;
@@ -12,6 +12,12 @@ public class ProjectileSkillState : State<PlayerControl>
     private NormalMoveData stateData;
     private bool isSpawnParticle;
     private bool isSpawnProjectile;
+
+    public ProjectileSkillState(PlayerControl fighter)
+    {
+        _stateID = StateID.NormalMoveStateID;
+        _parent = fighter;
+    }
 
     public override void LoadData()
     {

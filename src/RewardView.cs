@@ -99,7 +99,7 @@ public class RewardView : View {
 		}
 			
 		//Daily Missions
-		if (SingletonMono<GameManager>.I.gameMode == GameMode.CAMPAIN) {
+		if (SingletonMono<GameManager>.I.gameMode == GameMode.STORY) {
 			SingletonMono<DataManager>.I.UpdateDailyMission(2, 1);
 		}
 		else if (SingletonMono<GameManager>.I.gameMode == GameMode.VERSUS) {

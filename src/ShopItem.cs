@@ -37,7 +37,7 @@ public class ShopItem : MonoBehaviour
     public void SetPrice(CurrencyType type, int amount, int currentAmong)
     {
         // Only ZENIE or DIAMOND shows an icon; ad prices show neither.
-        IMG_ZENIE.gameObject.SetActive(type == CurrencyType.ZENIE);
+        IMG_ZENIE.gameObject.SetActive(type == CurrencyType.ZENI);
         IMG_DIAMOND.gameObject.SetActive(type == CurrencyType.DIAMOND);
         if (type == CurrencyType.ADS)
         {

@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// Dash-in strong attack. It pushes along the attack direction until ReloadState reports a hit,
 /// then plays the strike and waits for endAtkTime.
 /// </summary>
-public class StrongAttackState : BaseState {
+public class StrongAttackState : BasicState {
     private NpcControl _parent;
 	private float _runStateTime;
     private float _pushSpeed;
@@ -13,6 +13,11 @@ public class StrongAttackState : BaseState {
     private bool _isHitOP;
 
     private SuperMoveData stateData;
+
+    public StrongAttackState(NpcControl fighter) {
+        _stateID = StateID.SuperMoveStateID;
+        _parent = fighter;
+    }
 
     //-------------------------------------------------------------------------------------------------------------
 

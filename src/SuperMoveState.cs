@@ -4,7 +4,7 @@ using UnityEngine;
 /// Dash attack: slides along the attack direction with decaying speed. After contact (ReloadState)
 /// it plays the strike and returns to idle after endAtkTime.
 /// </summary>
-public class SuperMoveState : State<PlayerControl>
+public class SuperMoveState : BasicState
 {
     private PlayerControl _parent;
   
@@ -14,6 +14,12 @@ public class SuperMoveState : State<PlayerControl>
     private bool _isHitOP;
   
     private SuperMoveData stateData;
+
+    public SuperMoveState(PlayerControl fighter)
+    {
+        _stateID = StateID.SuperMoveStateID;
+        _parent = fighter;
+    }
 
 
     public override void LoadData()

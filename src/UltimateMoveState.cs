@@ -6,7 +6,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// Ultimate skill. It costs KI and keeps persistent effects in two lists so they can be despawned
 /// when the state ends.
 /// </summary>
-public class UltimateMoveState : BaseState {
+public class UltimateMoveState : BasicState {
     private NpcControl _parent;
 	private float _runStateTime;
     private UltimateMoveData stateData;
@@ -21,6 +21,11 @@ public class UltimateMoveState : BaseState {
 
 	float _pushUltimateMoveSpd;
 	BaseSkill superSkill;
+
+    public UltimateMoveState(NpcControl fighter) {
+        _stateID = StateID.UltimateMoveStateID;
+        _parent = fighter;
+    }
 	
 	public override void LoadData () {
 		stateData = _parent.currentPowerData.ultimateMoveData;

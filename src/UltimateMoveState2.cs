@@ -6,7 +6,7 @@ using UnityEngine;
 /// Ultimate beam: costs ki and plays the charge clip. It tracks pooled prepare and aura effects,
 /// and returns to idle after endTime unless the beams are clashing.
 /// </summary>
-public class UltimateMoveState2 : State<PlayerControl>
+public class UltimateMoveState2 : BasicState
 {
     private PlayerControl _parent;
     private float _runStateTime;
@@ -27,6 +27,12 @@ public class UltimateMoveState2 : State<PlayerControl>
     private bool hitUltimateMove;
 
     private BaseSkill superSkill;
+
+    public UltimateMoveState2(PlayerControl fighter)
+    {
+        _stateID = StateID.UltimateMoveStateID;
+        _parent = fighter;
+    }
 
     public override void LoadData()
     {

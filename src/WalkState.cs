@@ -5,13 +5,18 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// State that moves the fighter by moveDirection. It never picks its own next state;
 /// aiControl.MoveStateThinking decides each check.
 /// </summary>
-public class WalkState : BaseState {
+public class WalkState : BasicState {
     private NpcControl _parent;
     private Vector2 _velocity;
     private float smoothedMovementFactor;
     private Vector2 moveSpeed;
     private float timeSpamFX;
     public Vector2 moveDirection;
+
+    public WalkState(NpcControl fighter) {
+        _stateID = StateID.MoveStateID;
+        _parent = fighter;
+    }
 
     public override void LoadData() {
         moveSpeed = _parent.currentPowerData.moveSpd;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Claim state of one gift box. The setters store values as given, with no checks.
 /// </summary>
-public class GiftBoxItem
+public class DailyTaskData
 {
     int _number;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// A serialized music track. A source must be bound before Play or Stop.
 /// </summary>
 [System.Serializable]
-public class MusicEntry {
+public class Music {
 	public MusicIndex musicIndex;
 	public AudioClip clip;
 	public float volume;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// field.
 /// </summary>
 [System.Serializable]
-public class SoundEntry {
+public class MenuSound {
 	public MenuSoundIndex soundIndex;
 	public AudioClip clip;
 	public float volume;

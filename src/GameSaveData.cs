@@ -7,7 +7,7 @@ using UnityEngine;
 /// through a lowercase property, and all of them read and write the same backing field, so a change
 /// made one way is seen the other way.
 /// </summary>
-public class PlayerData
+public class GameSaveData
 {
     private int _codeVersion;
     private List<string> _unlockCharacter;
@@ -36,9 +36,9 @@ public class PlayerData
     private DateTime _starterPackTime;
 
     /// <summary>
-    /// Resets only the login count, the two currencies, the ad-view count, the last hero, two dates
-    /// and the unlock list. Boosts, flags, the other ad counters, daily tasks, purchases,
-    /// difficulty and last login keep whatever they held. On a new object those are 0, false, null,
+    /// Resets only the login count, the two currencies, the ad-view count, the last hero, two dates,
+    /// the unlock list and the purchase record (made empty). Boosts, flags, the other ad counters,
+    /// daily tasks, difficulty and last login keep whatever they held. On a new object those are 0, false, null,
     /// the enum's zero value and DateTime.MinValue.
     /// </summary>
     public void InitData()
@@ -56,6 +56,7 @@ public class PlayerData
         // The list must exist before UnlockNewCharacter or AddUnlockedCharacter is called; without
         // InitData or a setter those throw NullReferenceException.
         _unlockCharacter = new List<string>();
+        _iapPurchased = new Dictionary<string, int>();
     }
 
     /// <summary>
@@ -294,7 +295,8 @@ public class PlayerData
     }
 
     /// <summary>
-    /// Same rules as the daily task dictionary: it is stored by reference and stays null until set.
+    /// Stored by reference like the daily task dictionary, but InitData creates it empty, so it is null
+    /// only on an object that was never initialised or set.
     /// </summary>
     public void SetIapPurchased(Dictionary<string, int> value)
     {

@@ -1,0 +1,7 @@
+/// <summary>
+/// Shared constant values.
+/// </summary>
+public static class Constant
+{
+    public const string NORMALSKILL_2_FD = "Normal_Skill_2_fd";
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// A MonoBehaviour with one shared instance. I returns the instance already in the scene, or, when
+/// there is none, adds T to a new GameObject named after T. A destroyed instance counts as missing,
+/// so the next call finds or makes another.
+/// </summary>
+public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
+{
+    private static T instance;
+
+    public static T I
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = FindObjectOfType<T>();
+                if (instance == null)
+                {
+                    GameObject gameObject = new GameObject(typeof(T).Name);
+                    instance = gameObject.AddComponent<T>();
+                }
+            }
+
+            return instance;
+        }
+    }
+}

@@ -1,0 +1,436 @@
+// Stand-in for the Unity engine (UnityEngine): Component, Behaviour and MonoBehaviour, with the script
+// lifecycle (called by reflection on the script's own methods, private and inherited ones too) and
+// coroutines. Not the real engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject gameObjectField;
+        internal bool destroying;
+
+        public GameObject gameObject
+        {
+            get { return gameObjectField; }
+        }
+
+        public Transform transform
+        {
+            get { return gameObjectField == null ? null : gameObjectField.transform; }
+        }
+
+        public string tag
+        {
+            get { return gameObjectField.tag; }
+            set { gameObjectField.tag = value; }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return gameObjectField.CompareTag(tag);
+        }
+
+        public T GetComponent<T>()
+        {
+            return gameObjectField.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return gameObjectField.GetComponent(type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return gameObjectField.GetComponents<T>();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return gameObjectField.GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return gameObjectField.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            return gameObjectField.GetComponentInChildren(type, false);
+        }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            return gameObjectField.GetComponentInChildren(type, includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return gameObjectField.GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return gameObjectField.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return gameObjectField.GetComponentInParent<T>(false);
+        }
+
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            return gameObjectField.GetComponentInParent<T>(includeInactive);
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            return gameObjectField.GetComponentInParent(type, false);
+        }
+
+        public void SendMessage(string methodName)
+        {
+            gameObjectField.SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            gameObjectField.SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            gameObjectField.SendMessage(methodName, value, options);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            gameObjectField.BroadcastMessage(methodName, parameter, options);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool enabledField = true;
+
+        /// <summary>Turning a script on or off while its object is active calls OnEnable / OnDisable.
+        /// Its coroutines go on either way.</summary>
+        public bool enabled
+        {
+            get { return enabledField; }
+            set
+            {
+                if (enabledField == value)
+                    return;
+                enabledField = value;
+                MonoBehaviour m = this as MonoBehaviour;
+                if (m != null)
+                    m.Refresh();
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return enabledField && gameObjectField != null && gameObjectField.activeInHierarchy; }
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        private static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
+
+        internal bool awake;
+        internal bool enableCalled;
+        internal bool started;
+        internal bool deferredQueued;
+        private Action updateCall;
+        private Action lateUpdateCall;
+        private bool callsResolved;
+
+        // ---- coroutines
+
+        /// <summary>Runs the routine up to its first yield at once; then the frame loop goes on with it.
+        /// Null (and a message) when the object is inactive, as in the engine.</summary>
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return StartCoroutineInternal(routine, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine(methodName, null);
+        }
+
+        /// <summary>Starts the IEnumerator method of that name (any visibility); StopCoroutine(name)
+        /// stops it.</summary>
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo m = FindMethod(GetType(), methodName, value);
+            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                return null;
+            }
+            if (!IsLiveActive())
+            {
+                ReportInactive();
+                return null;
+            }
+            IEnumerator routine = (IEnumerator)InvokeRethrow(m, value);
+            return StartCoroutineInternal(routine, methodName);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            if (routine == null)
+                return;
+            foreach (Coroutine c in Engine.coroutines.ToArray())
+            {
+                if (ReferenceEquals(c.owner, this) && c.routine == routine)
+                    Engine.Stop(c);
+            }
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null && ReferenceEquals(routine.owner, this))
+                Engine.Stop(routine);
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine c in Engine.coroutines.ToArray())
+            {
+                if (ReferenceEquals(c.owner, this) && c.methodName == methodName)
+                    Engine.Stop(c);
+            }
+        }
+
+        public void StopAllCoroutines()
+        {
+            Engine.StopAll(this);
+        }
+
+        internal Coroutine StartCoroutineInternal(IEnumerator routine, string methodName)
+        {
+            if (routine == null)
+            {
+                Debug.LogError("StartCoroutine: routine is null");
+                return null;
+            }
+            if (!IsLiveActive())
+            {
+                ReportInactive();
+                return null;
+            }
+            Coroutine c = new Coroutine(this, routine, methodName);
+            Engine.coroutines.Add(c);
+            Engine.Step(c);
+            return c;
+        }
+
+        private void ReportInactive()
+        {
+            Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+        }
+
+        // ---- lifecycle (engine side)
+
+        internal bool IsLiveActive()
+        {
+            return !destroyed && !destroying && gameObjectField != null && gameObjectField.activeInHierarchy && !gameObjectField.IsAsset;
+        }
+
+        internal bool CanRun()
+        {
+            return awake && enabledField && IsLiveActive();
+        }
+
+        /// <summary>Brings the script in line with its activity: Awake on first activation, OnEnable /
+        /// OnDisable on each change, coroutines stopped when the object goes inactive.</summary>
+        internal void Refresh()
+        {
+            if (destroyed)
+                return;
+            bool active = IsLiveActive();
+            if (active && (!awake || (enabledField && !enableCalled)))
+            {
+                if (Engine.Defer(this))
+                    return;
+                if (!awake)
+                {
+                    awake = true;
+                    CallMessage("Awake", null);
+                }
+                if (enabledField && !enableCalled && IsLiveActive())
+                {
+                    enableCalled = true;
+                    CallMessage("OnEnable", null);
+                }
+                active = IsLiveActive();
+            }
+            if (enableCalled && (!active || !enabledField))
+            {
+                enableCalled = false;
+                CallMessage("OnDisable", null);
+            }
+            if (!active)
+                Engine.StopAll(this);
+        }
+
+        internal void CallStart()
+        {
+            IEnumerator routine = CallMessage("Start", null) as IEnumerator;
+            if (routine != null && IsLiveActive())
+                StartCoroutineInternal(routine, "Start");
+        }
+
+        internal void CallUpdate()
+        {
+            ResolveCalls();
+            if (updateCall == null)
+                return;
+            try
+            {
+                updateCall();
+            }
+            catch (Exception e)
+            {
+                Engine.LogException(e);
+            }
+        }
+
+        internal void CallLateUpdate()
+        {
+            ResolveCalls();
+            if (lateUpdateCall == null)
+                return;
+            try
+            {
+                lateUpdateCall();
+            }
+            catch (Exception e)
+            {
+                Engine.LogException(e);
+            }
+        }
+
+        private void ResolveCalls()
+        {
+            if (callsResolved)
+                return;
+            callsResolved = true;
+            updateCall = MakeCall("Update");
+            lateUpdateCall = MakeCall("LateUpdate");
+        }
+
+        private Action MakeCall(string methodName)
+        {
+            MethodInfo m = FindMethod(GetType(), methodName, null);
+            if (m == null || m.GetParameters().Length != 0)
+                return null;
+            if (m.ReturnType == typeof(void))
+                return (Action)Delegate.CreateDelegate(typeof(Action), this, m);
+            return delegate { m.Invoke(this, null); };
+        }
+
+        /// <summary>A lifecycle call: the exception, if any, is logged, as the engine does.</summary>
+        internal object CallMessage(string methodName, object arg)
+        {
+            MethodInfo m = FindMethod(GetType(), methodName, arg);
+            if (m == null)
+                return null;
+            try
+            {
+                return m.Invoke(this, Arguments(m, arg));
+            }
+            catch (Exception e)
+            {
+                Engine.LogException(e);
+                return null;
+            }
+        }
+
+        /// <summary>SendMessage: the exception, if any, goes to the sender.</summary>
+        internal bool SendMessageTo(string methodName, object arg)
+        {
+            MethodInfo m = FindMethod(GetType(), methodName, arg);
+            if (m == null)
+                return false;
+            InvokeRethrow(m, arg);
+            return true;
+        }
+
+        private object InvokeRethrow(MethodInfo m, object arg)
+        {
+            try
+            {
+                return m.Invoke(this, Arguments(m, arg));
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
+        }
+
+        private static object[] Arguments(MethodInfo m, object arg)
+        {
+            ParameterInfo[] ps = m.GetParameters();
+            if (ps.Length == 0)
+                return null;
+            if (arg == null && ps[0].ParameterType.IsValueType)
+                arg = Activator.CreateInstance(ps[0].ParameterType);
+            return new object[] { arg };
+        }
+
+        /// <summary>The most derived method of that name with no parameter or one that takes arg.</summary>
+        private static MethodInfo FindMethod(Type type, string methodName, object arg)
+        {
+            MethodInfo[] candidates;
+            string key = type.AssemblyQualifiedName + "|" + methodName;
+            lock (methodCache)
+            {
+                if (!methodCache.TryGetValue(key, out candidates))
+                {
+                    candidates = new MethodInfo[0];
+                    for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    {
+                        List<MethodInfo> found = new List<MethodInfo>();
+                        foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        {
+                            if (mi.Name == methodName && !mi.IsGenericMethodDefinition && mi.GetParameters().Length <= 1)
+                                found.Add(mi);
+                        }
+                        if (found.Count > 0)
+                        {
+                            candidates = found.ToArray();
+                            break;
+                        }
+                    }
+                    methodCache[key] = candidates;
+                }
+            }
+            MethodInfo none = null;
+            MethodInfo one = null;
+            foreach (MethodInfo mi in candidates)
+            {
+                ParameterInfo[] ps = mi.GetParameters();
+                if (ps.Length == 0)
+                    none = mi;
+                else if (arg == null || ps[0].ParameterType.IsInstanceOfType(arg))
+                    one = one ?? mi;
+            }
+            if (arg != null)
+                return one ?? none;
+            return none ?? one;
+        }
+    }
+}
