@@ -337,8 +337,7 @@ public class MenuView : View
 
     private void Update()
     {
-        // GetKey is true on every frame the key is held, not only on the frame it is pressed.
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             DialogManager.Show(DialogIndex.ExitGameDialog);
         }

@@ -16,5 +16,7 @@ public enum ViewIndex
     SettingView,
     CreditView,
     TutorialView,
-    HelpView
+    HelpView,
+    PauseView,
+    RewardView
 }

@@ -118,7 +118,12 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
+        internal static int enableCount;
         internal bool enabledField = true;
+
+        /// <summary>Host: rises with each OnEnable of a script, so the host can tell the most recently
+        /// activated one (0: never enabled).</summary>
+        public int enableOrder { get; internal set; }
 
         /// <summary>Turning a script on or off while its object is active calls OnEnable / OnDisable.
         /// Its coroutines go on either way.</summary>
@@ -272,6 +277,7 @@ namespace UnityEngine
                 if (enabledField && !enableCalled && IsLiveActive())
                 {
                     enableCalled = true;
+                    enableOrder = ++enableCount;
                     CallMessage("OnEnable", null);
                 }
                 active = IsLiveActive();

@@ -158,6 +158,19 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Host: every component of that type on a live (scene, not asset) object, active or not,
+        /// in creation order.</summary>
+        public static List<Component> FindAll(Type type)
+        {
+            List<Component> list = new List<Component>();
+            foreach (Component c in LiveComponents<Component>())
+            {
+                if (type.IsInstanceOfType(c))
+                    list.Add(c);
+            }
+            return list;
+        }
+
         /// <summary>Every component of type T on a live (scene, not asset) object, active or not, not
         /// destroyed.</summary>
         internal static IEnumerable<T> LiveComponents<T>() where T : Component
