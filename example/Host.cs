@@ -15,6 +15,7 @@ public static class Host
     {
         BootScene.RegisterPrefabs();
         MainScene.RegisterPrefabs();
+        BattleScene.RegisterPrefabs();
         RegisterScenes();
     }
 
@@ -22,6 +23,7 @@ public static class Host
     {
         SceneManager.RegisterScene(0, BootScene.Build);
         SceneManager.RegisterScene(SceneIndex.MainScene, MainScene.Build);
+        SceneManager.RegisterScene(SceneIndex.Battle, BattleScene.Build);
     }
 
     /// <summary>Setup, then the boot scene.</summary>
@@ -183,7 +185,7 @@ public static class Host
 
     private static Type FindType(string name)
     {
-        foreach (Assembly a in new[] { typeof(GameManager).Assembly, typeof(Engine).Assembly })
+        foreach (Assembly a in new[] { typeof(GameManager).Assembly, typeof(Engine).Assembly, typeof(Host).Assembly })
         {
             foreach (Type t in a.GetTypes())
             {
@@ -251,6 +253,9 @@ public static class Host
                     Describe(sb, "loading", panel);
             }
         }
+        InGameManager fight = UnityEngine.Object.FindObjectOfType<InGameManager>();
+        foreach (BaseCharacter f in fight != null && fight.npc != null ? new BaseCharacter[] { fight.player, fight.npc } : new BaseCharacter[0])
+            sb.AppendFormat(CultureInfo.InvariantCulture, "fighter: {0} {1} HP {2} KI {3} at {4:0},{5:0}\n", f.name, f.stateID, (int)f.HP, (float)f.KI, f.transform.position.x, f.transform.position.y);
         return sb.ToString();
     }
 

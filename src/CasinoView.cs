@@ -52,7 +52,7 @@ public class CasinoView : View
     /// currently sum to 100000.
     /// </summary>
     private const int TOTAL_CHANCE = 100000;
-    private int fighterConfigId = -1;
+    private static int fighterConfigId = -1;
 
     private enum SpinType
     {

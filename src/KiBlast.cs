@@ -28,7 +28,7 @@ public class KiBlast : BaseSkill
 		hitData = Owner.GetHitData(HitDataIndexName.NORMAL_MOVE);
 	}
 
-	private void poolSpawn(PathologicalGames.SpawnPool _pool)
+	private void OnSpawned(PathologicalGames.SpawnPool _pool)
 	{
 		isDamage = false;
 		// This schedules the despawn after lifeTime and clears isDamage, so a blast that times out
@@ -36,7 +36,7 @@ public class KiBlast : BaseSkill
 		_pool.Despawn(base.transform, lifeTime);
 	}
 
-	private void poolDespawn(PathologicalGames.SpawnPool _pool)
+	private void OnDespawning(PathologicalGames.SpawnPool _pool)
 	{
 		if (isDamage)
 		{

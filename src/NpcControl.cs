@@ -4,21 +4,21 @@ using UnityEngine;
 
 public class NpcControl : BaseCharacter
 {
-    public IdleState idleState;
-    public WalkState moveState;
-    public AttackState[] atkComboState;
+    public NPCIdleState idleState;
+    public NPCMoveState moveState;
+    public NPCAtkComboState[] atkComboState;
     private int currentAtkIndex;
-    public DashState2 dashState;
-    public BlockState2 blockState;
-    public CounterState counterState;
-    public ChargeEnergyState chargeEnergyState;
-    public NormalMoveState normalMoveState;
-    public UltimateMoveState ultimateMoveState;
-    public StrongAttackState superMoveState;
-    public HitAirState hitNormalState;
-    public HitState2 hitHardState;
-    public KnockdownState deadState;
-    public FallState winState;
+    public NPCDashState dashState;
+    public NPCBlockState blockState;
+    public NPCCounterState counterState;
+    public NPCChargeEnergyState chargeEnergyState;
+    public NPCNormalMoveState normalMoveState;
+    public NPCUltimateMoveState ultimateMoveState;
+    public NPCSuperMoveState superMoveState;
+    public NPCHitNormalState hitNormalState;
+    public NPCHitHardState hitHardState;
+    public NPCDeadState deadState;
+    public NPCWinState winState;
 
     [HideInInspector]
     public AIControl aiControl;
@@ -468,26 +468,26 @@ public class NpcControl : BaseCharacter
     /// </summary>
     private void InitState()
     {
-        idleState = new IdleState(this);
-        moveState = new WalkState(this);
+        idleState = new NPCIdleState(this);
+        moveState = new NPCMoveState(this);
         // Only indices 0 to 3 are filled; 4 and 5 stay null, and LoadStateData also touches only 0
         // to 3.
-        atkComboState = new AttackState[6];
+        atkComboState = new NPCAtkComboState[6];
         for (int i = 0; i < 4; i++)
         {
-            atkComboState[i] = new AttackState(this, i);
+            atkComboState[i] = new NPCAtkComboState(this, i);
         }
-        dashState = new DashState2(this);
-        blockState = new BlockState2(this);
-        counterState = new CounterState(this);
-        chargeEnergyState = new ChargeEnergyState(this);
-        normalMoveState = new NormalMoveState(this);
-        ultimateMoveState = new UltimateMoveState(this);
-        superMoveState = new StrongAttackState(this);
-        hitNormalState = new HitAirState(this);
-        hitHardState = new HitState2(this);
-        deadState = new KnockdownState(this);
-        winState = new FallState(this);
+        dashState = new NPCDashState(this);
+        blockState = new NPCBlockState(this);
+        counterState = new NPCCounterState(this);
+        chargeEnergyState = new NPCChargeEnergyState(this);
+        normalMoveState = new NPCNormalMoveState(this);
+        ultimateMoveState = new NPCUltimateMoveState(this);
+        superMoveState = new NPCSuperMoveState(this);
+        hitNormalState = new NPCHitNormalState(this);
+        hitHardState = new NPCHitHardState(this);
+        deadState = new NPCDeadState(this);
+        winState = new NPCWinState(this);
 
         LoadLevelPower();
         // A NullState is set last so the first ChangeState, from StartFight, has a state to exit.

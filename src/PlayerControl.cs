@@ -6,31 +6,31 @@ public class PlayerControl : BaseCharacter
     [HideInInspector]
     public InputManager inputCtr;
 
-    public IdleAnimState idleState;
+    public PlayerIdleState idleState;
 
     public PlayerMoveState moveState;
 
-    public AttackComboState[] atkComboState;
+    public PlayerAtkComboState[] atkComboState;
 
-    public DashState dashState;
+    public PlayerDashState dashState;
 
-    public BlockState blockState;
+    public PlayerBlockState blockState;
 
     public PlayerCounterState counterState;
 
-    public ChargeKiState chargeEnergyState;
+    public PlayerChargeEnergyState chargeEnergyState;
 
-    public ProjectileSkillState normalMoveState;
+    public PlayerNormalMoveState normalMoveState;
 
-    public UltimateMoveState2 ultimateMoveState;
+    public PlayerUltimateMoveState ultimateMoveState;
 
-    public SuperMoveState superMoveState;
+    public PlayerSuperMoveState superMoveState;
 
-    public HitReactionState hitNormalState;
+    public PlayerHitNormalState hitNormalState;
 
-    public HitState hitHardState;
+    public PlayerHitHardState hitHardState;
 
-    public KnockDownState deadState;
+    public PlayerDeadState deadState;
 
     public PlayerWinState winState;
 
@@ -74,23 +74,23 @@ public class PlayerControl : BaseCharacter
 
     private void InitState()
     {
-        idleState = new IdleAnimState(this);
+        idleState = new PlayerIdleState(this);
         moveState = new PlayerMoveState(this);
-        atkComboState = new AttackComboState[6];
+        atkComboState = new PlayerAtkComboState[6];
         for (int i = 0; i < 4; i++)
         {
-            atkComboState[i] = new AttackComboState(this, i);
+            atkComboState[i] = new PlayerAtkComboState(this, i);
         }
-        dashState = new DashState(this);
-        blockState = new BlockState(this);
+        dashState = new PlayerDashState(this);
+        blockState = new PlayerBlockState(this);
         counterState = new PlayerCounterState(this);
-        chargeEnergyState = new ChargeKiState(this);
-        normalMoveState = new ProjectileSkillState(this);
-        ultimateMoveState = new UltimateMoveState2(this);
-        superMoveState = new SuperMoveState(this);
-        hitNormalState = new HitReactionState(this);
-        hitHardState = new HitState(this);
-        deadState = new KnockDownState(this);
+        chargeEnergyState = new PlayerChargeEnergyState(this);
+        normalMoveState = new PlayerNormalMoveState(this);
+        ultimateMoveState = new PlayerUltimateMoveState(this);
+        superMoveState = new PlayerSuperMoveState(this);
+        hitNormalState = new PlayerHitNormalState(this);
+        hitHardState = new PlayerHitHardState(this);
+        deadState = new PlayerDeadState(this);
         winState = new PlayerWinState(this);
         LoadLevelPower();
         currentState = new NullState();

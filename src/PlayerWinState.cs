@@ -2,7 +2,7 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
-/// The player's win state, the player's side of FallState. It records the win, applies gravity
+/// The player's win state, the player's side of NPCWinState. It records the win, applies gravity
 /// until the controller lands, then plays the landing animation.
 /// </summary>
 public class PlayerWinState : BasicState {

@@ -80,6 +80,26 @@ namespace OnePF
         public static event Action<string> restoreFailedEvent;
 #pragma warning restore CS0067
 
+        static OpenIABEventManager()
+        {
+            Engine.reset += Clear;
+        }
+
+        // A reset destroys the listeners without OnDisable, so they are let go here.
+        private static void Clear()
+        {
+            billingSupportedEvent = null;
+            billingNotSupportedEvent = null;
+            queryInventorySucceededEvent = null;
+            queryInventoryFailedEvent = null;
+            purchaseSucceededEvent = null;
+            purchaseFailedEvent = null;
+            consumePurchaseFailedEvent = null;
+            transactionRestoredEvent = null;
+            restoreSucceededEvent = null;
+            restoreFailedEvent = null;
+        }
+
         internal static void RaiseBillingSupported()
         {
             if (billingSupportedEvent != null)

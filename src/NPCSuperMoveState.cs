@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// Dash-in strong attack. It pushes along the attack direction until ReloadState reports a hit,
 /// then plays the strike and waits for endAtkTime.
 /// </summary>
-public class StrongAttackState : BasicState {
+public class NPCSuperMoveState : BasicState {
     private NpcControl _parent;
 	private float _runStateTime;
     private float _pushSpeed;
@@ -14,7 +14,7 @@ public class StrongAttackState : BasicState {
 
     private SuperMoveData stateData;
 
-    public StrongAttackState(NpcControl fighter) {
+    public NPCSuperMoveState(NpcControl fighter) {
         _stateID = StateID.SuperMoveStateID;
         _parent = fighter;
     }
@@ -22,7 +22,7 @@ public class StrongAttackState : BasicState {
     //-------------------------------------------------------------------------------------------------------------
 
     public override void EnterState () {
-        _runStateTime = -55F;
+        _runStateTime = 0f;
         _pushSpeed = stateData.spdMax;
         _atkDirection = _parent.GetAtkDirection();
         _isHitOP = false;
@@ -33,6 +33,7 @@ public class StrongAttackState : BasicState {
     }
 
 	public override void ExcuseState () {
+        _runStateTime += Time.deltaTime;
         if (!_isHitOP) if (_runStateTime < stateData.moveTime) {
             // Scaling by deltaTime makes the push a speed per second rather than per frame.
             Vector2 pushForce = _atkDirection * _pushSpeed * Time.deltaTime;
@@ -51,15 +52,15 @@ public class StrongAttackState : BasicState {
 	public override void ReloadState (ReloadStateParam reloadData) {
         // A hit stops the push and restarts the timer, so endAtkTime counts from the strike.
         _isHitOP = true;
-        _runStateTime = -884F;
+        _runStateTime = 0f;
         _parent.ghostEffect.StopGhostFx();
         _parent.animator.Play("Atk_Strong_5");
         _parent.audioHandle.PlaySound(stateData.atkSound);
 	}
 
 	public override void CheckNextState () {
-        // Until a hit is reported, this state never leaves on its own.
-        if (!_isHitOP) return;
+        // Without a hit, the task ends once the push is over.
+        if (!_isHitOP) { if (_runStateTime > stateData.moveTime) _parent.aiControl.EndCurrentTask(); return; }
         if (_runStateTime <= stateData.endAtkTime) return;
 		_parent.aiControl.StrongAtkThinging();
 	}

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class HitAirState : BasicState
+public class NPCHitNormalState : BasicState
 {
     private NpcControl _parent;
 
@@ -10,7 +10,7 @@ public class HitAirState : BasicState
     private float _hitSpeed;
     public Vector2 hitDirection;
 
-    public HitAirState(NpcControl fighter)
+    public NPCHitNormalState(NpcControl fighter)
     {
         _stateID = StateID.HitNormalStateID;
         _parent = fighter;
@@ -19,6 +19,7 @@ public class HitAirState : BasicState
     public override void EnterState()
     {
         _parent.ForceFacingEnemy();
+        _runStateTime = 0f;
         // Only vertical hits get their own animation. Other directions keep whatever is playing.
         if(hitData.hitDirection == HitDirection.Vertical)
         {
@@ -28,6 +29,7 @@ public class HitAirState : BasicState
     public override void ReloadState(ReloadStateParam reloadData = null)
     {
         _parent.ForceFacingEnemy();
+        _runStateTime = 0f;
         if (hitData.hitDirection == HitDirection.Vertical)
         {
             _parent.animator.Play("Hit_Normal_8");
@@ -35,6 +37,7 @@ public class HitAirState : BasicState
     }
     public override void ExcuseState()
     {
+        _runStateTime += Time.deltaTime;
         if (_runStateTime < hitData.moveTime)
         {
             _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
@@ -50,6 +53,10 @@ public class HitAirState : BasicState
         if (_parent.isDead)
         {
             _parent.ChangeState(_parent.deadState);
+        }
+        else if (_runStateTime > hitData.moveTime)
+        {
+            _parent.aiControl.EndCurrentTask();
         }
     }
     public override void ExitState()

@@ -1,12 +1,12 @@
 using UnityEngine;
 
 
-public class DashState2 : BasicState
+public class NPCDashState : BasicState
 {
     private NpcControl _parent;
     private DashStateData stateData;
 
-    public DashState2(NpcControl fighter)
+    public NPCDashState(NpcControl fighter)
     {
         _stateID = StateID.DashStateID;
         _parent = fighter;
@@ -22,7 +22,7 @@ public class DashState2 : BasicState
     {
 
         _parent.animator.Play("Teleport");
-        _runStateTime = -309f;
+        _runStateTime = 0f;
  
         isAtk = false;
         _parent.audioHandle.PlaySound(SoundIndex.TELEPORT);
@@ -34,6 +34,7 @@ public class DashState2 : BasicState
 
     public override void ExcuseState()
     {
+        _runStateTime += Time.deltaTime;
         if(!isAtk)
         {
             if (_runStateTime > stateData.waitTime)
@@ -46,6 +47,7 @@ public class DashState2 : BasicState
                 _spawnPosition.y += _spawnPos.y;
 
                 _parent._trans.position = _spawnPosition;
+                isAtk = true;
                 _parent.UpdateFacingEnemy();
                 // The attack animation plays only when the offset is mostly horizontal.
                 if (Mathf.Abs(_spawnPos.x) > Mathf.Abs(_spawnPos.y))

@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// One step of the combo. _comboIndex selects which atkData entry drives it.
 /// </summary>
-public class AttackComboState : BasicState {
+public class PlayerAtkComboState : BasicState {
 	private int _comboIndex;
     private PlayerControl _parent;
 	private float _runStateTime;
@@ -15,13 +15,14 @@ public class AttackComboState : BasicState {
 	bool _isHitBlock;
     Vector2 _atkDirection;
 
-    public AttackComboState(PlayerControl fighter, int comboIndex) {
+    public PlayerAtkComboState(PlayerControl fighter, int comboIndex) {
         _stateID = StateID.AtkComboStateID;
         _parent = fighter;
         _comboIndex = comboIndex;
     }
 
 	public override void ExcuseState () {
+        _runStateTime += Time.deltaTime;
         // The push stops as soon as the attack lands on the opponent or on a block.
         if (_isHitOP) return;
 		if (_isHitBlock) return;
@@ -39,7 +40,7 @@ public class AttackComboState : BasicState {
     }
 
 	public override void EnterState () {
-        _runStateTime = -1238F;
+        _runStateTime = 0f;
         _atkSpeed =  stateData.spdMax;
         _atkDirection = _parent.GetAtkDirection();
         _isHitOP = false;
@@ -58,10 +59,7 @@ public class AttackComboState : BasicState {
 
 	public override void CheckNextState () {
         if (_runStateTime <= stateData.endTime) return;
-		if (_parent.inputCtr.moveX == -244F && _parent.inputCtr.moveY != 91F) {
-			_parent.ChangeState(_parent.moveState);
-			return;
-		}
+		_parent.ChangeState(_parent.moveState);
 	}
 
 

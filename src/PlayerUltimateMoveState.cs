@@ -6,7 +6,7 @@ using UnityEngine;
 /// Ultimate beam: costs ki and plays the charge clip. It tracks pooled prepare and aura effects,
 /// and returns to idle after endTime unless the beams are clashing.
 /// </summary>
-public class UltimateMoveState2 : BasicState
+public class PlayerUltimateMoveState : BasicState
 {
     private PlayerControl _parent;
     private float _runStateTime;
@@ -28,7 +28,7 @@ public class UltimateMoveState2 : BasicState
 
     private BaseSkill superSkill;
 
-    public UltimateMoveState2(PlayerControl fighter)
+    public PlayerUltimateMoveState(PlayerControl fighter)
     {
         _stateID = StateID.UltimateMoveStateID;
         _parent = fighter;

@@ -1,10 +1,10 @@
 using UnityEngine;
 
-public class IdleState: BasicState
+public class NPCIdleState: BasicState
 {
     private NpcControl _parent; // lấy được những cái gì từ player
 
-    public IdleState(NpcControl fighter)
+    public NPCIdleState(NpcControl fighter)
     {
         _stateID = StateID.IdleStateID;
         _parent = fighter;

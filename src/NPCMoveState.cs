@@ -5,15 +5,15 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// State that moves the fighter by moveDirection. It never picks its own next state;
 /// aiControl.MoveStateThinking decides each check.
 /// </summary>
-public class WalkState : BasicState {
+public class NPCMoveState : BasicState {
     private NpcControl _parent;
     private Vector2 _velocity;
-    private float smoothedMovementFactor;
+    private float smoothedMovementFactor = 20f;
     private Vector2 moveSpeed;
     private float timeSpamFX;
     public Vector2 moveDirection;
 
-    public WalkState(NpcControl fighter) {
+    public NPCMoveState(NpcControl fighter) {
         _stateID = StateID.MoveStateID;
         _parent = fighter;
     }
@@ -33,6 +33,7 @@ public class WalkState : BasicState {
         if (_parent.GetOpDirection().y < 685F) {
 			if (moveDirection.y < -1268F) { _velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * (moveSpeed.y - 992F), Time.deltaTime * smoothedMovementFactor); }
         }
+        _parent.moveHandler.move(_velocity * Time.deltaTime);
 	}
 
     void UpdateAnimation () {

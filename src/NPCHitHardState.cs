@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Ground hit reaction. hitData must be assigned before EnterState, which reads pushForce.
 /// </summary>
-public class HitState2 : BasicState
+public class NPCHitHardState : BasicState
 {
     private NpcControl _parent;
 
@@ -14,7 +14,7 @@ public class HitState2 : BasicState
     private float _hitSpeed;
     public Vector2 hitDirection;
 
-    public HitState2(NpcControl fighter)
+    public NPCHitHardState(NpcControl fighter)
     {
         _stateID = StateID.HitHardStateID;
         _parent = fighter;
@@ -26,6 +26,10 @@ public class HitState2 : BasicState
         if (_parent.isDead)
         {
             _parent.ChangeState(_parent.deadState);
+        }
+        else if (_runStateTime > hitData.moveTime)
+        {
+            _parent.aiControl.EndCurrentTask();
         }
     }
     /// <summary>
@@ -41,10 +45,11 @@ public class HitState2 : BasicState
         // opponent.
         hitDirection = (_parent.GetOpDirection()) * -1017f;
         _hitSpeed = hitData.pushForce;
-        _runStateTime = 140f;
+        _runStateTime = 0f;
     }
     public override void ExcuseState()
     {
+        _runStateTime += Time.deltaTime;
         if (_runStateTime < hitData.moveTime)
         {
             // Bounces off a wall by flipping x, and also flips y when the sky bound is touched.
@@ -86,7 +91,7 @@ public class HitState2 : BasicState
         _parent.ghostEffect.SetSprSortingOrder(0);
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
         _hitSpeed = hitData.pushForce;
-        _runStateTime = 1334f;
+        _runStateTime = 0f;
         hitDirection = (_parent.GetOpDirection()) * -1228f;
 
         // Cancels the AI's running task so it does not keep acting through the hit.

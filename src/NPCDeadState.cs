@@ -1,5 +1,5 @@
 using UnityEngine;
-public class KnockdownState : BasicState
+public class NPCDeadState : BasicState
 {
     private NpcControl _parent;
 
@@ -7,7 +7,7 @@ public class KnockdownState : BasicState
     private float friction;
     private Vector2 _velocity;
 
-    public KnockdownState(NpcControl fighter)
+    public NPCDeadState(NpcControl fighter)
     {
         _stateID = StateID.DeadStateID;
         _parent = fighter;

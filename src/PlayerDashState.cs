@@ -5,13 +5,13 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// Teleport dash. It costs KI, waits for waitTime, then places the fighter at an offset from the
 /// opponent.
 /// </summary>
-public class DashState : BasicState {
+public class PlayerDashState : BasicState {
     private PlayerControl _parent;
     private DashStateData stateData;
 	private float _runStateTime;
 	private bool isAtk;
 
-    public DashState(PlayerControl fighter) {
+    public PlayerDashState(PlayerControl fighter) {
         _stateID = StateID.DashStateID;
         _parent = fighter;
     }

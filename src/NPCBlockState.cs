@@ -1,11 +1,11 @@
 using UnityEngine;
 
-public class BlockState2 : BasicState
+public class NPCBlockState : BasicState
 {
     private NpcControl _parent;
     private float blockTime;
 
-    public BlockState2(NpcControl fighter)
+    public NPCBlockState(NpcControl fighter)
     {
         _stateID = StateID.BlockStateID;
         _parent = fighter;
@@ -41,7 +41,7 @@ public class BlockState2 : BasicState
     }
     public override void CheckNextState()
     {
-        if (blockTime < -1075f)
+        if (blockTime < 0f)
         {
             _parent.aiControl.EndCurrentTask();
         }

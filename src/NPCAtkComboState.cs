@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class AttackState : BasicState
+public class NPCAtkComboState : BasicState
 {
     private NpcControl _parent;
     private float _runStateTime;
@@ -18,7 +18,7 @@ public class AttackState : BasicState
 
     private int _comboIndex;
 
-    public AttackState(NpcControl fighter, int comboIndex)
+    public NPCAtkComboState(NpcControl fighter, int comboIndex)
     {
         _stateID = StateID.AtkComboStateID;
         _parent = fighter;
@@ -36,7 +36,7 @@ public class AttackState : BasicState
     public override void EnterState()
     {
         isAiThinking = false;
-        _runStateTime = 762;
+        _runStateTime = 0f;
         _atkSpeed = stateData.spdMax;
         _atkDirection = _parent.GetAtkDirection();
         _isHitOP = false;
@@ -61,6 +61,7 @@ public class AttackState : BasicState
     }
     public override void ExcuseState()
     {
+        _runStateTime += Time.deltaTime;
         // Once the attack has hit or been blocked, the fighter stops sliding forward.
         if(!_isHitOP && !_isHitBlock)
         {

@@ -2,15 +2,15 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
-/// Charging KI. A block press switches to the counter state at any time.
+/// Charging KI while the charge key is held. A block press switches to the counter state at any time.
 /// </summary>
-public class ChargeKiState : BasicState {
+public class PlayerChargeEnergyState : BasicState {
     private PlayerControl _parent;
 	bool isActiveCharge;
 	float waitTime;
 	bool isMaxKi;
 
-    public ChargeKiState(PlayerControl fighter) {
+    public PlayerChargeEnergyState(PlayerControl fighter) {
         _stateID = StateID.ChargeEnergyStateID;
         _parent = fighter;
     }
@@ -20,12 +20,14 @@ public class ChargeKiState : BasicState {
             _parent.ChangeState(_parent.counterState);
             return;
         }
+		if (!_parent.inputCtr.charge) _parent.ChangeState(_parent.idleState);
 	}
 
     public override void ExcuseState() {
 		// At max KI on the max power level, no charge starts; only the idle animation from entry
 		// shows.
 		if (isMaxKi) return;
+		_parent.KI = Mathf.Clamp(_parent.KI + 20f * Time.deltaTime, 0f, _parent.currentPowerData.maxKI);
 		if (isActiveCharge) return;
 		if (waitTime < -1384F) {
 			// isActiveCharge keeps the start effects from replaying on later frames.

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Ki-costing shot: the particle and the projectile each spawn after their own timeCreate, and the
 /// state returns to idle after endTime.
 /// </summary>
-public class ProjectileSkillState : BasicState
+public class PlayerNormalMoveState : BasicState
 {
     private PlayerControl _parent;
     private bool isLeftHand;
@@ -13,7 +13,7 @@ public class ProjectileSkillState : BasicState
     private bool isSpawnParticle;
     private bool isSpawnProjectile;
 
-    public ProjectileSkillState(PlayerControl fighter)
+    public PlayerNormalMoveState(PlayerControl fighter)
     {
         _stateID = StateID.NormalMoveStateID;
         _parent = fighter;
@@ -79,6 +79,8 @@ public class ProjectileSkillState : BasicState
     {
         // CanEnterState requires KI >= kiCost. For example, 30 ki with a cost of 25 leaves 5.
         _parent.KI -= stateData.kiCost;
+        _runStateTime = 0f;
+        isSpawnParticle = isSpawnProjectile = false;
 
         _parent.ForceFacingEnemy();
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Knockback state: the character is pushed away from the opponent, bounces off walls and the
 /// ceiling, and slows down every frame.
 /// </summary>
-public class HitState : BasicState
+public class PlayerHitHardState : BasicState
 {
     private PlayerControl _parent;
     public HitData hitData;
@@ -14,7 +14,7 @@ public class HitState : BasicState
     private float _runStateTime;
     private float _hitSpeed;
 
-    public HitState(PlayerControl fighter)
+    public PlayerHitHardState(PlayerControl fighter)
     {
         _stateID = StateID.HitHardStateID;
         _parent = fighter;
@@ -25,6 +25,10 @@ public class HitState : BasicState
         if (_parent.isDead)
         {
             _parent.ChangeState(_parent.deadState);
+        }
+        else if (_runStateTime > hitData.moveTime)
+        {
+            _parent.ChangeState(_parent.idleState);
         }
     }
 
@@ -62,6 +66,7 @@ public class HitState : BasicState
 
     public override void ExcuseState()
     {
+        _runStateTime += Time.deltaTime;
         if (_runStateTime < hitData.moveTime)
         {
             if (_parent.moveHandler.hitWall)

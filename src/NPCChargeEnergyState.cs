@@ -1,14 +1,14 @@
 using UnityEngine;
 
 
-public class ChargeEnergyState : BasicState
+public class NPCChargeEnergyState : BasicState
 {
     private NpcControl _parent;
     private bool isActiveCharge;
     private float waitTime;
     private bool isMaxKi;
 
-    public ChargeEnergyState(NpcControl fighter)
+    public NPCChargeEnergyState(NpcControl fighter)
     {
         _stateID = StateID.ChargeEnergyStateID;
         _parent = fighter;
@@ -30,6 +30,8 @@ public class ChargeEnergyState : BasicState
     }
     public override void ExcuseState()
     {
+        _parent.KI = Mathf.Clamp(_parent.KI + 20f * Time.deltaTime, 0f, _parent.currentPowerData.maxKI);
+        isMaxKi = _parent.IsMaxKi();
         if ( !isMaxKi && !isActiveCharge && waitTime < 903f)
         {
             // The flag makes the shake, animation and aura start once instead of every frame.

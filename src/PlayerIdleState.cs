@@ -2,13 +2,14 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
 /// <summary>
-/// Idle pose that keeps turning toward the opponent. Holding block switches to the block state.
+/// Idle pose that keeps turning toward the opponent. Holding block switches to the block state;
+/// movement or an action hands over to the move state, which dispatches.
 /// </summary>
-public class IdleAnimState : BasicState
+public class PlayerIdleState : BasicState
 {
     private PlayerControl _parent;
 
-    public IdleAnimState(PlayerControl fighter)
+    public PlayerIdleState(PlayerControl fighter)
     {
         _stateID = StateID.IdleStateID;
         _parent = fighter;
@@ -33,6 +34,10 @@ public class IdleAnimState : BasicState
         if (_parent.inputCtr.blockHold)
         {
             _parent.ChangeState(_parent.blockState);
+        }
+        else if (_parent.inputCtr.moveX != 0 || _parent.inputCtr.moveY != 0 || _parent.inputCtr.attack || _parent.inputCtr.ki || _parent.inputCtr.charge || _parent.inputCtr.teleport)
+        {
+            _parent.ChangeState(_parent.moveState);
         }
 
     }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Dash attack: slides along the attack direction with decaying speed. After contact (ReloadState)
 /// it plays the strike and returns to idle after endAtkTime.
 /// </summary>
-public class SuperMoveState : BasicState
+public class PlayerSuperMoveState : BasicState
 {
     private PlayerControl _parent;
   
@@ -15,7 +15,7 @@ public class SuperMoveState : BasicState
   
     private SuperMoveData stateData;
 
-    public SuperMoveState(PlayerControl fighter)
+    public PlayerSuperMoveState(PlayerControl fighter)
     {
         _stateID = StateID.SuperMoveStateID;
         _parent = fighter;

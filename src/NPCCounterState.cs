@@ -5,7 +5,7 @@ using UnityEngine;
 /// Waits in a prepare pose. ReloadState switches it to the active push, and the AI picks the
 /// follow-up once counterTime has passed.
 /// </summary>
-public class CounterState : BasicState
+public class NPCCounterState : BasicState
 {
     private NpcControl _parent;
     private float _runStateTime;
@@ -18,7 +18,7 @@ public class CounterState : BasicState
     private int spawnProjectileIndex;
     private int spawnFXIndex;
 
-    public CounterState(NpcControl fighter)
+    public NPCCounterState(NpcControl fighter)
     {
         _stateID = StateID.CounterStateID;
         _parent = fighter;
@@ -35,6 +35,10 @@ public class CounterState : BasicState
             {
                 _parent.aiControl.CounterThinging();
             }
+        }
+        else if (_runStateTime > stateData.endTime)
+        {
+            _parent.aiControl.EndCurrentTask();
         }
     }
 
@@ -73,7 +77,7 @@ public class CounterState : BasicState
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
         _parent.audioHandle.PlaySound(SoundIndex.COUNTER);
         counterActive = false;
-        _runStateTime = 1467f;
+        _runStateTime = 0f;
         spawnProjectileIndex = 0;
         spawnFXIndex = 0;
         _counterSpeed = stateData.spd;
@@ -84,6 +88,7 @@ public class CounterState : BasicState
 
     public override void ExcuseState()
     {
+        _runStateTime += Time.deltaTime;
     }
     public override void ExitState()
     {

@@ -4,10 +4,10 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// Block holds while blockHold is set and returns to idle on release.
 /// </summary>
-public class BlockState : BasicState {
+public class PlayerBlockState : BasicState {
     private PlayerControl _parent;
 
-    public BlockState(PlayerControl fighter) {
+    public PlayerBlockState(PlayerControl fighter) {
         _stateID = StateID.BlockStateID;
         _parent = fighter;
     }

@@ -4,13 +4,13 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// Falling state. It applies gravity until the controller lands, then plays the landing animation.
 /// </summary>
-public class FallState : BasicState {
+public class NPCWinState : BasicState {
     private NpcControl _parent;
 	private float gravity;
 
     Vector2 _velocity;
 
-    public FallState(NpcControl fighter) {
+    public NPCWinState(NpcControl fighter) {
         _stateID = StateID.WinStateID;
         _parent = fighter;
     }

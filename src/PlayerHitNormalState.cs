@@ -5,7 +5,7 @@ using UnityEngine;
 /// Light hit reaction: faces the opponent and hides the ghost sprite. It plays a clip only for
 /// vertical hits.
 /// </summary>
-public class HitReactionState : BasicState
+public class PlayerHitNormalState : BasicState
 {
     private PlayerControl _parent;
     public HitData hitData;
@@ -13,7 +13,7 @@ public class HitReactionState : BasicState
     private float _runStateTime;
     private float _hitSpeed;
 
-    public HitReactionState(PlayerControl fighter)
+    public PlayerHitNormalState(PlayerControl fighter)
     {
         _stateID = StateID.HitNormalStateID;
         _parent = fighter;
@@ -26,6 +26,7 @@ public class HitReactionState : BasicState
         _parent.ghostEffect.SetSprSortingOrder(0);
 
         _parent.ForceFacingEnemy();
+        _runStateTime = 0f;
 
         if (hitData.hitDirection == HitDirection.Vertical)
         {
@@ -36,6 +37,7 @@ public class HitReactionState : BasicState
     public override void ReloadState(ReloadStateParam reloadData = default)
     {
         _parent.ForceFacingEnemy();
+        _runStateTime = 0f;
 
         if (hitData.hitDirection == HitDirection.Vertical)
         {
@@ -46,6 +48,7 @@ public class HitReactionState : BasicState
 
     public override void ExcuseState()
     {
+        _runStateTime += Time.deltaTime;
         if (_runStateTime < hitData.moveTime)
         {
 
@@ -68,6 +71,10 @@ public class HitReactionState : BasicState
         if (_parent.isDead)
         {
             _parent.ChangeState(_parent.deadState);
+        }
+        else if (_runStateTime > hitData.moveTime)
+        {
+            _parent.ChangeState(_parent.idleState);
         }
 
     }

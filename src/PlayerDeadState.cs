@@ -4,14 +4,14 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// <summary>
 /// Knocked-down state. A grounded entry plays the death impact, and an airborne one keeps falling.
 /// </summary>
-public class KnockDownState : BasicState {
+public class PlayerDeadState : BasicState {
     private PlayerControl _parent;
 	private float gravity;
 	private float friction;
 
     Vector2 _velocity;
 
-    public KnockDownState(PlayerControl fighter) {
+    public PlayerDeadState(PlayerControl fighter) {
         _stateID = StateID.DeadStateID;
         _parent = fighter;
     }

@@ -5,7 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// Basic ranged skill. Entry pays kiCost, the state spawns one particle effect and one projectile
 /// at their configured times, and aiControl takes over after endTime.
 /// </summary>
-public class NormalMoveState : BasicState {
+public class NPCNormalMoveState : BasicState {
     private NpcControl _parent;
 	private bool isLeftHand = false;
     
@@ -15,7 +15,7 @@ public class NormalMoveState : BasicState {
     private bool isSpawnParticle = false;
     private bool isSpawnProjectile = false;
 
-    public NormalMoveState(NpcControl fighter) {
+    public NPCNormalMoveState(NpcControl fighter) {
         _stateID = StateID.NormalMoveStateID;
         _parent = fighter;
     }
@@ -30,12 +30,11 @@ public class NormalMoveState : BasicState {
             SpawnParticleFX();
             // The flag keeps the particle from being spawned again on later frames.
             isSpawnParticle = true;
-
+        }
             if (_runStateTime > stateData.projectile.timeCreate && !isSpawnProjectile) {
                 SpawnProjectile();
                 isSpawnProjectile = true;
             }
-        }
     }
     public override void LoadData() {
         stateData = _parent.currentPowerData.normalMoveData;
@@ -48,6 +47,8 @@ public class NormalMoveState : BasicState {
         // KI is an ObscuredFloat, so the float cost is cast before subtracting. CanEnterState
         // admits entry only while KI covers kiCost.
         _parent.KI       -= (ObscuredFloat)stateData.kiCost;
+        _runStateTime = 0f;
+        isSpawnParticle = isSpawnProjectile = false;
         _parent.ForceFacingEnemy();
 
         _parent.audioHandle.PlaySound(SoundIndex.NORMAL_MOVE);
@@ -89,6 +90,8 @@ public class NormalMoveState : BasicState {
     public void ResetMove() {
         isLeftHand = !isLeftHand;
         _parent.KI       -= (ObscuredFloat)stateData.kiCost;
+        _runStateTime = 0f;
+        isSpawnParticle = isSpawnProjectile = false;
         _parent.ForceFacingEnemy();
         _parent.audioHandle.PlaySound(SoundIndex.AURA);
 		if(isLeftHand) { _parent.animator.Play("Normal_Skill_7"); }

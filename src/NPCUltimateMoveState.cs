@@ -6,12 +6,12 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// Ultimate skill. It costs KI and keeps persistent effects in two lists so they can be despawned
 /// when the state ends.
 /// </summary>
-public class UltimateMoveState : BasicState {
+public class NPCUltimateMoveState : BasicState {
     private NpcControl _parent;
 	private float _runStateTime;
     private UltimateMoveData stateData;
-	List<Transform> prepareFxSpawn;
-	List<Transform> auraFxSpawn;
+	List<Transform> prepareFxSpawn = new List<Transform>();
+	List<Transform> auraFxSpawn = new List<Transform>();
 	bool isSpawnProjectile;
 	int spawnPrepareFxIndex;
 	int spawnAuraFxIndex;
@@ -22,7 +22,7 @@ public class UltimateMoveState : BasicState {
 	float _pushUltimateMoveSpd;
 	BaseSkill superSkill;
 
-    public UltimateMoveState(NpcControl fighter) {
+    public NPCUltimateMoveState(NpcControl fighter) {
         _stateID = StateID.UltimateMoveStateID;
         _parent = fighter;
     }
@@ -60,6 +60,8 @@ public class UltimateMoveState : BasicState {
 	}
 
 	public override void ExcuseState () {
+		_runStateTime += Time.deltaTime;
+		if (!isSpawnProjectile && _runStateTime > stateData.chargeEnergyTime) { isSpawnProjectile = true; SpawnProjectile(); }
 		// While the timer is below chargeEnergyTime, this fighter can be dash-attacked. DashState
 		// checks this flag on the opponent.
 		if (_runStateTime < stateData.chargeEnergyTime) _parent.canBeDashAtk = true;
@@ -108,7 +110,7 @@ public class UltimateMoveState : BasicState {
 		_parent.animator.Play("Skill_Ultimate_4");
 
 		atkDirection = _parent.GetSkillDirection();
-		_runStateTime = -1440F;
+		_runStateTime = 0f;
 
 		spawnAuraFxIndex = 0;
 		spawnPrepareFxIndex = 0;
