@@ -63,9 +63,11 @@ public static class BattleScene
         Transform root = Placeholders.Ui<ViewManager>("ViewManager").transform;
         foreach (ViewIndex id in new[] { ViewIndex.EmptyView, ViewIndex.PauseView, ViewIndex.RewardView, ViewIndex.HelpView, ViewIndex.MainMenuView })
         {
-            Type type = id == ViewIndex.PauseView ? typeof(PauseView) : id == ViewIndex.RewardView ? typeof(RewardView) : id == ViewIndex.HelpView ? typeof(HelpView) : typeof(View);
+            Type type = id == ViewIndex.PauseView ? typeof(PauseView) : id == ViewIndex.RewardView ? typeof(RewardView) : id == ViewIndex.HelpView ? typeof(InfoView) : typeof(View);
             View v = (View)Placeholders.Child(root, id.ToString(), type).GetComponent(type);
             v.viewID = id;
+            if (v is InfoView)
+                ((InfoView)v).throughLoadView = false;
             // RewardView's buttons: BTN_REBORN's image turns gray when no video is ready.
             foreach (FieldInfo f in type.GetFields())
             {

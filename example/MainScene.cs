@@ -60,8 +60,8 @@ public static class MainScene
         View(root, typeof(ShopView), ViewIndex.ShopView, v => ((ShopView)v).shopItem = Resources.Load<GameObject>("UI/ShopItem"));
         View(root, typeof(CasinoView), ViewIndex.CasinoView);
         View(root, typeof(SettingView), ViewIndex.SettingView);
-        View(root, typeof(CreditView), ViewIndex.CreditView);
-        View(root, typeof(TutorialView), ViewIndex.TutorialView);
+        View(root, typeof(InfoView), ViewIndex.CreditView);
+        View(root, typeof(InfoView), ViewIndex.TutorialView);
     }
 
     /// <summary>A view named as its viewID, under the ViewManager, inactive until shown; set lays out

@@ -251,7 +251,7 @@ public class GameManager : SingletonMono<GameManager>
         }
         else if (gameMode == GameMode.TRANING)
         {
-
+            BoostPower = BoostHp = BoostKi = false;
         }
         ViewManager.SwitchView(ViewIndex.PrepareFightView);
     }

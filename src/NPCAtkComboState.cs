@@ -81,6 +81,7 @@ public class NPCAtkComboState : BasicState
         if (_runStateTime > stateData.endTime)
         {
             _parent.ChangeState(_parent.idleState);
+            _parent.aiControl.AtkComboThinking(_comboIndex, _isHitOP, _isHitBlock);
         }
     }
     public override void ExitState()

@@ -31,7 +31,7 @@ public class NPCMoveState : BasicState {
         // with deltaTime, so the approach rate follows elapsed time rather than frame count.
         _velocity.x = Mathf.Lerp(_velocity.x, moveDirection.x * moveSpeed.x, Time.deltaTime * smoothedMovementFactor);
         if (_parent.GetOpDirection().y < 685F) {
-			if (moveDirection.y < -1268F) { _velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * (moveSpeed.y - 992F), Time.deltaTime * smoothedMovementFactor); }
+			_velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * moveSpeed.y, Time.deltaTime * smoothedMovementFactor);
         }
         _parent.moveHandler.move(_velocity * Time.deltaTime);
 	}

@@ -22,7 +22,7 @@ public class PlayerDashState : BasicState {
 
 	public override void EnterState () {
 		_parent.animator.Play("Teleport");
-		_runStateTime = 591F;
+		_runStateTime = 0f;
 		isAtk = false;
 
 		_parent.audioHandle.PlaySound(SoundIndex.TELEPORT);
@@ -30,6 +30,7 @@ public class PlayerDashState : BasicState {
 	}
 
 	public override void ExcuseState () {
+		_runStateTime += Time.deltaTime;
 		if (isAtk) return;
 		if (_runStateTime <= stateData.waitTime) return;
 
@@ -40,6 +41,7 @@ public class PlayerDashState : BasicState {
         oppenentPos.x += dashPutPos.x;
         oppenentPos.y += dashPutPos.y;
 		_parent._trans.position = oppenentPos;
+		isAtk = true;
 		// Facing is refreshed after the jump, since the fighter may now be on the other side.
 		_parent.UpdateFacingEnemy();
 

@@ -126,8 +126,8 @@ public class MenuTests : EngineTest
         Assert.Equal("view: SettingView (SettingView)\n  LBL_SOUND: OFF\n  LBL_MUSIC: OFF\ndialog: none\n", Host.Screen());
 
         Run("SettingView.OnCredit", "wait 1");
-        Assert.Equal("view: CreditView (CreditView)\ndialog: none\n", Host.Screen());
-        Run("CreditView.OnBack", "wait 1", "SettingView.OnClose", "wait 1");
+        Assert.Equal("view: CreditView (InfoView)\ndialog: none\n", Host.Screen());
+        Run("InfoView.OnBack", "wait 1", "SettingView.OnClose", "wait 1");
         Assert.IsType<MenuView>(Current);
         Assert.False(Playing("sound_BACK"));
         Assert.False(Playing("music_MAIN"));
