@@ -62,11 +62,7 @@ public class DailyTaskPanel : MonoBehaviour
     /// </summary>
     public void OnClaim(int index)
     {
-        var lst = ConfigDataManager.configDailyMission.records;
-        if (index < 0 || index >= lst.Count)
-            return;
-
-        var record = lst[index];
+        var record = ConfigDataManager.configDailyMission.records[index];
         if (!IsReached(record) || IsClaimed(record))
             return;
 
@@ -74,7 +70,6 @@ public class DailyTaskPanel : MonoBehaviour
         // Marked claimed first; both calls save.
         SingletonMono<DataManager>.I.ClaimDailyTaskReward(record.id);
         SingletonMono<DataManager>.I.AddZeni(record.reward);
-        SingletonMono<TrackingManager>.I.TrackEvent("DAILY_MISSION_CLAIM", "mission", record.id.ToString());
 
         if (listTaskRow != null)
             RefreshTaskRows();

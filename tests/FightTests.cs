@@ -219,6 +219,7 @@ public class FightTests : EngineTest
         Assert.Equal("YOU WIN", Reward.LBL_TITLE.text);
         Assert.Equal("x40", Reward.LBL_REWARD.text); // versus, medium: 20, doubled
         Assert.Equal("x10", Reward.LBL_BONUS.text); // perfect: 5, doubled
+        Assert.Equal(1, Data.GetDailyMission(1).number); // a versus play counts for its mission
         int zeni = Data.zeni;
         Run("RewardView.OnClaim", "wait 3");
         Assert.Equal(zeni + 50, Data.zeni);
