@@ -16,11 +16,6 @@ public static class Host
         BootScene.RegisterPrefabs();
         MainScene.RegisterPrefabs();
         BattleScene.RegisterPrefabs();
-        RegisterScenes();
-    }
-
-    private static void RegisterScenes()
-    {
         SceneManager.RegisterScene(0, BootScene.Build);
         SceneManager.RegisterScene(SceneIndex.MainScene, MainScene.Build);
         SceneManager.RegisterScene(SceneIndex.Battle, BattleScene.Build);

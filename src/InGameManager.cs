@@ -55,9 +55,7 @@ public class InGameManager : SingletonMono<InGameManager>
         player.StartFight();
         npc.StartFight();
 
-        LoadBattle loadBattle = SingletonMono<GlobalGUI>.I.loadBattle;
-        if (loadBattle != null)
-            loadBattle.HideLoadBattle();
+        SingletonMono<GlobalGUI>.I.loadBattle.HideLoadBattle();
     }
 
     /// <summary>
