@@ -131,10 +131,12 @@ public class BaseCharacter : MonoBehaviour
 		set {
 			_hp = value;
 			
-			// At zero or below, OnDead empties the HUD bar instead of showing a ratio.
+			// At zero or below, OnDead empties the HUD bar instead of showing a ratio, once: a hit on a
+			// fighter already down does not end the fight again.
 			if ((int)_hp <= 0)
 			{
-				OnDead();
+				if (!DeadFlag)
+					OnDead();
 			}
 			else 
 			{

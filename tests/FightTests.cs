@@ -271,6 +271,7 @@ public class FightTests : EngineTest
             foes.Add(Game.npc);
             InGameManager old = Fight;
             Npc.HP = 0;
+            Npc.HP = -15; // a blast still in flight hits the fallen foe
             if (i < 4)
                 NextFight(old);
         }
