@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The battle HUD: the two fighters' hubs, the push button of a beam clash and the pause button
-/// (wired to OnPause). It shows the result when a fight ends.
+/// The battle HUD: the two fighters' hubs, the push button of a beam clash, the pause button
+/// (wired to OnPause) and the two skill buttons (OnSuperMove, OnUltimateMove). It shows the result when a fight ends.
 /// </summary>
 public class InGameGUI : SingletonMono<InGameGUI>
 {
@@ -44,6 +44,29 @@ public class InGameGUI : SingletonMono<InGameGUI>
         if (isFightOver)
             return;
         ViewManager.SwitchView(ViewIndex.PauseView);
+    }
+
+    /// <summary>
+    /// The super move button: the player's dash attack, from its idle or move state.
+    /// </summary>
+    public void OnSuperMove()
+    {
+        UseSkill(SingletonMono<InGameManager>.I.player.superMoveState);
+    }
+
+    /// <summary>
+    /// The ultimate button: the player's beam, from its idle or move state, when it has the KI.
+    /// </summary>
+    public void OnUltimateMove()
+    {
+        UseSkill(SingletonMono<InGameManager>.I.player.ultimateMoveState);
+    }
+
+    void UseSkill(BasicState skill)
+    {
+        PlayerControl player = SingletonMono<InGameManager>.I.player;
+        if ((player.stateID == StateID.IdleStateID || player.stateID == StateID.MoveStateID) && skill.CanEnterState())
+            player.ChangeState(skill);
     }
 
     /// <summary>

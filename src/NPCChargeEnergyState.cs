@@ -17,6 +17,7 @@ public class NPCChargeEnergyState : BasicState
     public override void EnterState()
     {
         isMaxKi = false;
+        isActiveCharge = false;
         // Charging is skipped only when energy is full and the power level is already maxed. Full
         // energy alone leaves isMaxKi false.
         if (_parent.KI >= _parent.currentPowerData.maxKI)

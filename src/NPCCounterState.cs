@@ -103,7 +103,7 @@ public class NPCCounterState : BasicState
     {
  
             counterActive = true;
-            _runStateTime = 1006f;
+            _runStateTime = 0f;
             _parent.animator.Play("Push");
             _parent.ForceFacingEnemy();
             _parent.ghostEffect.StopGhostFx();

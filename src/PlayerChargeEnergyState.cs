@@ -29,7 +29,7 @@ public class PlayerChargeEnergyState : BasicState {
 		if (isMaxKi) return;
 		_parent.KI = Mathf.Clamp(_parent.KI + 20f * Time.deltaTime, 0f, _parent.currentPowerData.maxKI);
 		if (isActiveCharge) return;
-		if (waitTime < -1384F) {
+		if (waitTime <= 0f) {
 			// isActiveCharge keeps the start effects from replaying on later frames.
 			isActiveCharge = true;
 			SingletonMono<CameraFxHandle>.I.ShakeNormal();
@@ -42,6 +42,7 @@ public class PlayerChargeEnergyState : BasicState {
 
     public override void EnterState () {
     	isMaxKi = false;
+		isActiveCharge = false;
 		if ((float)_parent.KI >= _parent.currentPowerData.maxKI) {
 			if (_parent.isMaxPowerLevel) {
 				isMaxKi = true;

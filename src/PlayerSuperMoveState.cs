@@ -30,6 +30,7 @@ public class PlayerSuperMoveState : BasicState
 
     public override void ExcuseState()
     {
+        _runStateTime += Time.deltaTime;
         if (!_isHitOP)
         {
             if (_runStateTime < stateData.moveTime)
@@ -51,12 +52,15 @@ public class PlayerSuperMoveState : BasicState
     {
         if (_isHitOP)
         {
-            // The state leaves only after a hit. The dash on its own never ends this state from
-            // here.
             if (_runStateTime > stateData.endAtkTime)
             {
                 _parent.ChangeState(_parent.idleState);
             }
+        }
+        // A dash that hits nothing ends once moveTime has passed.
+        else if (_runStateTime > stateData.moveTime)
+        {
+            _parent.ChangeState(_parent.idleState);
         }
 
     }
@@ -79,9 +83,7 @@ public class PlayerSuperMoveState : BasicState
 
     public override void EnterState()
     {
-        // The timer starts at 0.2 instead of 0, which makes the dash phase 0.2 s shorter than
-        // moveTime.
-        _runStateTime = 0.2f;
+        _runStateTime = 0f;
         _pushSpeed = stateData.spdMax;
 
         _atkDirection = _parent.GetAtkDirection();

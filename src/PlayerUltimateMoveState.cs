@@ -90,6 +90,13 @@ public class PlayerUltimateMoveState : BasicState
 
     public override void ExcuseState()
     {
+        _runStateTime += Time.deltaTime;
+        if (!isSpawnProjectile && _runStateTime > stateData.chargeEnergyTime)
+        {
+            isSpawnProjectile = true;
+            SpawnProjectile();
+        }
+
         if (_runStateTime < stateData.chargeEnergyTime)
         {
             // The flag also acts as a once-only guard. The opponent is alerted a single time

@@ -208,6 +208,91 @@ public class FightTests : EngineTest
     }
 
     [Fact]
+    public void UltimateFromTheHudCostsKiLaunchesTheBeamAfterItsChargeThenEnds()
+    {
+        StartFight(1);
+        Npc.enabled = false;
+        P.KI = 40f;
+        Run("InGameGUI.OnUltimateMove");
+        Assert.Equal(StateID.IdleStateID, P.stateID); // below kiCost: nothing
+        Assert.Equal(40f, (float)P.KI);
+
+        P.KI = 50f;
+        Run("InGameGUI.OnUltimateMove");
+        Assert.Equal(StateID.UltimateMoveStateID, P.stateID);
+        Assert.Equal(0f, (float)P.KI);
+        Run("wait 1.9"); // from -1 to chargeEnergyTime (1)
+        Assert.Null(Object.FindObjectOfType<Kameha>());
+        Run("wait 0.2");
+        Assert.NotNull(Object.FindObjectOfType<Kameha>());
+        Run("wait 1");
+        Assert.True(Npc.HP < 300);
+        Run("wait 0.6");
+        Assert.Equal(StateID.UltimateMoveStateID, P.stateID);
+        Run("wait 0.3"); // past endTime (3)
+        Assert.Equal(StateID.IdleStateID, P.stateID);
+        Assert.Equal(200, (int)Npc.HP); // five ticks of 8, then 60
+        Assert.Empty(Engine.caughtExceptions);
+    }
+
+    [Fact]
+    public void SuperMoveFromTheHudEndsAfterMoveTimeOrAfterEndAtkTimeFromItsHit()
+    {
+        StartFight(1);
+        Npc.enabled = false;
+        Run("InGameGUI.OnSuperMove", "wait 0.5");
+        Assert.Equal(StateID.SuperMoveStateID, P.stateID);
+        Run("wait 0.2"); // past moveTime (0.6), no hit
+        Assert.Equal(StateID.IdleStateID, P.stateID);
+
+        Npc.transform.position = P.transform.position + new Vector3(120f, 0f, 0f);
+        Run("InGameGUI.OnSuperMove", "wait 0.3");
+        RaiseHit(P);
+        Assert.Equal(290, (int)Npc.HP);
+        Run("wait 0.4"); // past moveTime: the hit holds the strike
+        Assert.Equal(StateID.SuperMoveStateID, P.stateID);
+        Run("wait 0.2"); // past endAtkTime (0.5) from the hit
+        Assert.Equal(StateID.IdleStateID, P.stateID);
+        Assert.Empty(Engine.caughtExceptions);
+    }
+
+    [Fact]
+    public void SecondChargeShowsTheAuraAgainAndATriggeredCounterPushesUntilCounterTime()
+    {
+        StartFight(1);
+        List<Transform> auras = (List<Transform>)typeof(FighterEffectSpam).GetField("activeAuraEffects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(P.effectSpam);
+        for (int i = 0; i < 2; i++)
+        {
+            Run("key L 0.3");
+            Assert.NotEmpty(auras);
+            Run("wait 0.1");
+            Assert.Empty(auras);
+        }
+        List<Transform> npcAuras = (List<Transform>)typeof(FighterEffectSpam).GetField("activeAuraEffects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Npc.effectSpam);
+        for (int i = 0; i < 2; i++)
+        {
+            Npc.KI = 0f;
+            Npc.ChangeState(Npc.chargeEnergyState);
+            Run("wait 0.1");
+            Assert.NotEmpty(npcAuras);
+            Npc.ChangeState(Npc.idleState);
+            Assert.Empty(npcAuras);
+        }
+
+        Npc.transform.position = P.transform.position + new Vector3(120f, 0f, 0f);
+        Npc.ChangeState(Npc.counterState);
+        Run("key J 0.1");
+        RaiseHit(P);
+        Assert.Equal(StateID.CounterStateID, Npc.stateID);
+        Assert.Equal(StateID.HitHardStateID, P.stateID); // countered
+        Run("wait 0.4");
+        Assert.Equal(StateID.CounterStateID, Npc.stateID);
+        Run("wait 0.2"); // past counterTime (0.5)
+        Assert.NotEqual(StateID.CounterStateID, Npc.stateID);
+        Assert.Empty(Engine.caughtExceptions);
+    }
+
+    [Fact]
     public void WinPaysTheModeRewardPerfectBonusAndGoldBuffOnClaim()
     {
         StartFight(1, 1);
