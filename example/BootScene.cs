@@ -32,7 +32,7 @@ public static class BootScene
             prefab.AddComponent<RectTransform>();
             Placeholders.Fill(prefab.AddComponent(d.Value), DialogArrays);
             if (d.Key == "DailyLoginDialog")
-                prefab.GetComponent<MessageDialog>().LBL_MSG.text = "Daily reward claimed! Come back tomorrow!";
+                prefab.GetComponent<MessageDialog>().LBL_MSG.text = "Daily login recorded! Come back tomorrow!";
             else if (d.Key == "AchievementDialog")
                 prefab.GetComponent<MessageDialog>().LBL_MSG.text = "Achievements are coming soon!";
             Resources.Register("Dialogs/" + d.Key, prefab);

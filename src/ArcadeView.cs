@@ -114,7 +114,8 @@ public class ArcadeView : View
     {
 
         SingletonMono<AudioManager>.I.PlayMusic(MusicIndex.ARCADE);
-        // Entering always resets the selected map and its label to the first stage.
+        // Entering always resets the selected map, its pick and its label to the first stage.
+        choosedStage = 0;
         SingletonMono<GameManager>.I.map = 0;
         stageName.text = ConfigDataManager.configBattleMap.records[0].name;
         ChooseFighter(SingletonMono<DataManager>.I.saveData.lastHeroChoose);

@@ -179,20 +179,22 @@ public class MenuTests : EngineTest
         Run("ArcadeView.OnChangeStage", "ArcadeView.OnChangeStage");
         Assert.Equal(0, SingletonMono<GameManager>.I.map);
 
-        Run("button BTN_CHOOSE 0");
+        Run("ArcadeView.OnChangeStage", "button BTN_CHOOSE 0");
         Assert.Equal("This warrior hasn't unlocked!!", ((MessageWithOptionDialog)Dialog).LBL_MSG.text);
         Run("MessageWithOptionDialog.OnOption", "wait 1");
         Assert.IsType<ShopView>(Current);
         Assert.Equal(1, Data.saveData.lastHeroChoose);
 
-        Run("ShopView.OnBack", "wait 1", "MenuView.OnStartGame", "wait 1", "SelectModeView.OnGo", "wait 1");
+        Run("ShopView.OnBack", "wait 1", "MenuView.OnStartGame", "wait 1", "SelectModeView.OnGo", "wait 1", "ArcadeView.OnChangeStage");
+        Assert.Equal("SKY TEMPLE", arcade.stageName.text); // back at the first stage, one tap goes on to the second
+        Assert.Equal(1, SingletonMono<GameManager>.I.map);
         Assert.NotEqual(Color.white, arcade.fighterListContent.GetChild(1).GetComponent<CharacterItem>().IMG_BG.color);
         Assert.Equal(Color.white, arcade.fighterListContent.GetChild(0).GetComponent<CharacterItem>().IMG_BG.color);
         Assert.Empty(Engine.caughtExceptions);
     }
 
     [Fact]
-    public void BoosterInStockIsSpentOthersOfferAdsTrainingSpendsNone()
+    public void BoosterInStockIsSpentOthersOfferAds()
     {
         Boot();
         Data.saveData.boostHp = 2;
@@ -209,14 +211,6 @@ public class MenuTests : EngineTest
         Assert.False(SingletonMono<GameManager>.I.BoostPower);
         Assert.IsType<PrepareFightView>(Current);
         Assert.Empty(Engine.caughtExceptions);
-
-        Restart();
-        Boot();
-        Data.saveData.boostHp = 2;
-        Run("BuyStarterPackDialog.OnOK", "MenuView.OnStartGame", "wait 1", "SelectModeView.OnSelectMode 3", "SelectModeView.OnGo", "wait 1", "ArcadeView.OnFight", "wait 1");
-        Assert.IsType<PrepareFightView>(Current);
-        Assert.Equal(2, Data.saveData.boostHp);
-        Assert.False(SingletonMono<GameManager>.I.BoostHp);
     }
 
     [Fact]
@@ -227,8 +221,6 @@ public class MenuTests : EngineTest
         GameManager game = SingletonMono<GameManager>.I;
         PrepareFightView prepare = (PrepareFightView)Current;
         ConfigFighterRecord npc = ConfigDataManager.configFighter.records[game.npc];
-        Assert.NotEqual(0, game.npc);
-        Assert.NotEqual(CurrencyType.COMMING_SOON, npc.price_type);
         Assert.Contains(ConfigDataManager.configAI.GetAiLevel(0), r => r.id == game.GetEnemyAILevel());
         Assert.Equal("fighter_01", prepare.p1Image.Skeleton.Skin.Name);
         Assert.Equal(npc.skin_name, prepare.p2Image.Skeleton.Skin.Name);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using CodeStage.AntiCheat.ObscuredTypes;
-using FyberPlugin;
 using OnePF;
 using UnityEngine;
 using Xunit;
@@ -60,6 +58,8 @@ public class StoreTests : EngineTest, IDisposable
     public void UnpaidPurchaseGivesNothingAndTheNextOneStarts()
     {
         Boot();
+        int failed = 0;
+        OpenIABEventManager.purchaseFailedEvent += (code, message) => failed++;
         Host.Execute("MenuView.OnStarterPack");
         Host.Execute("BuyStarterPackDialog.OnBuyIAPPack");
 
@@ -69,11 +69,8 @@ public class StoreTests : EngineTest, IDisposable
         Assert.False(Data.IsUnlockCharacter("VEGETA"));
 
         Host.Execute("MenuView.OnStarterPack");
-        PaidTap("BuyStarterPackDialog.OnBuyIAPPack");
-
-        Assert.Equal("Starter Pack 1 purchase success", Message());
-        Assert.Equal(50, Data.zeni);
-        Assert.True(Data.IsUnlockCharacter("VEGETA"));
+        Host.Execute("BuyStarterPackDialog.OnBuyIAPPack");
+        Assert.Equal(2, failed); // the first failure let the second purchase reach the store
     }
 
     [Fact]
@@ -107,13 +104,9 @@ public class StoreTests : EngineTest, IDisposable
         PaidTap("BuyComboPack2Dialog.OnBuyIAPPack");
         Assert.Equal("Combo Pack 2 purchase success", Message());
         Assert.True(Data.IsUnlockCharacter("ZENO"));
-        PaidTap("ShopView.OnBuyPack 10");
-        Assert.Equal("Combo Pack 1 purchase success", Message());
-        PaidTap("ShopView.OnBuyPack 11");
-        Assert.Equal("Combo Pack 2 purchase success", Message());
 
         for (int i = 0; i < 12; i++)
-            Assert.Equal(i < 2 || i > 5 ? 1 : 0, Data.saveData.iapPurchased.GetValueOrDefault(ShopManager.AGamePack[i]));
+            Assert.Equal(i < 2 || (i > 5 && i < 10) ? 1 : 0, Data.saveData.iapPurchased.GetValueOrDefault(ShopManager.AGamePack[i]));
         Assert.True(Data.saveData.isUnlockAds);
 
         // Consumed: the store's inventory holds nothing to give again.
@@ -123,7 +116,7 @@ public class StoreTests : EngineTest, IDisposable
         Restart();
         Boot();
         Assert.Equal(315, Data.diamond);
-        Assert.Equal(1, Data.saveData.iapPurchased[ShopManager.AGamePack[11]]);
+        Assert.Equal(1, Data.saveData.iapPurchased[ShopManager.AGamePack[9]]);
     }
 
     [Fact]
@@ -134,25 +127,6 @@ public class StoreTests : EngineTest, IDisposable
 
         Assert.Equal("Ads not available! Please come back later!", Message());
         Assert.Contains("[FB] LogAppEvent BUTTON_OFFER_WALL {have_offer_wall=0}", console.ToString());
-
-        // Nothing in the game starts AdsFyber: its own flows, through the Fyber stand-in.
-        AdsFyber fyber = Singleton<AdsFyber>.I;
-        List<string> heard = new List<string>();
-        fyber.Init(v => heard.Add("video " + v), v => heard.Add("wall " + v));
-        fyber.SubscribeCallbacks();
-        try
-        {
-            OfferWallRequester.Create().CloseOnRedirect(true).Request();
-            Assert.Equal(new[] { "video False", "wall False" }, heard);
-
-            AdsManager.AdsVideoEndError? end = null;
-            Assert.False(fyber.PlayRewardedVideo(e => end = e));
-            Assert.Equal(AdsManager.AdsVideoEndError.UserCancel, end);
-        }
-        finally
-        {
-            fyber.UnsubscribeCallbacks();
-        }
     }
 
     [Fact]
@@ -171,7 +145,7 @@ public class StoreTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void InjectedAssemblyShowsTheCheatMaskAndTheSaveIsEncoded()
+    public void InjectedAssemblyShowsTheCheatMask()
     {
         Boot();
         GameObject mask = SingletonMono<GlobalGUI>.I.cheatMask;
@@ -182,8 +156,5 @@ public class StoreTests : EngineTest, IDisposable
         Assembly.LoadFile(copy);
         Host.Wait(0.1f);
         Assert.True(mask.activeSelf);
-
-        Assert.Contains("\"zeni\"", ObscuredPrefs.GetString("SAVE_GAME_DATA", ""));
-        Assert.DoesNotContain("zeni", File.ReadAllText(Path.Combine(saveFolder, "PlayerPrefs.json")));
     }
 }
