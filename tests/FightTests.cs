@@ -71,6 +71,12 @@ public class FightTests : EngineTest
         Host.Frame();
     }
 
+    // The aura effects that the fighter's FighterEffectSpam shows.
+    private static List<Transform> Auras(BaseCharacter f)
+    {
+        return (List<Transform>)typeof(FighterEffectSpam).GetField("activeAuraEffects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.effectSpam);
+    }
+
     [Fact]
     public void BattleStartsWithBothFightersOnTheHubs()
     {
@@ -260,23 +266,21 @@ public class FightTests : EngineTest
     public void SecondChargeShowsTheAuraAgainAndATriggeredCounterPushesUntilCounterTime()
     {
         StartFight(1);
-        List<Transform> auras = (List<Transform>)typeof(FighterEffectSpam).GetField("activeAuraEffects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(P.effectSpam);
         for (int i = 0; i < 2; i++)
         {
             Run("key L 0.3");
-            Assert.NotEmpty(auras);
+            Assert.NotEmpty(Auras(P));
             Run("wait 0.1");
-            Assert.Empty(auras);
+            Assert.Empty(Auras(P));
         }
-        List<Transform> npcAuras = (List<Transform>)typeof(FighterEffectSpam).GetField("activeAuraEffects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Npc.effectSpam);
         for (int i = 0; i < 2; i++)
         {
             Npc.KI = 0f;
             Npc.ChangeState(Npc.chargeEnergyState);
             Run("wait 0.1");
-            Assert.NotEmpty(npcAuras);
+            Assert.NotEmpty(Auras(Npc));
             Npc.ChangeState(Npc.idleState);
-            Assert.Empty(npcAuras);
+            Assert.Empty(Auras(Npc));
         }
 
         Npc.transform.position = P.transform.position + new Vector3(120f, 0f, 0f);
