@@ -12,7 +12,6 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject gameObjectField;
-        internal bool destroying;
 
         public GameObject gameObject
         {
@@ -22,12 +21,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return gameObjectField == null ? null : gameObjectField.transform; }
-        }
-
-        public string tag
-        {
-            get { return gameObjectField.tag; }
-            set { gameObjectField.tag = value; }
         }
 
         public bool CompareTag(string tag)
@@ -45,34 +38,14 @@ namespace UnityEngine
             return gameObjectField.GetComponent(type);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return gameObjectField.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return gameObjectField.GetComponentInChildren<T>(false);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return gameObjectField.GetComponentInChildren<T>(includeInactive);
-        }
-
         public Component GetComponentInChildren(Type type)
         {
             return gameObjectField.GetComponentInChildren(type, false);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return gameObjectField.GetComponentInChildren(type, includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return gameObjectField.GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -83,36 +56,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return gameObjectField.GetComponentInParent<T>(false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return gameObjectField.GetComponentInParent<T>(includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return gameObjectField.GetComponentInParent(type, false);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            gameObjectField.SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            gameObjectField.SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            gameObjectField.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            gameObjectField.BroadcastMessage(methodName, parameter, options);
         }
     }
 
@@ -140,11 +83,6 @@ namespace UnityEngine
                     m.Refresh();
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledField && gameObjectField != null && gameObjectField.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -156,7 +94,6 @@ namespace UnityEngine
         internal bool started;
         internal bool deferredQueued;
         private Action updateCall;
-        private Action lateUpdateCall;
         private bool callsResolved;
 
         // ---- coroutines
@@ -203,12 +140,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine.owner, this))
-                Engine.Stop(routine);
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in Engine.coroutines.ToArray())
@@ -216,11 +147,6 @@ namespace UnityEngine
                 if (ReferenceEquals(c.owner, this) && c.methodName == methodName)
                     Engine.Stop(c);
             }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopAll(this);
         }
 
         internal Coroutine StartCoroutineInternal(IEnumerator routine, string methodName)
@@ -250,7 +176,7 @@ namespace UnityEngine
 
         internal bool IsLiveActive()
         {
-            return !destroyed && !destroying && gameObjectField != null && gameObjectField.activeInHierarchy && !gameObjectField.IsAsset;
+            return !destroyed && gameObjectField != null && gameObjectField.activeInHierarchy && !gameObjectField.IsAsset;
         }
 
         internal bool CanRun()
@@ -313,28 +239,12 @@ namespace UnityEngine
             }
         }
 
-        internal void CallLateUpdate()
-        {
-            ResolveCalls();
-            if (lateUpdateCall == null)
-                return;
-            try
-            {
-                lateUpdateCall();
-            }
-            catch (Exception e)
-            {
-                Engine.LogException(e);
-            }
-        }
-
         private void ResolveCalls()
         {
             if (callsResolved)
                 return;
             callsResolved = true;
             updateCall = MakeCall("Update");
-            lateUpdateCall = MakeCall("LateUpdate");
         }
 
         private Action MakeCall(string methodName)

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A running coroutine; `yield return` it to wait until it ends.</summary>
+    /// <summary>A running coroutine.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal enum Wait
@@ -18,9 +18,7 @@ namespace UnityEngine
             Frame,
             Seconds,
             EndOfFrame,
-            Nested,
-            Custom,
-            Async
+            Custom
         }
 
         internal readonly MonoBehaviour owner;
@@ -31,8 +29,6 @@ namespace UnityEngine
         internal object waitObject;
         internal int resumeFrame;
         internal double until;
-        internal Coroutine waiter;
-        internal Coroutine implicitChild;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -59,23 +55,9 @@ namespace UnityEngine
     }
 
     /// <summary>A wait that lasts while keepWaiting is true; polled once a frame.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
     }
 
     /// <summary>Waits this many unscaled seconds.</summary>
@@ -88,7 +70,7 @@ namespace UnityEngine
             waitTime = time;
         }
 
-        public float waitTime { get; set; }
+        public float waitTime { get; }
 
         public override bool keepWaiting
         {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the host side of the stand-in, which plays the engine's
-// frame loop (lifecycle calls, coroutines, end-of-frame destruction). Not the real engine.
+// frame loop (lifecycle calls, coroutines). Not the real engine.
 //
 // Lifecycle: a script gets Awake and OnEnable when it is added to an active live object (or when its
 // object is first activated), except while a scene builder runs (SceneManager.LoadScene), while
@@ -36,7 +36,6 @@ namespace UnityEngine
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        private static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
         private static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
         private static int deferDepth;
 
@@ -74,14 +73,8 @@ namespace UnityEngine
                 ResumeCoroutines(false);
                 RaiseFrameUpdate();
                 SceneManager.ProgressLoads();
-                foreach (MonoBehaviour b in scripts.ToArray())
-                {
-                    if (b.started && b.CanRun())
-                        b.CallLateUpdate();
-                }
                 endOfFramePhase = true;
                 ResumeCoroutines(true);
-                ProcessDestroys();
             }
             finally
             {
@@ -107,7 +100,6 @@ namespace UnityEngine
             objects.Clear();
             components.Clear();
             scripts.Clear();
-            pendingDestroy.Clear();
             deferred.Clear();
             deferDepth = 0;
             inFrame = false;
@@ -233,38 +225,6 @@ namespace UnityEngine
 
         // ---- destruction
 
-        internal static void ScheduleDestroy(Object obj, float delay)
-        {
-            double due = delay > 0f ? Time.timeD + delay : double.NegativeInfinity;
-            pendingDestroy.Add(new KeyValuePair<Object, double>(obj, due));
-        }
-
-        private static void ProcessDestroys()
-        {
-            if (pendingDestroy.Count == 0)
-                return;
-            List<Object> due = new List<Object>();
-            for (int i = pendingDestroy.Count - 1; i >= 0; i--)
-            {
-                if (pendingDestroy[i].Value <= Time.timeD + 1e-6)
-                {
-                    due.Insert(0, pendingDestroy[i].Key);
-                    pendingDestroy.RemoveAt(i);
-                }
-            }
-            foreach (Object o in due)
-            {
-                try
-                {
-                    Object.DestroyNow(o);
-                }
-                catch (Exception e)
-                {
-                    LogException(e);
-                }
-            }
-        }
-
         /// <summary>Destroys the live root objects that DontDestroyOnLoad does not keep (scene unload).</summary>
         internal static void DestroySceneObjects()
         {
@@ -322,13 +282,6 @@ namespace UnityEngine
                 if (!more)
                 {
                     c.finished = true;
-                    Coroutine waiter = c.waiter;
-                    c.waiter = null;
-                    if (waiter != null && !waiter.finished)
-                    {
-                        waiter.wait = Coroutine.Wait.None;
-                        Step(waiter);
-                    }
                     return;
                 }
                 if (SetWait(c, c.routine.Current))
@@ -359,15 +312,6 @@ namespace UnityEngine
                 c.resumeFrame = inFrame && !endOfFramePhase ? Time.frameCount : Time.frameCount + 1;
                 return true;
             }
-            Coroutine inner = y as Coroutine;
-            if (inner != null)
-            {
-                if (inner.finished)
-                    return false;
-                inner.waiter = c;
-                c.wait = Coroutine.Wait.Nested;
-                return true;
-            }
             CustomYieldInstruction custom = y as CustomYieldInstruction;
             if (custom != null)
             {
@@ -385,25 +329,6 @@ namespace UnityEngine
                 if (!keep)
                     return false;
                 c.wait = Coroutine.Wait.Custom;
-                return true;
-            }
-            AsyncOperation op = y as AsyncOperation;
-            if (op != null)
-            {
-                if (op.isDone)
-                    return false;
-                c.wait = Coroutine.Wait.Async;
-                return true;
-            }
-            System.Collections.IEnumerator nested = y as System.Collections.IEnumerator;
-            if (nested != null)
-            {
-                Coroutine child = c.owner.StartCoroutineInternal(nested, null);
-                if (child == null || child.finished)
-                    return false;
-                child.waiter = c;
-                c.implicitChild = child;
-                c.wait = Coroutine.Wait.Nested;
                 return true;
             }
             c.wait = Coroutine.Wait.Frame;
@@ -443,9 +368,6 @@ namespace UnityEngine
                                 c.finished = true;
                             }
                             break;
-                        case Coroutine.Wait.Async:
-                            ready = ((AsyncOperation)c.waitObject).isDone;
-                            break;
                     }
                 }
                 if (ready && !c.finished)
@@ -461,8 +383,6 @@ namespace UnityEngine
             if (c == null || c.finished)
                 return;
             c.finished = true;
-            if (c.implicitChild != null)
-                Stop(c.implicitChild);
         }
 
         internal static void StopAll(MonoBehaviour owner)

@@ -73,11 +73,6 @@ namespace UnityEngine
             get { return transformField; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public bool activeSelf
         {
             get { return activeSelfField; }
@@ -135,11 +130,6 @@ namespace UnityEngine
                     return go;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
         }
 
         // ---- components
@@ -214,19 +204,9 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         /// <summary>Depth first over this object and its descendants; inactive ones only when asked.</summary>
@@ -246,11 +226,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> list = new List<T>();
@@ -267,19 +242,9 @@ namespace UnityEngine
                 child.gameObject.CollectInChildren(list, includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return GetComponentInParent<T>(false);
-        }
-
         public T GetComponentInParent<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return GetComponentInParent(type, false);
         }
 
         /// <summary>This object, then its parents upward; inactive ones only when asked.</summary>
@@ -298,56 +263,11 @@ namespace UnityEngine
 
         // ---- messages
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         /// <summary>Calls the method (any visibility, no parameter or one) on every script of this object.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        /// <summary>SendMessage to this object and its active descendants.</summary>
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool any = Deliver(methodName, parameter);
-            List<GameObject> all = new List<GameObject>();
-            CollectObjects(all);
-            for (int i = 1; i < all.Count; i++)
-            {
-                if (all[i].activeInHierarchy && all[i].Deliver(methodName, parameter))
-                    any = true;
-            }
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
         private bool Deliver(string methodName, object value)
@@ -415,23 +335,6 @@ namespace UnityEngine
             transformField.Detach();
             foreach (GameObject go in all)
                 go.MarkDestroyedSilently();
-        }
-
-        internal void DestroyComponent(Component c)
-        {
-            if (c.destroyed || c.destroying)
-                return;
-            c.destroying = true;
-            MonoBehaviour b = c as MonoBehaviour;
-            if (b != null)
-            {
-                b.Refresh();
-                if (b.awake)
-                    b.CallMessage("OnDestroy", null);
-                Engine.StopAll(b);
-            }
-            components.Remove(c);
-            c.destroyed = true;
         }
 
         internal void MarkDestroyedSilently()

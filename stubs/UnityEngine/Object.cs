@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Object, the base of every engine object, with the
-// engine's null rule, Instantiate (deep copy), Destroy and the object lookups. Not the real engine.
+// engine's null rule, Instantiate (deep copy) and the object lookups. Not the real engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -37,11 +37,6 @@ namespace UnityEngine
                 }
                 objectName = value;
             }
-        }
-
-        public int GetInstanceID()
-        {
-            return instanceId;
         }
 
         // ---- the null rule: a destroyed object equals null and is false as a bool.
@@ -92,62 +87,10 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Clone(original, null, false, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Clone(original, parent, false, true, position, rotation);
+            return (T)Cloner.Clone(original);
         }
 
         // ---- Destroy
-
-        /// <summary>Destroys the object at the end of the frame (of the next frame when called between
-        /// frames).</summary>
-        public static void Destroy(Object obj)
-        {
-            Destroy(obj, 0f);
-        }
-
-        /// <summary>Destroys the object at the end of the first frame that is t scaled seconds on.</summary>
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNull(obj))
-                return;
-            Engine.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj))
-                return;
-            DestroyNow(obj);
-        }
 
         /// <summary>Keeps the object's root GameObject through scene loads. As in the engine, it only
         /// works on a root object (or a component on one).</summary>
@@ -182,15 +125,6 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            if (typeof(GameObject).IsAssignableFrom(type))
-            {
-                foreach (GameObject go in Engine.objects)
-                {
-                    if (!go.destroyed && !go.IsAsset && go.activeInHierarchy)
-                        return go;
-                }
-                return null;
-            }
             foreach (Component c in Engine.LiveComponents<Component>())
             {
                 if (type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy)
@@ -209,18 +143,6 @@ namespace UnityEngine
                 go.DestroyHierarchy();
                 return;
             }
-            Component c = obj as Component;
-            if (c != null)
-            {
-                if (c is Transform)
-                {
-                    Debug.LogError("Destroying the Transform component of a GameObject is not allowed. Destroy the GameObject instead.");
-                    return;
-                }
-                c.gameObject.DestroyComponent(c);
-                return;
-            }
-            obj.destroyed = true;
         }
     }
 
@@ -230,20 +152,12 @@ namespace UnityEngine
         private static readonly Assembly engineAssembly = typeof(Object).Assembly;
         private static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, bool setPose, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original)
         {
             if (original == null)
                 throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject sourceGo = original as GameObject;
-            if (sourceGo == null && original is Component)
-                sourceGo = ((Component)original).gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            if (sourceGo == null)
-            {
-                Object plain = (Object)CloneClass(original, original.GetType(), map);
-                plain.name = original.name + "(Clone)";
-                return plain;
-            }
 
             GameObject copy;
             Engine.BeginDefer();
@@ -252,13 +166,6 @@ namespace UnityEngine
                 copy = CopyObjects(sourceGo, map);
                 CopyAllFields(sourceGo, map);
                 copy.name = sourceGo.name + "(Clone)";
-                if (parent != null)
-                    copy.transform.SetParent(parent, worldPositionStays);
-                if (setPose)
-                {
-                    copy.transform.position = position;
-                    copy.transform.rotation = rotation;
-                }
             }
             finally
             {
@@ -394,9 +301,6 @@ namespace UnityEngine
             Type t = value.GetType();
             if (t.IsPrimitive || t.IsEnum || value is string || value is Type || t == typeof(decimal))
                 return value;
-            Delegate d = value as Delegate;
-            if (d != null)
-                return RemapDelegate(d, map);
             if (t.IsValueType)
             {
                 if (t.Assembly == engineAssembly || (t.Namespace != null && t.Namespace.StartsWith("System", StringComparison.Ordinal)))
@@ -445,65 +349,6 @@ namespace UnityEngine
             }
             map[value] = copy;
             CopyFields(value, copy, t, map);
-            return copy;
-        }
-
-        /// <summary>A delegate whose target is inside the copied hierarchy (or a closure that holds such
-        /// objects) is pointed at the copy, as the engine does with the calls wired in the inspector.</summary>
-        private static Delegate RemapDelegate(Delegate d, Dictionary<object, object> map)
-        {
-            Delegate[] parts = d.GetInvocationList();
-            bool changed = false;
-            Delegate result = null;
-            foreach (Delegate part in parts)
-            {
-                Delegate next = part;
-                object target = part.Target;
-                object mapped;
-                if (target is Object && map.TryGetValue(target, out mapped))
-                {
-                    next = Delegate.CreateDelegate(part.GetType(), mapped, part.Method);
-                    changed = true;
-                }
-                else if (target != null && target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
-                {
-                    object closure = CloneClosure(target, map);
-                    if (closure != target)
-                    {
-                        next = Delegate.CreateDelegate(part.GetType(), closure, part.Method);
-                        changed = true;
-                    }
-                }
-                result = Delegate.Combine(result, next);
-            }
-            return changed ? result : d;
-        }
-
-        private static object CloneClosure(object closure, Dictionary<object, object> map)
-        {
-            object mapped;
-            if (map.TryGetValue(closure, out mapped))
-                return mapped;
-            FieldInfo[] fields = closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            bool any = false;
-            foreach (FieldInfo f in fields)
-            {
-                object v = f.GetValue(closure);
-                if (v is Object && map.ContainsKey(v))
-                    any = true;
-            }
-            if (!any)
-                return closure;
-            object copy = RuntimeHelpers.GetUninitializedObject(closure.GetType());
-            map[closure] = copy;
-            foreach (FieldInfo f in fields)
-            {
-                object v = f.GetValue(closure);
-                object m;
-                if (v is Object && map.TryGetValue(v, out m))
-                    v = m;
-                f.SetValue(copy, v);
-            }
             return copy;
         }
     }

@@ -1,17 +1,15 @@
 // Stand-in for the Unity engine (UnityEngine): Transform and RectTransform, the hierarchy and the pose
 // (local position, rotation and scale; world values computed through the parents). Not the real engine.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space
     {
-        World,
-        Self
+        World
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentField;
         internal readonly List<Transform> children = new List<Transform>();
@@ -28,18 +26,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentField; }
-            set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentField != null)
-                    t = t.parentField;
-                return t;
-            }
         }
 
         public int childCount
@@ -77,11 +63,6 @@ namespace UnityEngine
             return current;
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
-        }
-
         public void SetParent(Transform p)
         {
             SetParent(p, true);
@@ -113,34 +94,6 @@ namespace UnityEngine
                 localScaleField = p == null ? worldScale : Divide(worldScale, p.lossyScale);
             }
             gameObject.RefreshHierarchy();
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentField == null ? 0 : parentField.children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentField == null)
-                return;
-            List<Transform> list = parentField.children;
-            list.Remove(this);
-            if (index < 0)
-                index = 0;
-            if (index > list.Count)
-                index = list.Count;
-            list.Insert(index, this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
         }
 
         internal void Detach()
@@ -224,12 +177,10 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 localEulerAngles
         {
-            get { return localRotationField.eulerAngles; }
             set { localRotationField = Quaternion.Euler(value); }
         }
 
@@ -241,27 +192,10 @@ namespace UnityEngine
             set { rotation = FromRight(value); }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * new Vector3(0f, 1f, 0f); }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * new Vector3(0f, 0f, 1f); }
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
         public void Translate(Vector3 translation, Space relativeTo)
         {
             if (relativeTo == Space.World)
                 position = position + translation;
-            else
-                position = position + rotation * translation;
         }
 
         public Vector3 TransformPoint(Vector3 point)
