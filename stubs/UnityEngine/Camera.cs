@@ -5,7 +5,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         /// <summary>The first enabled camera on an active live object tagged "MainCamera"; null if none.</summary>
         public static Camera main

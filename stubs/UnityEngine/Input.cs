@@ -64,9 +64,8 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
 
-        /// <summary>Host: presses (down) or releases a key. GetKeyDown / GetKeyUp are true during the next
+        /// <summary>Host: presses (down) or releases a key. GetKeyDown is true during the next
         /// frame; GetKey while it is held.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
@@ -75,9 +74,9 @@ namespace UnityEngine
                 if (held.Add(key))
                     pressed.Add(key);
             }
-            else if (held.Remove(key))
+            else
             {
-                released.Add(key);
+                held.Remove(key);
             }
         }
 
@@ -91,11 +90,6 @@ namespace UnityEngine
             return pressed.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return released.Contains(key);
-        }
-
         /// <summary>"Horizontal": right arrow or D +1, left arrow or A -1; "Vertical": up arrow or W +1,
         /// down arrow or S -1; other axes 0.</summary>
         public static float GetAxisRaw(string axisName)
@@ -105,12 +99,6 @@ namespace UnityEngine
             if (axisName == "Vertical")
                 return Axis(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S);
             return 0f;
-        }
-
-        /// <summary>The same as GetAxisRaw (no smoothing).</summary>
-        public static float GetAxis(string axisName)
-        {
-            return GetAxisRaw(axisName);
         }
 
         private static float Axis(KeyCode plus, KeyCode plus2, KeyCode minus, KeyCode minus2)
@@ -126,14 +114,12 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             pressed.Clear();
-            released.Clear();
         }
 
         internal static void ResetState()
         {
             held.Clear();
             pressed.Clear();
-            released.Clear();
         }
     }
 }

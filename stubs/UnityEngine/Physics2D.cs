@@ -67,16 +67,6 @@ namespace UnityEngine
         {
             return !(a == b);
         }
-
-        public override bool Equals(object other)
-        {
-            return other is RaycastHit2D h && this == h;
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(collider, distance);
-        }
     }
 
     public static class Physics2D

@@ -36,8 +36,6 @@ namespace UnityEngine
                                 continue;
                             if (entry["int"] != null)
                                 values[pair.Key] = (int)entry["int"];
-                            else if (entry["float"] != null)
-                                values[pair.Key] = (float)entry["float"];
                             else if (entry["string"] != null)
                                 values[pair.Key] = (string)entry["string"];
                         }
@@ -47,31 +45,10 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             object v;
             return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-        }
-
-        public static string GetString(string key)
-        {
-            return GetString(key, string.Empty);
         }
 
         public static string GetString(string key, string defaultValue)
@@ -81,12 +58,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value)
-        {
-            Values[key] = value;
-            Save();
-        }
-
-        public static void SetFloat(string key, float value)
         {
             Values[key] = value;
             Save();
@@ -103,25 +74,13 @@ namespace UnityEngine
             return Values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-                Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
         /// <summary>Writes the file (done on every change already).</summary>
         public static void Save()
         {
             JObject root = new JObject();
             foreach (KeyValuePair<string, object> pair in Values)
             {
-                string kind = pair.Value is int ? "int" : pair.Value is float ? "float" : "string";
+                string kind = pair.Value is int ? "int" : "string";
                 root[pair.Key] = new JObject(new JProperty(kind, pair.Value));
             }
             string path = loadedFrom;

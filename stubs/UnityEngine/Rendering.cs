@@ -6,13 +6,6 @@ namespace UnityEngine
 {
     public class Shader : Object
     {
-        // A shader with that name; there are no shader programs, so any name is found.
-        public static Shader Find(string name)
-        {
-            Shader s = new Shader();
-            s.name = name;
-            return s;
-        }
     }
 
     public class Texture : Object
@@ -78,13 +71,11 @@ namespace UnityEngine
 
         public Vector2 mainTextureOffset
         {
-            get { return GetTextureOffset(MainTex); }
             set { SetTextureOffset(MainTex, value); }
         }
 
         public Vector2 mainTextureScale
         {
-            get { return GetTextureScale(MainTex); }
             set { SetTextureScale(MainTex, value); }
         }
 
@@ -93,33 +84,15 @@ namespace UnityEngine
             offsets[name] = value;
         }
 
-        private Vector2 GetTextureOffset(string name)
-        {
-            Vector2 v;
-            return offsets.TryGetValue(name, out v) ? v : Vector2.zero;
-        }
-
         private void SetTextureScale(string name, Vector2 value)
         {
             scales[name] = value;
-        }
-
-        private Vector2 GetTextureScale(string name)
-        {
-            Vector2 v;
-            return scales.TryGetValue(name, out v) ? v : new Vector2(1f, 1f);
         }
     }
 
     public class Renderer : Component
     {
         private Material shared;
-
-        public Material sharedMaterial
-        {
-            get { return shared; }
-            set { shared = value; }
-        }
 
         // This renderer's own material: on first use, a copy of the shared one (a blank one if none)
         // that then replaces it, so changes to it touch no other renderer.
@@ -136,7 +109,6 @@ namespace UnityEngine
                 }
                 return shared;
             }
-            set { shared = value; }
         }
     }
 
@@ -148,7 +120,6 @@ namespace UnityEngine
 
         public Color color
         {
-            get { return tint; }
             set { tint = value; }
         }
 

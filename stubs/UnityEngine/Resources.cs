@@ -34,11 +34,6 @@ namespace UnityEngine
             return Load(path, typeof(T)) as T;
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null)
@@ -223,11 +218,6 @@ namespace UnityEngine
         /// <summary>An engine-object field: a resource path string, or an inline object with "m_Script".</summary>
         private sealed class AssetReferenceConverter : JsonConverter
         {
-            public override bool CanWrite
-            {
-                get { return false; }
-            }
-
             public override bool CanConvert(Type objectType)
             {
                 return typeof(Object).IsAssignableFrom(objectType);

@@ -25,16 +25,10 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; }
 
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed;
-
         internal void Complete()
         {
             progress = 1f;
             isDone = true;
-            if (completed != null)
-                completed(this);
         }
     }
 }
@@ -43,8 +37,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
@@ -60,28 +53,12 @@ namespace UnityEngine.SceneManagement
         {
             get { return index - 1; }
         }
-
-        public string name
-        {
-            get { return IsValid() ? "Scene" + buildIndex : string.Empty; }
-        }
-
-        public bool isLoaded
-        {
-            get { return IsValid() && SceneManager.activeIndex == buildIndex; }
-        }
-
-        public bool IsValid()
-        {
-            return index > 0;
-        }
     }
 
     public static class SceneManager
     {
         private static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
         private static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
-        internal static int activeIndex = -1;
 
         /// <summary>Raised after a scene is built (its objects have had Awake / OnEnable).</summary>
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
@@ -90,11 +67,6 @@ namespace UnityEngine.SceneManagement
         public static void RegisterScene(int buildIndex, Action build)
         {
             builders[buildIndex] = build;
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene(activeIndex);
         }
 
         public static void LoadScene(int sceneBuildIndex)
@@ -114,7 +86,6 @@ namespace UnityEngine.SceneManagement
             }
             if (mode == LoadSceneMode.Single)
                 Engine.DestroySceneObjects();
-            activeIndex = sceneBuildIndex;
             if (build != null)
                 Engine.Build(build);
             Action<Scene, LoadSceneMode> handlers = sceneLoaded;
@@ -173,7 +144,6 @@ namespace UnityEngine.SceneManagement
         {
             builders.Clear();
             loads.Clear();
-            activeIndex = -1;
             sceneLoaded = null;
         }
     }

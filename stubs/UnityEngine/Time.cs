@@ -21,18 +21,6 @@ namespace UnityEngine
             get { return (float)timeD; }
         }
 
-        /// <summary>Unscaled seconds since the start.</summary>
-        public static float unscaledTime
-        {
-            get { return (float)unscaledTimeD; }
-        }
-
-        /// <summary>Unscaled (simulated) seconds since the start.</summary>
-        public static float realtimeSinceStartup
-        {
-            get { return (float)unscaledTimeD; }
-        }
-
         public static int frameCount { get; internal set; }
 
         public static float timeScale

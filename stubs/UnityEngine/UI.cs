@@ -17,11 +17,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            calls.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             calls.Clear();
@@ -125,7 +120,6 @@ namespace UnityEngine.UI
                 }
                 return targetGraphic == null ? GetComponent<Image>() : null;
             }
-            set { targetGraphic = value; }
         }
     }
 
@@ -140,7 +134,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return clicked; }
-            set { clicked = value; }
         }
     }
 }
