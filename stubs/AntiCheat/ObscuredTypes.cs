@@ -23,7 +23,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     }
 
     // An int kept as value XOR key, with a key per instance. default(ObscuredInt) is 0.
-    public struct ObscuredInt : IEquatable<ObscuredInt>
+    public struct ObscuredInt
     {
         private int cryptoKey;
         private int hiddenValue;
@@ -48,30 +48,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             return value.Value;
         }
-
-        public bool Equals(ObscuredInt other)
-        {
-            return Value == other.Value;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is ObscuredInt && Equals((ObscuredInt)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return Value.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return Value.ToString();
-        }
     }
 
     // A float kept as its bits XOR key, with a key per instance. default(ObscuredFloat) is 0.
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>
+    public struct ObscuredFloat
     {
         private int cryptoKey;
         private int hiddenValue;
@@ -95,26 +75,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator float(ObscuredFloat value)
         {
             return value.Value;
-        }
-
-        public bool Equals(ObscuredFloat other)
-        {
-            return Value.Equals(other.Value);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is ObscuredFloat && Equals((ObscuredFloat)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return Value.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return Value.ToString();
         }
     }
 

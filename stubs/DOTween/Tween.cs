@@ -10,8 +10,6 @@ namespace DG.Tweening
 
     public enum LogBehaviour
     {
-        Default,
-        Verbose,
         ErrorsOnly
     }
 
@@ -70,11 +68,6 @@ namespace DG.Tweening
             }
             catch (Exception e)
             {
-                if (!DOTween.useSafeMode)
-                {
-                    throw;
-                }
-
                 // Safe mode: a getter or setter that throws (its object is gone) stops the tween.
                 Debug.LogWarning("DOTween: a tween was stopped because its getter or setter threw: " + e.Message);
                 DOTween.Remove(this);
@@ -157,8 +150,6 @@ namespace DG.Tweening
     {
         private static readonly List<Tween> tweens = new List<Tween>();
 
-        internal static bool useSafeMode = true;
-
         static DOTween()
         {
             Engine.frameUpdate += Update;
@@ -167,10 +158,6 @@ namespace DG.Tweening
 
         public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
         {
-            if (useSafeMode.HasValue)
-            {
-                DOTween.useSafeMode = useSafeMode.Value;
-            }
         }
 
         // Tweens a rotation through its Euler angles, from the getter's angles to endValue, so an end
@@ -238,7 +225,6 @@ namespace DG.Tweening
             }
 
             tweens.Clear();
-            useSafeMode = true;
         }
     }
 }

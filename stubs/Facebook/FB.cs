@@ -10,8 +10,6 @@ namespace Facebook.Unity
 {
     public delegate void InitDelegate();
 
-    public delegate void HideUnityDelegate(bool isUnityShown);
-
     public static class FB
     {
         static FB()
@@ -22,7 +20,7 @@ namespace Facebook.Unity
         public static bool IsInitialized { get; private set; }
 
         // Initialises at once and calls onInitComplete.
-        public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
+        public static void Init(InitDelegate onInitComplete)
         {
             IsInitialized = true;
             if (onInitComplete != null)
@@ -36,16 +34,11 @@ namespace Facebook.Unity
             Console.WriteLine("[FB] ActivateApp");
         }
 
-        // Writes "[FB] LogAppEvent name [valueToSum=v] {key=value, ...}" to the console.
+        // Writes "[FB] LogAppEvent name {key=value, ...}" to the console.
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
         {
             StringBuilder line = new StringBuilder("[FB] LogAppEvent ");
             line.Append(logEvent);
-            if (valueToSum.HasValue)
-            {
-                line.Append(" valueToSum=").Append(valueToSum.Value.ToString(CultureInfo.InvariantCulture));
-            }
-
             if (parameters != null && parameters.Count > 0)
             {
                 line.Append(" {");

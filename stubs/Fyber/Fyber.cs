@@ -27,12 +27,8 @@ namespace FyberPlugin
 
     public class Fyber
     {
-        private string appId;
-        private string securityToken;
-
         private Fyber(string appId)
         {
-            this.appId = appId;
         }
 
         public static Fyber With(string appId)
@@ -42,7 +38,6 @@ namespace FyberPlugin
 
         public Fyber WithSecurityToken(string securityToken)
         {
-            this.securityToken = securityToken;
             return this;
         }
 
@@ -86,11 +81,8 @@ namespace FyberPlugin
 
     public class RequestError
     {
-        public string Description { get; private set; }
-
         internal RequestError(string description)
         {
-            Description = description;
         }
     }
 
@@ -109,11 +101,8 @@ namespace FyberPlugin
 
     public class VirtualCurrencyErrorResponse
     {
-        public string Message { get; private set; }
-
         internal VirtualCurrencyErrorResponse(string message)
         {
-            Message = message;
         }
     }
 
@@ -184,8 +173,6 @@ namespace FyberPlugin
 
     public class OfferWallRequester
     {
-        private bool closeOnRedirect;
-
         private OfferWallRequester()
         {
         }
@@ -197,7 +184,6 @@ namespace FyberPlugin
 
         public OfferWallRequester CloseOnRedirect(bool closeOnRedirect)
         {
-            this.closeOnRedirect = closeOnRedirect;
             return this;
         }
 

@@ -147,7 +147,6 @@ namespace OnePF
         internal const int PURCHASE_NOT_PAID = 1;
 
         private static readonly List<Purchase> owned = new List<Purchase>();
-        private static readonly Dictionary<string, string> skuMap = new Dictionary<string, string>();
         private static bool succeedNextPurchase;
 
         static OpenIAB()
@@ -163,7 +162,6 @@ namespace OnePF
 
         public static void mapSku(string sku, string storeName, string storeSku)
         {
-            skuMap[storeName + "/" + sku] = storeSku;
         }
 
         public static void init(Options options)
@@ -213,7 +211,6 @@ namespace OnePF
         private static void Clear()
         {
             owned.Clear();
-            skuMap.Clear();
             succeedNextPurchase = false;
         }
     }

@@ -95,8 +95,6 @@ namespace PathologicalGames
         // Kept for the callers; despawned copies are always kept for reuse.
         public bool cullDespawned = false;
 
-        public SpawnPool spawnPool { get; internal set; }
-
         internal readonly List<Transform> spawned = new List<Transform>();
         internal readonly List<Transform> despawned = new List<Transform>();
         internal int madeCount;
@@ -136,30 +134,14 @@ namespace PathologicalGames
     {
         private string poolNameValue = "";
 
-        [NonSerialized] private bool awake;
-
         [NonSerialized] private Dictionary<string, PrefabPool> pools;
 
         [NonSerialized] private readonly List<Transform> despawning = new List<Transform>();
 
         // The name it is registered under in PoolManager.Pools (the object's name when left empty).
-        // Setting it after the pool woke registers it again under the new name.
         public string poolName
         {
             get { return poolNameValue; }
-            set
-            {
-                if (awake)
-                {
-                    Unregister();
-                    poolNameValue = value;
-                    Register();
-                }
-                else
-                {
-                    poolNameValue = value;
-                }
-            }
         }
 
         // The prefab pools by prefab name.
@@ -178,14 +160,12 @@ namespace PathologicalGames
 
         private void Awake()
         {
-            awake = true;
             Register();
         }
 
         private void OnDestroy()
         {
             Unregister();
-            awake = false;
         }
 
         private void Register()
@@ -222,7 +202,6 @@ namespace PathologicalGames
                 return;
             }
 
-            prefabPool.spawnPool = this;
             prefabPools.Add(key, prefabPool);
             for (int i = 0; i < prefabPool.preloadAmount; i++)
             {

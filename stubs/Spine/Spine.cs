@@ -1,6 +1,6 @@
 // Stand-in for the Spine skeletal animation runtime (namespace Spine): there is no skeleton data, so an
 // AnimationState only records what is set on its tracks and raises Start; no Event or Complete comes
-// by itself, a test raises one with RaiseEvent / RaiseComplete. Not the real runtime.
+// by itself, a test raises an Event with RaiseEvent. Not the real runtime.
 using System;
 using System.Collections.Generic;
 
@@ -19,17 +19,11 @@ namespace Spine
     // One animation set on a track.
     public class TrackEntry
     {
-        public int TrackIndex { get; private set; }
-
         public Animation animation { get; private set; }
-
-        public bool Loop { get; private set; }
 
         internal TrackEntry(int trackIndex, Animation animation, bool loop)
         {
-            TrackIndex = trackIndex;
             this.animation = animation;
-            Loop = loop;
         }
     }
 
@@ -67,7 +61,9 @@ namespace Spine
 
         public event TrackEntryDelegate Start;
 
+#pragma warning disable CS0067
         public event TrackEntryDelegate Complete;
+#pragma warning restore CS0067
 
         public event TrackEntryEventDelegate Event;
 
@@ -104,17 +100,6 @@ namespace Spine
             if (Event != null)
             {
                 Event(entry, new Spine.Event(new EventData(eventName)));
-            }
-        }
-
-        // Stand-in only, for tests: raises Complete for the animation on the track as if it had
-        // played to its end. The entry stays on the track.
-        public void RaiseComplete(int trackIndex = 0)
-        {
-            TrackEntry entry = Playing(trackIndex);
-            if (Complete != null)
-            {
-                Complete(entry);
             }
         }
 
