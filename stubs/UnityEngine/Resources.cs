@@ -52,7 +52,6 @@ namespace UnityEngine
         {
             AsyncOperation op = new AsyncOperation();
             op.progress = 1f;
-            op.isDone = true;
             return op;
         }
 

@@ -21,14 +21,11 @@ namespace UnityEngine
 
         public float progress { get; internal set; }
 
-        public bool isDone { get; internal set; }
-
         public bool allowSceneActivation { get; set; }
 
         internal void Complete()
         {
             progress = 1f;
-            isDone = true;
         }
     }
 }
