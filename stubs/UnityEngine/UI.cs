@@ -106,19 +106,12 @@ namespace UnityEngine.UI
             set { isInteractable = value; }
         }
 
-        public Graphic targetGraphic { get; set; }
-
-        // The target graphic as an Image; with none set, the Image on the same object.
+        // The Image on the same object.
         public Image image
         {
             get
             {
-                Image img = targetGraphic as Image;
-                if (img != null)
-                {
-                    return img;
-                }
-                return targetGraphic == null ? GetComponent<Image>() : null;
+                return GetComponent<Image>();
             }
         }
     }
