@@ -250,9 +250,11 @@ public static class Host
         }
         InGameManager fight = UnityEngine.Object.FindObjectOfType<InGameManager>();
         if (fight != null && fight.npc != null)
+        {
             sb.Append("map: ").Append(UnityEngine.Object.FindObjectOfType<MapInfo>().name).Append('\n');
-        foreach (BaseCharacter f in fight != null && fight.npc != null ? new BaseCharacter[] { fight.player, fight.npc } : new BaseCharacter[0])
-            sb.AppendFormat(CultureInfo.InvariantCulture, "fighter: {0} {1} HP {2} KI {3} at {4:0},{5:0}\n", f.name, f.stateID, (int)f.HP, (float)f.KI, f.transform.position.x, f.transform.position.y);
+            foreach (BaseCharacter f in new BaseCharacter[] { fight.player, fight.npc })
+                sb.AppendFormat(CultureInfo.InvariantCulture, "fighter: {0} {1} HP {2} KI {3} at {4:0},{5:0}\n", f.name, f.stateID, (int)f.HP, (float)f.KI, f.transform.position.x, f.transform.position.y);
+        }
         return sb.ToString();
     }
 

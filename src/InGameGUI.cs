@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The battle HUD: the two fighters' hubs, the push button of a beam clash, the pause button
-/// (wired to OnPause) and the two skill buttons (OnSuperMove, OnUltimateMove). It shows the result when a fight ends.
+/// (wired to OnPause) and the two skill buttons (OnSuperMove, OnUltimateMove). It shows the result
+/// when a fight ends.
 /// </summary>
 public class InGameGUI : SingletonMono<InGameGUI>
 {

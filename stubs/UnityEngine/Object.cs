@@ -141,7 +141,6 @@ namespace UnityEngine
             if (go != null)
             {
                 go.DestroyHierarchy();
-                return;
             }
         }
     }
