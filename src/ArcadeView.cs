@@ -33,11 +33,11 @@ public class ArcadeView : View
         for (int n = lst.Count, i = 0; i < n; i++)
         {
 
-            // Coming-soon fighters get no list item, so the list can be shorter than the records.
-            if (ConfigDataManager.configFighter.records[i].price_type == CurrencyType.COMMING_SOON) continue;
             var item = Instantiate(characterItem);
             item.transform.SetParent(fighterListContent);
             item.transform.localScale = Vector3.one;
+            // Coming-soon fighters get a hidden item, so item i stays record i.
+            if (ConfigDataManager.configFighter.records[i].price_type == CurrencyType.COMMING_SOON) item.SetActive(false);
 
             listCharacterItem.Add(item.GetComponent<CharacterItem>());
         }

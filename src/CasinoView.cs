@@ -267,7 +267,7 @@ public class CasinoView : View
             // usable.
             isBuying = true;
             SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_START", "placement", "SpinCasino");
-            SingletonMono<AdsManager>.I.ShowVideo(AdsVideoEnd1);
+            AdsVideoEnd1(error);
         }
     }
 

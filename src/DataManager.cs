@@ -312,6 +312,8 @@ public class DataManager : SingletonMono<DataManager>
 
             flag = true;
         }
+
+        this.SaveGameData();
     }
 
     /// <summary>
@@ -569,5 +571,7 @@ public class DataManager : SingletonMono<DataManager>
 
             flag = true;
         }
+
+        this.SaveGameData();
     }
 }

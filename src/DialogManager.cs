@@ -31,10 +31,11 @@ public class DialogManager : SingletonMono<DialogManager> {
 	}
 
 	IEnumerator Start(){
-		// Initialize is deferred to the end of the first frame. A Show call before then throws,
-		// because poolDialog and viewsDictionary are still null.
+		// Initialize is deferred to the end of the first frame, unless a Show before then has
+		// already run it.
 		yield return new WaitForEndOfFrame();
-		Initialize();
+		if (viewsDictionary == null)
+			Initialize();
 	}
 
 	public static void Show(DialogIndex dialogID) {
@@ -46,6 +47,8 @@ public class DialogManager : SingletonMono<DialogManager> {
 	}
 
 	void doShow(DialogIndex dialogID, DialogParams @params) {
+		if (viewsDictionary == null)
+			Initialize();
 		// The indexer throws KeyNotFoundException for any DialogIndex not registered in
 		// Initialize, such as None.
 		Transform trans = poolDialog.Spawn(viewsDictionary[dialogID]);
@@ -118,6 +121,9 @@ public class DialogManager : SingletonMono<DialogManager> {
 		if (viewToLoads.Count > 0) {
 			activeDialog = viewToLoads[viewToLoads.Count - 1];
 			StartCoroutine("ExecuteWalkIn");
+		}
+		else {
+			activeDialog = null;
 		}
 
 		// The callback runs after the dialog below has walked back in.

@@ -82,7 +82,7 @@ public class NPCDashState : BasicState
     public void ResetDash()
     {
         _parent.animator.Play("Teleport");
-        _runStateTime = 1161f;
+        _runStateTime = 0f;
 
         isAtk = false;
         _parent.audioHandle.PlaySound(SoundIndex.TELEPORT);

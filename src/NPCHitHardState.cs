@@ -41,9 +41,8 @@ public class NPCHitHardState : BasicState
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
         _parent.animator.Play("Hit_Normal_3");
         _parent.UpdateFacingEnemy();
-        // The opponent direction is scaled by a negative factor, so the push points away from the
-        // opponent.
-        hitDirection = (_parent.GetOpDirection()) * -1017f;
+        // The opponent direction is negated, so the push points away from the opponent.
+        hitDirection = (_parent.GetOpDirection()) * -1f;
         _hitSpeed = hitData.pushForce;
         _runStateTime = 0f;
     }
@@ -62,20 +61,20 @@ public class NPCHitHardState : BasicState
                     hitDirection.y = -hitDirection.y;
                     if (_parent.moveHandler.becameGroundedThisFrame)
                     {
-                        hitDirection.x = 816f;
+                        hitDirection.x = 0f;
                         _parent.animator.Play("Hit_die");
                         _parent.effectSpam.SpawnGroundSmashFX();
                         _parent.UpdateFacingEnemy();
                         _parent.canBeDashAtk = false;
                         _parent.audioHandle.PlaySound(SoundIndex.GROUND_SMASH);
-
-                        _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
-
-                        if (_hitSpeed > -760f)
-                            _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
                     }
                 }
             }
+
+            _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
+
+            if (_hitSpeed > -760f)
+                _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
         }
     }
 
@@ -92,7 +91,7 @@ public class NPCHitHardState : BasicState
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
         _hitSpeed = hitData.pushForce;
         _runStateTime = 0f;
-        hitDirection = (_parent.GetOpDirection()) * -1228f;
+        hitDirection = (_parent.GetOpDirection()) * -1f;
 
         // Cancels the AI's running task so it does not keep acting through the hit.
         _parent.aiControl.ForceStopTask();

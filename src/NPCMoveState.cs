@@ -34,23 +34,25 @@ public class NPCMoveState : BasicState {
 			_velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * moveSpeed.y, Time.deltaTime * smoothedMovementFactor);
         }
         _parent.moveHandler.move(_velocity * Time.deltaTime);
+        UpdateAnimation();
 	}
 
     void UpdateAnimation () {
         if (Mathf.Abs(moveDirection.x) >= Mathf.Abs(moveDirection.y)) {
-            if (moveDirection.x > 608F) {
+            if (moveDirection.x > 0F) {
                 if (_parent.isFacingRight) { _parent.animator.Play("Move_Forward");SpawmMoveForwardFX(false); }
             }
         }
+        if (timeSpamFX >= 0F) timeSpamFX -= Time.deltaTime;
     }
 
     void SpawmMoveForwardFX(bool isFlip) {
         // Move effects spawn only while grounded, so airborne movement leaves no trail.
         if (!_parent.moveHandler.isGrounded) return;
-        if (timeSpamFX < -678F) {
+        if (timeSpamFX < 0F) {
             _parent.effectSpam.SpawnMoveFX(isFlip);
             // Resetting timeSpamFX after a spawn holds back repeat spawns through the check above.
-            timeSpamFX = 387F;
+            timeSpamFX = 0.1F;
         }
     }
 

@@ -64,7 +64,7 @@ public class NPCUltimateMoveState : BasicState {
 		if (!isSpawnProjectile && _runStateTime > stateData.chargeEnergyTime) { isSpawnProjectile = true; SpawnProjectile(); }
 		// While the timer is below chargeEnergyTime, this fighter can be dash-attacked. DashState
 		// checks this flag on the opponent.
-		if (_runStateTime < stateData.chargeEnergyTime) _parent.canBeDashAtk = true;
+		_parent.canBeDashAtk = _runStateTime < stateData.chargeEnergyTime;
 	}
 
 	public override void CheckNextState () {
@@ -83,10 +83,10 @@ public class NPCUltimateMoveState : BasicState {
 			// The lists are cleared after despawning so the next run does not despawn the same
 			// transforms again.
 			auraFxSpawn.Clear();
-			if (prepareFxSpawn.Count > 0) {
-				_parent.effectSpam.DespawnPrefabs(prepareFxSpawn); 
-				prepareFxSpawn.Clear();
-			}
+		}
+		if (prepareFxSpawn.Count > 0) {
+			_parent.effectSpam.DespawnPrefabs(prepareFxSpawn); 
+			prepareFxSpawn.Clear();
 		}
 		
 	}

@@ -100,7 +100,8 @@ public class PlayerUltimateMoveState : BasicState
         if (_runStateTime < stateData.chargeEnergyTime)
         {
             // The flag also acts as a once-only guard. The opponent is alerted a single time
-            // during the charge window, and after that this character can be dash-attacked.
+            // during the charge window, and after that this character can be dash-attacked until
+            // the window ends.
             if (_parent.canBeDashAtk == false)
             {
                 _parent._oppenent.AlertUltimateMove();
@@ -109,6 +110,10 @@ public class PlayerUltimateMoveState : BasicState
             }
 
            
+        }
+        else
+        {
+            _parent.canBeDashAtk = false;
         }
     }
 

@@ -249,13 +249,16 @@ public class RewardView : View {
 			DialogManager.Show(DialogIndex.MessageDialog, dialogParams);
 			return;
         }
-        // Leave this screen before the video starts.
-        ViewManager.SwitchView(ViewIndex.EmptyView);
 		SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_START", "placement", "Reborn");
 		if (!SingletonMono<AdsManager>.I.ShowVideo(OnRebornVideoEnd))
 		{
 			dialogParams.msg = "Ads not available! Please come back later!";
 			DialogManager.Show(DialogIndex.MessageDialog, dialogParams);
+		}
+		else
+		{
+			// Leave this screen once the video has started.
+			ViewManager.SwitchView(ViewIndex.EmptyView);
 		}
 	}
 

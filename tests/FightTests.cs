@@ -157,6 +157,17 @@ public class FightTests : EngineTest
         }
         Assert.Equal(wanted.Length, left.Count);
 
+        // From the player's left the AI walks forward: its move clip plays and leaves dust.
+        Npc.aiControl.ForceStopTask();
+        P.transform.position = new Vector3(250f, 40f, 0f);
+        Npc.transform.position = new Vector3(-250f, 40f, 0f);
+        Npc.aiControl.EndCurrentTask();
+        Npc.aiControl.currentTask = TaskIndex.WantToAtk;
+        Run("wait 0.3");
+        Assert.Equal(StateID.MoveStateID, Npc.stateID);
+        Assert.Equal("Move_Forward", Npc.GetComponentInChildren<SkeletonAnimation>().AnimationName);
+        Assert.Contains(Engine.FindAll(typeof(AutoDestroyFX)), fx => fx.name.StartsWith("moveFXPrefab") && fx.gameObject.activeInHierarchy);
+
         Run("key UpArrow 3"); // the player hovers: the AI follows it up
         float closest = 1000f;
         for (int i = 0; i < 450; i++, Host.Frame())
@@ -176,6 +187,13 @@ public class FightTests : EngineTest
             Run("wait 0.1");
             StateID firing = Npc.stateID;
             Assert.Equal(task == TaskIndex.WantToNormalMove ? StateID.NormalMoveStateID : StateID.UltimateMoveStateID, firing);
+            if (task == TaskIndex.WantToUltimateMove)
+            {
+                Assert.True(Npc.canBeDashAtk); // charging: open to a dash attack
+                Run("wait 1.5");
+                Assert.Equal(firing, Npc.stateID);
+                Assert.False(Npc.canBeDashAtk); // the beam is out (chargeEnergyTime 1): no longer
+            }
             Run("wait 4");
             Assert.True(P.HP < hp);
             Assert.NotEqual(firing, Npc.stateID);
@@ -199,6 +217,11 @@ public class FightTests : EngineTest
         RaiseHit(P);
         Assert.Equal(280, (int)Npc.HP);
         Assert.Equal(StateID.HitHardStateID, Npc.stateID);
+        float x = Npc.transform.position.x;
+        Npc.enabled = true; // the hit's reaction runs for a while: it pushes the NPC away
+        Run("wait 0.3");
+        Npc.enabled = false;
+        Assert.InRange(Npc.transform.position.x - x, 30f, 45f); // pushForce 250, friction 5
         Run("wait 0.5");
         Assert.Equal(55f, (float)P.KI);
         Assert.Equal(300, (int)P.HP);
@@ -231,6 +254,7 @@ public class FightTests : EngineTest
         Assert.Null(Object.FindObjectOfType<Kameha>());
         Run("wait 0.2");
         Assert.NotNull(Object.FindObjectOfType<Kameha>());
+        Assert.False(P.canBeDashAtk); // the charge window is over
         Run("wait 1");
         Assert.True(Npc.HP < 300);
         Run("wait 0.6");

@@ -12,7 +12,7 @@ public class MenuTests : EngineTest
     private static View Current { get { return Object.FindObjectOfType<ViewManager>().currentView; } }
     private static string Msg { get { return ((MessageDialog)Dialog).LBL_MSG.text; } }
 
-    // The open dialog: DialogManager.CurrentDialog() still names the last one after it hides.
+    // The open dialog.
     private static BaseDialog Dialog
     {
         get
@@ -27,12 +27,15 @@ public class MenuTests : EngineTest
         return Object.FindObjectOfType<T>();
     }
 
-    // Boots to the menu as a new process would, with the game's statics as at start.
-    private static void Boot()
+    // Boots to the menu as a new process would, with the game's statics as at start; inFirstFrame
+    // runs before the first frame, as a script's Start would.
+    private static void Boot(Action inFirstFrame = null)
     {
         typeof(MenuView).GetField("isFirstLaunch", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
         typeof(CasinoView).GetField("rewardDatas", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Host.Boot();
+        if (inFirstFrame != null)
+            inFirstFrame();
         Host.Wait(3);
     }
 
@@ -169,10 +172,12 @@ public class MenuTests : EngineTest
     public void FighterIsRememberedLockedOneOffersTheShopStageCycles()
     {
         Boot();
+        // A coming-soon fighter before the others: it shows no item, and the next item is VEGETA's.
+        ConfigDataManager.configFighter.records.Insert(1, new ConfigFighterRecord { name = "SOON", price_type = CurrencyType.COMMING_SOON });
         Data.saveData.UnlockNewCharacter("VEGETA");
         Run("MenuView.OnStartGame", "wait 1", "SelectModeView.OnGo", "wait 1", "button BTN_CHOOSE 1", "ArcadeView.OnChangeStage");
         ArcadeView arcade = (ArcadeView)Current;
-        Assert.Equal(1, Data.saveData.lastHeroChoose);
+        Assert.Equal(2, Data.saveData.lastHeroChoose);
         Assert.Equal("fighter_02", arcade.charImage.Skeleton.Skin.Name);
         Assert.Equal("SKY TEMPLE", arcade.stageName.text);
         Assert.Equal(1, SingletonMono<GameManager>.I.map);
@@ -183,12 +188,12 @@ public class MenuTests : EngineTest
         Assert.Equal("This warrior hasn't unlocked!!", ((MessageWithOptionDialog)Dialog).LBL_MSG.text);
         Run("MessageWithOptionDialog.OnOption", "wait 1");
         Assert.IsType<ShopView>(Current);
-        Assert.Equal(1, Data.saveData.lastHeroChoose);
+        Assert.Equal(2, Data.saveData.lastHeroChoose);
 
         Run("ShopView.OnBack", "wait 1", "MenuView.OnStartGame", "wait 1", "SelectModeView.OnGo", "wait 1", "ArcadeView.OnChangeStage");
         Assert.Equal("SKY TEMPLE", arcade.stageName.text); // back at the first stage, one tap goes on to the second
         Assert.Equal(1, SingletonMono<GameManager>.I.map);
-        Assert.NotEqual(Color.white, arcade.fighterListContent.GetChild(1).GetComponent<CharacterItem>().IMG_BG.color);
+        Assert.NotEqual(Color.white, arcade.fighterListContent.GetChild(2).GetComponent<CharacterItem>().IMG_BG.color);
         Assert.Equal(Color.white, arcade.fighterListContent.GetChild(0).GetComponent<CharacterItem>().IMG_BG.color);
         Assert.Empty(Engine.caughtExceptions);
     }
@@ -254,6 +259,15 @@ public class MenuTests : EngineTest
         Host.Wait(6.5f);
         Run("MessageDialog.OnOK");
 
+        // A watched ad (which the ad stand-in never fills) gives one spin, and the buttons come back.
+        typeof(CasinoView).GetMethod("AdsVideoEnd", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(casino, new object[] { AdsManager.AdsVideoEndError.None });
+        Assert.False(casino.BuyButton.interactable);
+        Host.Wait(6.5f);
+        Assert.StartsWith("Congratulations! You get ", Msg);
+        Assert.Equal(1, Data.saveData.rewardVideoView);
+        Assert.True(casino.BuyButton.interactable);
+        Run("MessageDialog.OnOK");
+
         casino.GetCasinoReward(CasinoRewardType.FIGHTER, 1);
         Assert.Equal("Congratulations! You unlock TORAKA!!", Msg);
         Assert.True(Data.IsUnlockCharacter("TORAKA"));
@@ -290,6 +304,14 @@ public class MenuTests : EngineTest
         Run("ShopView.OnBack", "wait 1");
         Assert.IsType<MenuView>(Current);
         Assert.Empty(Engine.caughtExceptions);
+
+        // The fifth watched ad (which the ad stand-in never fills) unlocks FUTURE 17, kept after a restart.
+        Data.saveData.totalAdsWatched = 4;
+        Data.ViewRewaredAds();
+        Assert.Equal("You have unlocked a new warrior through view Ads!!", Msg);
+        Restart();
+        Boot();
+        Assert.True(Data.IsUnlockCharacter("FUTURE 17"));
     }
 
     [Fact]
@@ -331,8 +353,9 @@ public class MenuTests : EngineTest
     [Fact]
     public void DialogShownOverAnotherReturnsToItWhenHidden()
     {
-        Boot();
-        Run("MenuView.OnDailyLoginReward");
+        Boot(() => DialogManager.Show(DialogIndex.MessageDialog, new MessageDialogParams { msg = "first frame" }));
+        Assert.Equal("first frame", Msg);
+        Run("MessageDialog.OnOK", "MenuView.OnDailyLoginReward");
         BaseDialog login = Dialog;
         Run("key Escape 0.1");
         Assert.IsType<ExitGameDialog>(Dialog);
@@ -341,7 +364,7 @@ public class MenuTests : EngineTest
         Assert.Same(login, Dialog);
         Assert.True(login.gameObject.activeInHierarchy);
         Run("MessageDialog.OnOK");
-        Assert.Null(Dialog);
+        Assert.Null(DialogManager.CurrentDialog());
         Assert.Empty(Engine.caughtExceptions);
     }
 }

@@ -12,7 +12,7 @@ public class StoreTests : EngineTest, IDisposable
 
     private static DataManager Data { get { return SingletonMono<DataManager>.I; } }
 
-    // The open dialog (DialogManager keeps the last one hidden as current).
+    // The open dialog.
     private static BaseDialog Shown()
     {
         BaseDialog d = DialogManager.CurrentDialog();
