@@ -34,7 +34,7 @@ public class CounterState2 : BasicState {
     public override void ReloadState ([System.Runtime.InteropServices.Optional] ReloadStateParam reloadData) {
         // The timer restarts here, so projectile times and counterTime count from the trigger.
         counterActive = true;
-        _runStateTime = 115F;
+        _runStateTime = 0F;
         _parent.animator.Play("Push");
         _parent.ghostEffect.StopGhostFx();
 
@@ -61,7 +61,6 @@ public class CounterState2 : BasicState {
 		for (int i = 0 ; i < prepareFxLenght ; i ++) _parent.effectSpam.AddNewPrefab(stateData.particleFx[i].prefab , stateData.particleFx[i].numSpamCreate);
 
 		int effectLenght = stateData.effectPrefabs.Length;
-		if (effectLenght == 0) return;
 		for (int i = 0 ; i < effectLenght ; i ++) _parent.effectSpam.AddNewPrefab(stateData.effectPrefabs[i].prefab , stateData.effectPrefabs[i].numSpamCreate);
 
 		int prjLenght = stateData.projectile.Length;
@@ -81,6 +80,7 @@ public class CounterState2 : BasicState {
 	
 
 	public override void ExcuseState () {
+		_runStateTime += Time.deltaTime;
 		if (!counterActive) return;
 
 		int projectileMaxLenght  = stateData.projectile.Length;

@@ -147,6 +147,7 @@ public class Kameha : BaseSkill
 		tempCoord.x = localScale.x;
 		midPointSprRenderer.material.mainTextureScale = tempCoord;
 		offset.x = Time.time * -5f;
+		midPointSprRenderer.material.mainTextureOffset = offset;
 		damageDecay = 0f;
 		// The opponent has pushed the beam back past its caps.
 		if (nowWidth < startPointWidth + endPointWidth)

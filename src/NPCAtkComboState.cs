@@ -71,7 +71,7 @@ public class NPCAtkComboState : BasicState
                 _parent.moveHandler.moveATK(_newVel);
 
                 // Speed decays by friction each frame until it reaches the floor value.
-                if (_atkSpeed > -1425f)
+                if (_atkSpeed > 0f)
                     _atkSpeed -= stateData.friction * Time.deltaTime;
             }
         }

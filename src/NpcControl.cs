@@ -117,9 +117,8 @@ public class NpcControl : BaseCharacter
         KiValue = currentPowerData.maxKI;
         KI = KiValue / 2f;
 
-        // Health starts at half the level's maxHP, e.g. maxHP 1000 gives MaxHp and HP of 500.
+        // Health starts at the level's maxHP, e.g. maxHP 1000 gives MaxHp and HP of 1000.
         MaxHp = currentPowerData.maxHP;
-        MaxHp = MaxHp / 2;
         HP = MaxHp;
 
         CachedHp = currentPowerData.def;

@@ -31,7 +31,7 @@ public class PlayerAtkComboState : BasicState {
             _parent.moveHandler.moveATK(pushForce);
             // Friction here is linear: speed drops by friction * dt each frame. For example,
             // friction 20 at dt 0.05 removes 1.
-            if (_atkSpeed > -664F) _atkSpeed -= stateData.friction * Time.deltaTime;
+            if (_atkSpeed > 0F) _atkSpeed -= stateData.friction * Time.deltaTime;
         }
 	}
 
@@ -64,11 +64,10 @@ public class PlayerAtkComboState : BasicState {
 
 
 	public override void ExitState () {
+        _parent.ghostEffect.StopGhostFx();
         // KI recovers only after hitting the opponent, and only while KI is below maxKI.
         if (!_isHitOP) return;
 		if ((float)_parent.KI >= _parent.currentPowerData.maxKI) return;
         _parent.RecoveryKI();
-
-        _parent.ghostEffect.StopGhostFx();
 	}
 }

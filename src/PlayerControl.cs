@@ -124,7 +124,6 @@ public class PlayerControl : BaseCharacter
         KiValue = currentPowerData.maxKI;
         KI = GameManager.I.BoostKi ? (float)KiValue / 1f : (float)KiValue / 2f;
         MaxHp = (ObscuredInt)(int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1f));
-        MaxHp /= 2;
         HP = MaxHp;
         if (GameManager.I.gameMode == GameMode.SURVIVAL && GameManager.I.currentHP > 0)
         {

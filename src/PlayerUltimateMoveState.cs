@@ -203,10 +203,11 @@ public class PlayerUltimateMoveState : BasicState
             // Mặc định phía trước goku
             _tempPrepare.right = atkDirection;
         }
-        while (stateData.prepareFx[_index].isAutoDestroy);
+        while (false);
 
-        // Only the last spawned instance is tracked for despawning.
-        prepareFxSpawn.Add(_tempPrepare);
+        // Auto-destroying effects go back to the pool by themselves, so only the others are tracked.
+        if (!stateData.prepareFx[_index].isAutoDestroy)
+            prepareFxSpawn.Add(_tempPrepare);
     }
 
     // Spawn Hiệu Ứng Dồn Lực
@@ -224,9 +225,10 @@ public class PlayerUltimateMoveState : BasicState
             // Mặc định phía trước goku
             _tempAura.right = atkDirection;
         }
-        while (stateData.auraFx[_index].isAutoDestroy);
+        while (false);
 
-        auraFxSpawn.Add(_tempAura);
+        if (!stateData.auraFx[_index].isAutoDestroy)
+            auraFxSpawn.Add(_tempAura);
     }
 
 

@@ -81,7 +81,7 @@ public class FightTests : EngineTest
     public void BattleStartsWithBothFightersOnTheHubs()
     {
         StartFight(1);
-        Assert.Contains("\nfighter: Player_ROOKIE IdleStateID HP 300 KI 50 at -250,40\nfighter: NPC_", Host.Screen());
+        Assert.Contains("\nfighter: Player_ROOKIE IdleStateID HP 600 KI 50 at -250,40\nfighter: NPC_", Host.Screen());
         Assert.Same(Npc, P._oppenent);
         Assert.Same(P, Npc._oppenent);
         InGameGUI gui = Object.FindObjectOfType<InGameGUI>();
@@ -108,16 +108,19 @@ public class FightTests : EngineTest
         Run("wait 0.1");
         Assert.Equal(StateID.IdleStateID, P.stateID);
 
+        P.currentPowerData.atkData[0].friction = 4000f; // the lunge stops within moveTime, it does not turn back
+        x = P.transform.position.x;
         Run("key J 0.1");
         Assert.Equal(StateID.AtkComboStateID, P.stateID);
         Run("wait 0.5");
         Assert.Equal(StateID.IdleStateID, P.stateID);
+        Assert.True(P.transform.position.x > x);
 
         Run("key K 0.1");
         Assert.Equal(StateID.NormalMoveStateID, P.stateID);
         Assert.Equal(40f, (float)P.KI);
         Run("wait 1.2");
-        Assert.Equal(285, (int)Npc.HP);
+        Assert.Equal(585, (int)Npc.HP);
         Assert.Equal(StateID.IdleStateID, P.stateID);
 
         Run("key I 0.2");
@@ -209,13 +212,13 @@ public class FightTests : EngineTest
         Run("key J 0.1");
         RaiseHit(P); // out of reach: its own hitbox must not count
         Assert.True(P.transform.Find("BODY/ATK_COLLIDER").gameObject.activeSelf);
-        Assert.Equal(300, (int)Npc.HP);
+        Assert.Equal(600, (int)Npc.HP);
         Run("wait 0.5");
 
         Npc.transform.position = P.transform.position + new Vector3(120f, 0f, 0f);
         Run("key J 0.1");
         RaiseHit(P);
-        Assert.Equal(280, (int)Npc.HP);
+        Assert.Equal(580, (int)Npc.HP);
         Assert.Equal(StateID.HitHardStateID, Npc.stateID);
         float x = Npc.transform.position.x;
         Npc.enabled = true; // the hit's reaction runs for a while: it pushes the NPC away
@@ -224,7 +227,7 @@ public class FightTests : EngineTest
         Assert.InRange(Npc.transform.position.x - x, 30f, 45f); // pushForce 250, friction 5
         Run("wait 0.5");
         Assert.Equal(55f, (float)P.KI);
-        Assert.Equal(300, (int)P.HP);
+        Assert.Equal(600, (int)P.HP);
 
         Npc.transform.position += new Vector3(200f, 0f, 0f); // still reeling: the teleport reaches it
         Run("key Space 0.1", "wait 0.3");
@@ -256,12 +259,12 @@ public class FightTests : EngineTest
         Assert.NotNull(Object.FindObjectOfType<Kameha>());
         Assert.False(P.canBeDashAtk); // the charge window is over
         Run("wait 1");
-        Assert.True(Npc.HP < 300);
+        Assert.True(Npc.HP < 600);
         Run("wait 0.6");
         Assert.Equal(StateID.UltimateMoveStateID, P.stateID);
         Run("wait 0.3"); // past endTime (3)
         Assert.Equal(StateID.IdleStateID, P.stateID);
-        Assert.Equal(200, (int)Npc.HP); // five ticks of 8, then 60
+        Assert.Equal(500, (int)Npc.HP); // five ticks of 8, then 60
         Assert.Empty(Engine.caughtExceptions);
     }
 
@@ -278,7 +281,7 @@ public class FightTests : EngineTest
         Npc.transform.position = P.transform.position + new Vector3(120f, 0f, 0f);
         Run("InGameGUI.OnSuperMove", "wait 0.3");
         RaiseHit(P);
-        Assert.Equal(290, (int)Npc.HP);
+        Assert.Equal(590, (int)Npc.HP);
         Run("wait 0.4"); // past moveTime: the hit holds the strike
         Assert.Equal(StateID.SuperMoveStateID, P.stateID);
         Run("wait 0.2"); // past endAtkTime (0.5) from the hit
@@ -354,7 +357,7 @@ public class FightTests : EngineTest
         Data.AddDiamond(5);
         Run("MessageDialog.OnOK", "RewardView.OnRebornDiamond");
         Assert.Equal(0, Data.diamond);
-        Assert.Equal(150, (int)P.HP);
+        Assert.Equal(300, (int)P.HP);
         Assert.Equal(StateID.IdleStateID, P.stateID);
         Assert.Equal(ViewIndex.EmptyView, Current.viewID);
 
@@ -364,7 +367,7 @@ public class FightTests : EngineTest
         Run("RewardView.OnReplay");
         NextFight(old);
         Assert.Equal(foe, Game.npc);
-        Assert.Equal(300, (int)P.HP);
+        Assert.Equal(600, (int)P.HP);
 
         Lose();
         Run("RewardView.OnMainMenu", "wait 3");
@@ -406,10 +409,10 @@ public class FightTests : EngineTest
         Run("InGameGUI.OnPause", "PauseView.OnExit", "wait 3");
         Go(3); // no booster dialog, and the boosted fight before must not carry over
         Assert.Equal(1, Data.saveData.boostHp);
-        Assert.Equal(300, (int)P.HP);
+        Assert.Equal(600, (int)P.HP);
         Run("key K 0.1", "wait 1.2");
         Assert.Equal(StateID.HitNormalStateID, Npc.stateID);
-        Assert.Equal(300, (int)Npc.HP);
+        Assert.Equal(600, (int)Npc.HP);
         Assert.Equal(40f, (float)P.KI);
         Assert.Empty(Engine.caughtExceptions);
     }
@@ -448,11 +451,11 @@ public class FightTests : EngineTest
             Run("BoosterDialog.AdsBoost 0", "BoosterDialog.AdsBoost 1", "BoosterDialog.AdsBoost 2");
         });
         Assert.Equal(0, Data.saveData.boostPower + Data.saveData.boostHp + Data.saveData.boostKi);
-        Assert.Equal(450, (int)P.HP);
+        Assert.Equal(900, (int)P.HP);
         Assert.Equal(100f, (float)P.KI);
         Npc.enabled = false;
         Run("key K 0.1", "wait 1.2");
-        Assert.Equal(280, (int)Npc.HP); // 15 * 1.3, rounded
+        Assert.Equal(580, (int)Npc.HP); // 15 * 1.3, rounded
         Assert.Empty(Engine.caughtExceptions);
     }
 }
