@@ -22,7 +22,7 @@ public class BaseCharacter : MonoBehaviour
 	protected CharacterInfo[] PowerDataList;
 	protected int PowerLevel;
 
-	protected Transform AuraTransform;
+	protected Transform BodyTransform;
 	protected Transform SpawnTransform;
 	[HideInInspector]
 	public Transform _trans;
@@ -46,8 +46,8 @@ public class BaseCharacter : MonoBehaviour
 	protected ObscuredInt MaxHp;
 	private ObscuredInt _hp;
 	private ObscuredFloat _ki = (ObscuredFloat)0f;
-	protected ObscuredFloat KiValue;
-	protected ObscuredInt CachedHp;
+	protected ObscuredFloat MaxKi;
+	protected ObscuredInt Defense;
 	protected HitDataIndexName currentHitDataIndex;
 	
 	public CharacterInfo previousPowerData

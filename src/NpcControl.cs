@@ -44,7 +44,7 @@ public class NpcControl : BaseCharacter
     public override void StartFight()
     {
         ChangeState(idleState);
-        effectSpam.SetBodySize(AuraTransform.GetComponent<BoxCollider2D>().size);
+        effectSpam.SetBodySize(BodyTransform.GetComponent<BoxCollider2D>().size);
     }
 
     private void OnGetHitNormal(HitData hit, Vector3 position)
@@ -114,14 +114,14 @@ public class NpcControl : BaseCharacter
         ChangeSkin(currentPowerData.animatorController);
 
         // The bout starts with half of the level's KI, e.g. maxKI 100 gives KI 50.
-        KiValue = currentPowerData.maxKI;
-        KI = KiValue / 2f;
+        MaxKi = currentPowerData.maxKI;
+        KI = MaxKi / 2f;
 
         // Health starts at the level's maxHP, e.g. maxHP 1000 gives MaxHp and HP of 1000.
         MaxHp = currentPowerData.maxHP;
         HP = MaxHp;
 
-        CachedHp = currentPowerData.def;
+        Defense = currentPowerData.def;
 
         LoadStateData();
     }
@@ -138,7 +138,7 @@ public class NpcControl : BaseCharacter
                 ChangeSkin(currentPowerData.animatorController);
             }
 
-            KiValue = currentPowerData.maxKI;
+            MaxKi = currentPowerData.maxKI;
             KI = KI;
 
             MaxHp = currentPowerData.maxHP;
@@ -146,7 +146,7 @@ public class NpcControl : BaseCharacter
             // 400.
             HP += (MaxHp - previousPowerData.maxHP);
 
-            CachedHp = currentPowerData.def;
+            Defense = currentPowerData.def;
 
             LoadStateData();
 
@@ -180,7 +180,7 @@ public class NpcControl : BaseCharacter
         if (objetPos.x > _trans.position.x)
         {
             isFacingRight = true;
-            AuraTransform.localScale = new Vector3(1f, 1f, 1f);
+            BodyTransform.localScale = new Vector3(1f, 1f, 1f);
             // On the ground the body is only flipped by the x scale; in the air it also turns to
             // point at the opponent.
             if (moveHandler.isGrounded)
@@ -196,7 +196,7 @@ public class NpcControl : BaseCharacter
         else
         {
             isFacingRight = false;
-            AuraTransform.localScale = new Vector3(-1f, 1f, 1f);
+            BodyTransform.localScale = new Vector3(-1f, 1f, 1f);
             if (moveHandler.isGrounded)
             {
                 direction = Vector3.right;
@@ -210,7 +210,7 @@ public class NpcControl : BaseCharacter
             }
         }
 
-        AuraTransform.right = direction;
+        BodyTransform.right = direction;
     }
 
     
@@ -223,23 +223,23 @@ public class NpcControl : BaseCharacter
         Vector3 objetPos = _oppenent._trans.position;
         if (objetPos.x > _trans.position.x)
         {
-            AuraTransform.localScale = new Vector3(1f, 1f, 1f);
+            BodyTransform.localScale = new Vector3(1f, 1f, 1f);
             direction = _oppenent._trans.position - _trans.position;
         }
         else
         {
-            AuraTransform.localScale = new Vector3(-1f, 1f,1f);
+            BodyTransform.localScale = new Vector3(-1f, 1f,1f);
             direction = _trans.position - _oppenent._trans.position;
         }
 
         direction.Normalize();
 
-        AuraTransform.right = direction;
+        BodyTransform.right = direction;
     }
 
     public void StopFacingEnemy()
     {
-        AuraTransform.right = Vector3.right;
+        BodyTransform.right = Vector3.right;
     }
 
     /// <summary>
@@ -414,8 +414,8 @@ public class NpcControl : BaseCharacter
 
     public bool IsMaxKi()
     {
-        // An exact float comparison: true only when KI equals KiValue precisely.
-        return (float)KI == (float)KiValue;
+        // An exact float comparison: true only when KI equals MaxKi precisely.
+        return (float)KI == (float)MaxKi;
     }
 
     public override void OnPause()
@@ -432,11 +432,11 @@ public class NpcControl : BaseCharacter
     {
         gameObject.name = "NPC_" + currentPowerData.fighterName;
         _trans = transform;
-        AuraTransform = _trans.Find("BODY");
+        BodyTransform = _trans.Find("BODY");
         SpawnTransform = new GameObject().transform;
         // As a child of the body, spawn offsets follow its flip and rotation;
         // CalculatorSpawnPosition turns a local offset into a world position.
-        SpawnTransform.SetParent(AuraTransform);
+        SpawnTransform.SetParent(BodyTransform);
         SpawnTransform.localPosition = Vector3.zero;
         SpawnTransform.localScale = Vector3.one;
 
@@ -451,14 +451,14 @@ public class NpcControl : BaseCharacter
 
         moveHandler = GetComponent<FighterMoveController2D>();
 
-        var sprite = AuraTransform.Find("SPRITE");
+        var sprite = BodyTransform.Find("SPRITE");
         sprite.transform.localScale = new Vector3(15f, 15f, 1f);
 
         // nguoc lại
-        Vector3 scale = AuraTransform.localScale;
+        Vector3 scale = BodyTransform.localScale;
         // Keeps only the sign of the x and y scale, e.g. -3 becomes -1, so facing starts at plus
         // or minus one.
-        AuraTransform.localScale = new Vector3(scale.x / Mathf.Abs(scale.x) * 1f, scale.y / Mathf.Abs(scale.y) * 1f, scale.z);
+        BodyTransform.localScale = new Vector3(scale.x / Mathf.Abs(scale.x) * 1f, scale.y / Mathf.Abs(scale.y) * 1f, scale.z);
     }
 
     /// <summary>

@@ -38,9 +38,9 @@ public class PlayerControl : BaseCharacter
     {
         base.gameObject.name = "Player_" + currentPowerData.fighterName;
         _trans = base.transform;
-        AuraTransform = _trans.Find("BODY");
+        BodyTransform = _trans.Find("BODY");
         GameObject gameObject = new GameObject();
-        gameObject.transform.SetParent(AuraTransform);
+        gameObject.transform.SetParent(BodyTransform);
         gameObject.transform.localPosition = Vector3.zero;
         gameObject.transform.localScale = Vector3.one;
         SpawnTransform = gameObject.transform;
@@ -52,9 +52,9 @@ public class PlayerControl : BaseCharacter
         animator = GetComponent<SpineAnimator>();
         moveHandler = GetComponent<FighterMoveController2D>();
         inputCtr = new InputManager();
-        AuraTransform.Find("SPRITE").localScale=new Vector3(15,15,1);
-        var curScale = AuraTransform.localScale;
-        AuraTransform.localScale=new Vector3(curScale.x/Mathf.Abs(curScale.x)*1, curScale.y/Mathf.Abs(curScale.y)*1, curScale.z);
+        BodyTransform.Find("SPRITE").localScale=new Vector3(15,15,1);
+        var curScale = BodyTransform.localScale;
+        BodyTransform.localScale=new Vector3(curScale.x/Mathf.Abs(curScale.x)*1, curScale.y/Mathf.Abs(curScale.y)*1, curScale.z);
     }
 
     public override void InitFighter(CharacterInfo[] _lvPowerInfo)
@@ -69,7 +69,7 @@ public class PlayerControl : BaseCharacter
     public override void StartFight()
     {
         ChangeState(idleState);
-        effectSpam.SetBodySize(AuraTransform.GetComponent<BoxCollider2D>().size);
+        effectSpam.SetBodySize(BodyTransform.GetComponent<BoxCollider2D>().size);
     }
 
     private void InitState()
@@ -121,15 +121,15 @@ public class PlayerControl : BaseCharacter
     public void LoadLevelPower()
     {
         ChangeAnimation(currentPowerData.animatorController);
-        KiValue = currentPowerData.maxKI;
-        KI = GameManager.I.BoostKi ? (float)KiValue / 1f : (float)KiValue / 2f;
+        MaxKi = currentPowerData.maxKI;
+        KI = GameManager.I.BoostKi ? (float)MaxKi / 1f : (float)MaxKi / 2f;
         MaxHp = (ObscuredInt)(int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1f));
         HP = MaxHp;
         if (GameManager.I.gameMode == GameMode.SURVIVAL && GameManager.I.currentHP > 0)
         {
             HP = GameManager.I.currentHP * (GameManager.I.BoostHp ? 2 : 1);
         }
-        CachedHp = currentPowerData.def;
+        Defense = currentPowerData.def;
         LoadState();
     }
 
@@ -142,10 +142,10 @@ public class PlayerControl : BaseCharacter
             {
                 ChangeAnimation(currentPowerData.animatorController);
             }
-            KiValue=currentPowerData.maxKI;
+            MaxKi=currentPowerData.maxKI;
             MaxHp=(ObscuredInt)(int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1f));
             HP=(ObscuredInt)((int)HP + ((int)MaxHp - (int)(previousPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1f))));
-            CachedHp=currentPowerData.def;
+            Defense=currentPowerData.def;
             LoadState();
             audioHandle.LoadAudio(currentPowerData.soundData);
         }
@@ -176,26 +176,26 @@ public class PlayerControl : BaseCharacter
         if (_oppenent._trans.position.x > _trans.position.x)
         {
             isFacingRight = true;
-            AuraTransform.localScale=new Vector3(1f,1f,1f);
+            BodyTransform.localScale=new Vector3(1f,1f,1f);
             var newRight = Vector3.right;
             if (!moveHandler.isGrounded)
             {
                 newRight = _oppenent._trans.position - _trans.position;
                 newRight.Normalize();
             }
-            AuraTransform.right = newRight;
+            BodyTransform.right = newRight;
         }
         else
         {
             isFacingRight = false;
-            AuraTransform.localScale=new Vector3(-1f,1f,1f);
+            BodyTransform.localScale=new Vector3(-1f,1f,1f);
             var newRight = Vector3.right;
             if (!moveHandler.isGrounded)
             {
                 newRight = _trans.position - _oppenent._trans.position;
                 newRight.Normalize();
             }
-            AuraTransform.right = newRight;
+            BodyTransform.right = newRight;
         }
     }
 
@@ -204,21 +204,21 @@ public class PlayerControl : BaseCharacter
         Vector3 newRight;
         if (_oppenent._trans.position.x > _trans.position.x)
         {
-            AuraTransform.localScale=new Vector3(1f,1f,1f);
+            BodyTransform.localScale=new Vector3(1f,1f,1f);
             newRight = _oppenent._trans.position - _trans.position;
         }
         else
         {
-            AuraTransform.localScale=new Vector3(-1f,1f,1f);
+            BodyTransform.localScale=new Vector3(-1f,1f,1f);
             newRight = _trans.position - _oppenent._trans.position;
         }
         newRight.Normalize();
-        AuraTransform.right = newRight;
+        BodyTransform.right = newRight;
     }
 
     public void StopFacingEnemy()
     {
-        AuraTransform.right = Vector3.right;
+        BodyTransform.right = Vector3.right;
     }
 
     public void RecoveryKI()
