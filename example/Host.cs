@@ -1,4 +1,4 @@
-// The host: registers the scenes and prefabs, runs the frames and carries out the commands of DESIGN.md.
+// The host: registers the scenes and prefabs, runs the frames and carries out the commands of README.md.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -61,7 +61,7 @@ public class NPCHitNormalState : BasicState
     }
     public override void ExitState()
     {
-        // Restores sprite sorting order to 1, matching HitState2's exit.
+        // Restores sprite sorting order to 1, matching NPCHitHardState's exit.
         _parent.ghostEffect.SetSprSortingOrder(1);
     }
 }

@@ -58,7 +58,7 @@ public class PlayerHitNormalState : BasicState
             // Giảm tốc
             if (_hitSpeed > 0f)
             {
-                // Uses the same decay as HitState: the speed loses friction * speed * deltaTime
+                // Uses the same decay as PlayerHitHardState: the speed loses friction * speed * deltaTime
                 // each frame.
                 _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
             }

@@ -82,7 +82,7 @@ public class GameManagerTests : EngineTest
         game.gameMode = GameMode.SURVIVAL;
         game.gameDifficult = GameDifficult.MEDIUM;
         game.ResetNewMatch();
-        int baseReward = ConfigDataManager.configGameMode.GetRecord(1 * 4 + 2).reward;
+        int baseReward = ConfigDataManager.configGameMode.GetRecord((int)GameDifficult.MEDIUM * 4 + (int)GameMode.SURVIVAL).reward;
 
         var expected = new[] { 0, baseReward / 2, baseReward * 2, baseReward * 4, baseReward * 6 };
         for (int defeats = 0; defeats <= 4; defeats++)
@@ -92,6 +92,6 @@ public class GameManagerTests : EngineTest
         }
 
         game.gameMode = GameMode.VERSUS;
-        Assert.Equal(ConfigDataManager.configGameMode.GetRecord(1 * 4 + 1).reward, game.GetZenieReward());
+        Assert.Equal(ConfigDataManager.configGameMode.GetRecord((int)GameDifficult.MEDIUM * 4 + (int)GameMode.VERSUS).reward, game.GetZenieReward());
     }
 }

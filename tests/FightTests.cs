@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The fight jobs (issue 4), each driven through the example host's commands.</summary>
+/// <summary>The fight jobs, each driven through the example host's commands.</summary>
 public class FightTests : EngineTest
 {
     private static DataManager Data { get { return SingletonMono<DataManager>.I; } }
@@ -40,7 +40,7 @@ public class FightTests : EngineTest
         for (int i = 0; i < difficulty; i++)
             Run("SelectModeView.OnDifficultChange");
         Run("SelectModeView.OnSelectMode " + mode, "SelectModeView.OnGo", "wait 2", "ArcadeView.OnFight", "wait 1");
-        if (mode != 3)
+        if (mode != (int)GameMode.TRANING)
         {
             if (inDialog != null)
                 inDialog();
@@ -88,7 +88,7 @@ public class FightTests : EngineTest
         Assert.Equal(1f, gui.p1Hub.IMG_HP.fillAmount);
         Assert.Equal(1f, gui.p2Hub.IMG_HP.fillAmount);
         Assert.Equal("50%", gui.p1Hub.TXT_KI.text);
-        Assert.Equal((int)(float)Npc.KI + "%", gui.p2Hub.TXT_KI.text);
+        Assert.Equal((int)Npc.KI + "%", gui.p2Hub.TXT_KI.text);
         object record = typeof(AIControl).GetField("configAIRecord", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Npc.aiControl);
         Assert.Same(ConfigDataManager.configAI.GetRecord(Game.GetEnemyAILevel()), record);
         Host.Wait(0.5f);

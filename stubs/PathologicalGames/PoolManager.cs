@@ -340,7 +340,7 @@ namespace PathologicalGames
 
         private Transform MakeCopy(PrefabPool prefabPool)
         {
-            GameObject copy = (GameObject)Instantiate(prefabPool.prefab.gameObject);
+            GameObject copy = Instantiate(prefabPool.prefab.gameObject);
             prefabPool.madeCount++;
             copy.name = prefabPool.prefab.name + prefabPool.madeCount.ToString("000");
             copy.transform.SetParent(transform, true);

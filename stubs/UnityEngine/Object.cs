@@ -238,7 +238,7 @@ namespace UnityEngine
                 {
                     if (f.IsNotSerialized || f.IsLiteral)
                         continue;
-                    if (t.Assembly == engineAssembly ? true : IsSerializedField(f))
+                    if (t.Assembly == engineAssembly || IsSerializedField(f))
                         list.Add(f);
                 }
             }
