@@ -93,7 +93,7 @@ public class AIControl : MonoBehaviour {
             }
             else if (currentTask == TaskIndex.WantToAtk)
             {
-                if (distance < (float)configAIRecord.melee_range)
+                if (distance < configAIRecord.melee_range)
                 {
                     waitState = WaitForNextAction(_npc.atkComboState[0], configAIRecord.action_delay);
                     StartCoroutine(waitState);
@@ -105,7 +105,7 @@ public class AIControl : MonoBehaviour {
             }
             else if (currentTask == TaskIndex.WantToStrongAtk)
             {
-                if (distance < (float)configAIRecord.strong_atk_range)
+                if (distance < configAIRecord.strong_atk_range)
                 {
                     waitState = WaitForNextAction(_npc.superMoveState, configAIRecord.action_delay);
                     StartCoroutine(waitState);
@@ -117,7 +117,7 @@ public class AIControl : MonoBehaviour {
             }
             else if (currentTask == TaskIndex.WantToCounter)
             {
-                if (distance < (float)configAIRecord.melee_range)
+                if (distance < configAIRecord.melee_range)
                 {
                     waitState = WaitForNextAction(_npc.counterState, configAIRecord.action_delay);
                     StartCoroutine(waitState);
@@ -171,7 +171,7 @@ public class AIControl : MonoBehaviour {
 
         // Only away from melee range: ki below 30 always charges, and ki below 100 charges by
         // roll.
-        if (distance > (float)configAIRecord.melee_range)
+        if (distance > configAIRecord.melee_range)
         {
             if (_npc.KI < 30)
             {
@@ -195,7 +195,7 @@ public class AIControl : MonoBehaviour {
         {
             SetTask(ChooseMeleeTask());
         }
-        else if (distance > (float)configAIRecord.melee_range)
+        else if (distance > configAIRecord.melee_range)
         {
             if (WillActive(configAIRecord.normal_skill_rate))
             {
@@ -311,27 +311,27 @@ public class AIControl : MonoBehaviour {
         }
 
         var distance = GetDinstance();
-        if (isEnemyAtkAlert && distance < (float)configAIRecord.defend_move_range
+        if (isEnemyAtkAlert && distance < configAIRecord.defend_move_range
             && WillActive(configAIRecord.counter_atk_rate))
         {
             _npc.blockState.SetBlockTime(1f);
             ChangeState(_npc.blockState);
             return;
         }
-        if (isEnemyAlertUltimate && distance < (float)configAIRecord.defend_move_range
+        if (isEnemyAlertUltimate && distance < configAIRecord.defend_move_range
             && WillActive(configAIRecord.counter_strong_atk_rate))
         {
             SetNewCuteTask(TaskIndex.WantToAtk);
             return;
         }
-        if (isEnemyCounter && distance < (float)configAIRecord.defend_move_range
+        if (isEnemyCounter && distance < configAIRecord.defend_move_range
             && WillActive(configAIRecord.counter_counter_rate))
         {
             SetNewCuteTask(TaskIndex.WantToStrongAtk);
             return;
         }
 
-        if (distance < (float)configAIRecord.melee_range)
+        if (distance < configAIRecord.melee_range)
         {
             // Stops walking before the attack or counter state is entered.
             _npc.moveState.moveDirection = Vector2.zero;
@@ -350,7 +350,7 @@ public class AIControl : MonoBehaviour {
         }
         else
         {
-            if (distance < (float)configAIRecord.strong_atk_range)
+            if (distance < configAIRecord.strong_atk_range)
             {
                 if (currentTask == TaskIndex.WantToStrongAtk)
                 {
@@ -403,27 +403,27 @@ public class AIControl : MonoBehaviour {
         }
 
         var distance = GetDinstance();
-        if (isEnemyAtkAlert && distance < (float)configAIRecord.defend_move_range
+        if (isEnemyAtkAlert && distance < configAIRecord.defend_move_range
             && WillActive(configAIRecord.counter_atk_rate))
         {
             _npc.blockState.SetBlockTime(1f);
             ChangeState(_npc.blockState);
             return;
         }
-        if (isEnemyAlertUltimate && distance < (float)configAIRecord.defend_move_range
+        if (isEnemyAlertUltimate && distance < configAIRecord.defend_move_range
             && WillActive(configAIRecord.counter_strong_atk_rate))
         {
             SetNewCuteTask(TaskIndex.WantToAtk);
             return;
         }
-        if (isEnemyCounter && distance < (float)configAIRecord.defend_move_range
+        if (isEnemyCounter && distance < configAIRecord.defend_move_range
             && WillActive(configAIRecord.counter_counter_rate))
         {
             SetNewCuteTask(TaskIndex.WantToStrongAtk);
             return;
         }
 
-        if (distance < (float)configAIRecord.defend_move_range
+        if (distance < configAIRecord.defend_move_range
             && WillActive(configAIRecord.melee_rate))
         {
             SetNewCuteTask(ChooseMeleeTask());
@@ -441,7 +441,7 @@ public class AIControl : MonoBehaviour {
         }
 
         var distance = GetDinstance();
-        if (distance < (float)configAIRecord.melee_range
+        if (distance < configAIRecord.melee_range
             && WillActive(configAIRecord.block_counter_rate))
         {
             SetNewCuteTask(ChooseMeleeTask());
@@ -477,7 +477,7 @@ public class AIControl : MonoBehaviour {
     public void CounterThinging()
     {
         var distance = GetDinstance();
-        if (distance < (float)configAIRecord.melee_range)
+        if (distance < configAIRecord.melee_range)
         {
             SetNewCuteTask(TaskIndex.WantToAtk);
         }

@@ -45,7 +45,7 @@ public class BaseCharacter : MonoBehaviour
 	//Core data used in fighting
 	protected ObscuredInt MaxHp;
 	private ObscuredInt _hp;
-	private ObscuredFloat _ki = (ObscuredFloat)0f;
+	private ObscuredFloat _ki = 0f;
 	protected ObscuredFloat MaxKi;
 	protected ObscuredInt Defense;
 	protected HitDataIndexName currentHitDataIndex;
@@ -119,7 +119,7 @@ public class BaseCharacter : MonoBehaviour
 		// Each write also pushes the value to the HUD, so hub must be set before KI is assigned.
 		set {
 			_ki = value;
-			hub.SetKi((float)_ki);
+			hub.SetKi(_ki);
 		}
 
 		get {
@@ -133,7 +133,7 @@ public class BaseCharacter : MonoBehaviour
 			
 			// At zero or below, OnDead empties the HUD bar instead of showing a ratio, once: a hit on a
 			// fighter already down does not end the fight again.
-			if ((int)_hp <= 0)
+			if (_hp <= 0)
 			{
 				if (!DeadFlag)
 					OnDead();
@@ -142,7 +142,7 @@ public class BaseCharacter : MonoBehaviour
 			{
 				// Both sides are cast to float to avoid integer division, e.g. 50 HP of 200 MaxHp
 				// shows 0.25.
-				hub.SetHp((float)(int)_hp / (float)(int)MaxHp);
+				hub.SetHp((float)_hp / (float)MaxHp);
 			}
 		}
 		
@@ -154,7 +154,7 @@ public class BaseCharacter : MonoBehaviour
 	public virtual void Reborn()
 	{
 		// Revives at half of MaxHp, rounded down by integer division, e.g. 201 gives 100.
-		HP = (ObscuredInt)((int)MaxHp / 2);
+		HP = MaxHp / 2;
 		DeadFlag = false;
 	}
 	
@@ -212,8 +212,7 @@ public class BaseCharacter : MonoBehaviour
 	/// </summary>
 	public HitData GetHitData(HitDataIndexName index)
 	{
-		int length = currentPowerData.hitDataList.Length;
-		for (int i = 0; i < length; i++)
+		for (int i = 0; i < currentPowerData.hitDataList.Length; i++)
 		{
 			if (currentPowerData.hitDataList[i].index == index)
 			{

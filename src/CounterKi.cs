@@ -68,8 +68,8 @@ public class CounterKi : BaseSkill
     {
         if(hasTrigger)
         {
-            var instant = Owner.effectSpam.SpawnPrefab(hitData.hitFx);
-            instant.position = tf.position;
+            var hitFx = Owner.effectSpam.SpawnPrefab(hitData.hitFx);
+            hitFx.position = tf.position;
         }
     }
 

@@ -31,7 +31,7 @@ public class CounterState2 : BasicState {
         _counterDirection = _parent.GetAtkDirection();
 	}
 
-    public override void ReloadState ([System.Runtime.InteropServices.Optional] ReloadStateParam reloadData) {
+    public override void ReloadState (ReloadStateParam reloadData = null) {
         // The timer restarts here, so projectile times and counterTime count from the trigger.
         counterActive = true;
         _runStateTime = 0F;
@@ -57,14 +57,11 @@ public class CounterState2 : BasicState {
 	}
 
 	void AddPrefabs () {
-		int prepareFxLenght = stateData.particleFx.Length;
-		for (int i = 0 ; i < prepareFxLenght ; i ++) _parent.effectSpam.AddNewPrefab(stateData.particleFx[i].prefab , stateData.particleFx[i].numSpamCreate);
+		for (int i = 0 ; i < stateData.particleFx.Length ; i ++) _parent.effectSpam.AddNewPrefab(stateData.particleFx[i].prefab , stateData.particleFx[i].numSpamCreate);
 
-		int effectLenght = stateData.effectPrefabs.Length;
-		for (int i = 0 ; i < effectLenght ; i ++) _parent.effectSpam.AddNewPrefab(stateData.effectPrefabs[i].prefab , stateData.effectPrefabs[i].numSpamCreate);
+		for (int i = 0 ; i < stateData.effectPrefabs.Length ; i ++) _parent.effectSpam.AddNewPrefab(stateData.effectPrefabs[i].prefab , stateData.effectPrefabs[i].numSpamCreate);
 
-		int prjLenght = stateData.projectile.Length;
-		for (int i = 0 ; i < prjLenght ; i ++) _parent.effectSpam.AddNewPrefab(stateData.projectile[i].prefab , stateData.projectile[i].numSpamCreate);
+		for (int i = 0 ; i < stateData.projectile.Length ; i ++) _parent.effectSpam.AddNewPrefab(stateData.projectile[i].prefab , stateData.projectile[i].numSpamCreate);
 	}
 
 	public override void ExitState () {

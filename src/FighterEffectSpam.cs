@@ -54,23 +54,23 @@ public class FighterEffectSpam : MonoBehaviour
     {
         // This effect is instantiated rather than pooled, and it is not tracked in
         // activeAuraEffects.
-        GameObject var = Instantiate(superAuraFx.prefab.gameObject);
+        GameObject superAura = Instantiate(superAuraFx.prefab.gameObject);
         // The return value is ignored because the next line reads spawnPoint, which this call has
         // just moved.
         CalculatorSpawnPosition(superAuraFx.offset);
-        var.transform.position = spawnPoint.position;
-        var.transform.rotation = spawnPoint.rotation;
-        var.transform.localScale = Vector3.Scale(var.transform.localScale, scaleEffect);
+        superAura.transform.position = spawnPoint.position;
+        superAura.transform.rotation = spawnPoint.rotation;
+        superAura.transform.localScale = Vector3.Scale(superAura.transform.localScale, scaleEffect);
         // SetParent keeps the world pose set above, so the effect then follows root.
-        var.transform.SetParent(root);
+        superAura.transform.SetParent(root);
     }
 
 
     public void SpawnJumpFX()
     {
         audioHandle.PlaySound(SoundIndex.JUMP);
-        var var = spawnPool.Spawn(jumpFXPrefab.prefab);
-        var.position = CalculatorSpawnPosition(jumpFXPrefab.offset);
+        var jumpFx = spawnPool.Spawn(jumpFXPrefab.prefab);
+        jumpFx.position = CalculatorSpawnPosition(jumpFXPrefab.offset);
     }
 
     public void SpawnGroundSmashFX()
@@ -95,17 +95,16 @@ public class FighterEffectSpam : MonoBehaviour
         // rotation and scale.
         root = transform.GetChild(0);
         spriteTransform = root.Find("SPRITE");
-        GameObject gameObject = new GameObject("SpamEffPoint");
-        gameObject.transform.SetParent(root);
-        gameObject.transform.localPosition = Vector3.zero;
-        gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-        spawnPoint = gameObject.transform;
+        GameObject spawnPointObject = new GameObject("SpamEffPoint");
+        spawnPointObject.transform.SetParent(root);
+        spawnPointObject.transform.localPosition = Vector3.zero;
+        spawnPointObject.transform.localScale = new Vector3(1f, 1f, 1f);
+        spawnPoint = spawnPointObject.transform;
         // The pool must already exist when Init runs.
         spawnPool = PoolManager.Pools["InGameEffect"];
-        Transform local = ghostPrefab;
         // Registration is skipped when a pool with that prefab's name exists. When fighters share
         // a prefab, the first registration's preload count is the one that stands.
-        RegisterPrefabPool(local, 10, 30);
+        RegisterPrefabPool(ghostPrefab, 10, 30);
         RegisterPrefabPool(auraPrefab.prefab, 1, 1);
         RegisterPrefabPool(tranformAuraPrefab.prefab, 1, 1);
         RegisterPrefabPool(chargeKiGround1Prefab.prefab, 1, 1);
@@ -123,24 +122,24 @@ public class FighterEffectSpam : MonoBehaviour
         {
             audioHandle.PlaySound(SoundIndex.KI_CHARGE_START);
             audioHandle.PlaySound(SoundIndex.KI_CHARGE_LOOP);
-            Transform var = spawnPool.Spawn(auraPrefab.prefab);
+            Transform aura = spawnPool.Spawn(auraPrefab.prefab);
             // Pooled instances keep their last colour, so the colour is set on every spawn.
-            var.GetComponent<SpriteRenderer>().color = auraColor;
-            var.position = spriteTransform.position;
-            var.localRotation = root.localRotation;
+            aura.GetComponent<SpriteRenderer>().color = auraColor;
+            aura.position = spriteTransform.position;
+            aura.localRotation = root.localRotation;
             // Scaling from the prefab's own localScale stops a reused instance from compounding
             // its scale.
-            var.localScale = Vector3.Scale(auraPrefab.prefab.localScale, scaleEffect);
+            aura.localScale = Vector3.Scale(auraPrefab.prefab.localScale, scaleEffect);
             // Hiding despawns everything in this list, including items added by ShowAuraTranform.
-            activeAuraEffects.Add(var);
+            activeAuraEffects.Add(aura);
             if (isOnGround)
             {
-                Transform var2 = spawnPool.Spawn(chargeKiGround1Prefab.prefab);
-                var2.position = CalculatorSpawnPosition(chargeKiGround1Prefab.offset);
-                activeAuraEffects.Add(var2);
-                Transform var3 = spawnPool.Spawn(chargeKiGround2Prefab.prefab);
-                var3.position = CalculatorSpawnPosition(chargeKiGround2Prefab.offset);
-                activeAuraEffects.Add(var3);
+                Transform groundFx1 = spawnPool.Spawn(chargeKiGround1Prefab.prefab);
+                groundFx1.position = CalculatorSpawnPosition(chargeKiGround1Prefab.offset);
+                activeAuraEffects.Add(groundFx1);
+                Transform groundFx2 = spawnPool.Spawn(chargeKiGround2Prefab.prefab);
+                groundFx2.position = CalculatorSpawnPosition(chargeKiGround2Prefab.offset);
+                activeAuraEffects.Add(groundFx2);
             }
         }
         else
@@ -148,29 +147,29 @@ public class FighterEffectSpam : MonoBehaviour
             audioHandle.StopSoundSmooth(SoundIndex.KI_CHARGE_LOOP);
             // Every tracked effect is despawned before the list is cleared, so repeated shows
             // without a hide are all removed.
-            for (int i = activeAuraEffects.Count, j = 0; j < i; j++) spawnPool.Despawn(activeAuraEffects[j]);
+            for (int i = 0; i < activeAuraEffects.Count; i++) spawnPool.Despawn(activeAuraEffects[i]);
             activeAuraEffects.Clear();
         }
     }
 
     public void SpawnMoveFX(bool isFlip)
     {
-        Transform var = spawnPool.Spawn(moveFXPrefab.prefab);
-        var.position = CalculatorSpawnPosition(moveFXPrefab.offset);
+        Transform moveFx = spawnPool.Spawn(moveFXPrefab.prefab);
+        moveFx.position = CalculatorSpawnPosition(moveFXPrefab.offset);
         // flipX is set on every spawn because a reused instance keeps its previous flip.
-        var.GetComponent<SpriteRenderer>().flipX = isFlip;
+        moveFx.GetComponent<SpriteRenderer>().flipX = isFlip;
     }
 
     public void SpawnSmokeFX()
     {
-        Transform var = spawnPool.Spawn(smokeFXPrefab.prefab);
-        var.position = CalculatorSpawnPosition(smokeFXPrefab.offset);
+        Transform smokeFx = spawnPool.Spawn(smokeFXPrefab.prefab);
+        smokeFx.position = CalculatorSpawnPosition(smokeFXPrefab.offset);
     }
 
     public void SpawnBlockFX(Vector3 position)
     {
-        Transform var = spawnPool.Spawn(blockFxPrefab.prefab);
-        var.position = position;
+        Transform blockFx = spawnPool.Spawn(blockFxPrefab.prefab);
+        blockFx.position = position;
     }
 
     private void RegisterPrefabPool(Transform prefab, int preloadAmount = 1, int limitAmount = 1)
@@ -179,11 +178,11 @@ public class FighterEffectSpam : MonoBehaviour
         // first registration.
         if (!spawnPool.prefabPools.ContainsKey(prefab.name.ToString()))
         {
-            PrefabPool var = new PrefabPool(prefab);
-            var.preloadAmount = preloadAmount;
+            PrefabPool prefabPool = new PrefabPool(prefab);
+            prefabPool.preloadAmount = preloadAmount;
             // Despawned instances are kept for reuse instead of being destroyed.
-            var.cullDespawned = false;
-            spawnPool.CreatePrefabPool(var);
+            prefabPool.cullDespawned = false;
+            spawnPool.CreatePrefabPool(prefabPool);
         }
     }
 
@@ -208,18 +207,18 @@ public class FighterEffectSpam : MonoBehaviour
     {
         if (isShow)
         {
-            Transform var = spawnPool.Spawn(tranformAuraPrefab.prefab);
-            var.GetComponent<SpriteRenderer>().color = auraColor;
-            var.position = spriteTransform.position;
-            var.localRotation = root.localRotation;
-            var.localScale = Vector3.Scale(tranformAuraPrefab.prefab.localScale, scaleEffect);
-            activeAuraEffects.Add(var);
+            Transform tranformAura = spawnPool.Spawn(tranformAuraPrefab.prefab);
+            tranformAura.GetComponent<SpriteRenderer>().color = auraColor;
+            tranformAura.position = spriteTransform.position;
+            tranformAura.localRotation = root.localRotation;
+            tranformAura.localScale = Vector3.Scale(tranformAuraPrefab.prefab.localScale, scaleEffect);
+            activeAuraEffects.Add(tranformAura);
         }
         else
         {
             // This also despawns ki-charge effects from ShowAura but does not stop the charge loop
             // sound.
-            for (int i = activeAuraEffects.Count, j = 0; j < i; j++) spawnPool.Despawn(activeAuraEffects[j]);
+            for (int i = 0; i < activeAuraEffects.Count; i++) spawnPool.Despawn(activeAuraEffects[i]);
             activeAuraEffects.Clear();
         }
     }

@@ -111,21 +111,21 @@ public class FighterMoveController2D : MonoBehaviour {
 
 	public void CheckMapCollider() {
 		// Uses the inspector colliderSize, not the BODY box that the move clamps use.
-		Vector2 s = colliderSize / 2* 1f;
+		Vector2 halfSize = colliderSize / 2* 1f;
 		// Counts as touching within kSkinWidth of an edge, e.g. feet 1.5 above ground set below.
-		if (_trans.position.y - s.y - _mapInfo.ground < kSkinWidth) {
+		if (_trans.position.y - halfSize.y - _mapInfo.ground < kSkinWidth) {
 			collisionState.below = true;
 		}
 
-		if (_mapInfo.sky - (_trans.position.y + s.y) < kSkinWidth) {
+		if (_mapInfo.sky - (_trans.position.y + halfSize.y) < kSkinWidth) {
 			collisionState.above = true;
 		}
 
-		if (_trans.position.x - s.x - _mapInfo.left < kSkinWidth) {
+		if (_trans.position.x - halfSize.x - _mapInfo.left < kSkinWidth) {
 			collisionState.left = true;
 		}
 
-		if (_mapInfo.right - (_trans.position.x + s.x) < kSkinWidth) {
+		if (_mapInfo.right - (_trans.position.x + halfSize.x) < kSkinWidth) {
 			collisionState.right = true;
 		}
 	}
@@ -205,8 +205,8 @@ public class FighterMoveController2D : MonoBehaviour {
 		if (hit) {
 			float distance = Vector2.Distance(pos, hit.point);
 			if (distance > distToCenter) {	
-				float distance2 = distance - distToCenter;
-				float scale = distance2 / dist;
+				float distanceFromEdge = distance - distToCenter;
+				float scale = distanceFromEdge / dist;
 				deltaMovement.x = deltaMovement.x * scale;
 				deltaMovement.y = deltaMovement.y * scale;
 			} else 

@@ -13,7 +13,7 @@ public class FingerBeam : BaseSkill
     public float moveSpeed = 1f;
     private float scale = 1f;
     private float midWidth;
-    private float beamWidth;
+    private float startWidth;
     private float beamLength;
     private float endWidth;
     private Material midPointMat;
@@ -38,7 +38,7 @@ public class FingerBeam : BaseSkill
         {
             hitEnemies = new List<int>();
             midPointMat = midPoint.GetComponent<SpriteRenderer>().material;
-            beamWidth = startPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x;
+            startWidth = startPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x;
             midWidth =   midPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x;
             endWidth =   endPoint.GetComponent<SpriteRenderer>().sprite.rect.size.x;
             beamCollider = GetComponent<BoxCollider2D>();
@@ -83,7 +83,7 @@ public class FingerBeam : BaseSkill
         Vector3 childScale = midPoint.localScale;
         // The middle piece fills the length left after the start and end caps, e.g. length 60,
         // caps 20 and 10, middle 10 gives scale 3.
-        childScale.x = (beamLength - beamWidth - endWidth) / midWidth;
+        childScale.x = (beamLength - startWidth - endWidth) / midWidth;
         midPoint.localScale = childScale;
 
         // thay đổi this.scale của kết cấu
@@ -95,7 +95,7 @@ public class FingerBeam : BaseSkill
         // The sign of the x scale sets the beam's direction.
         scale = transform.localScale.x > 0 ? 1 : -1;
         // Start at the summed sprite widths, so the middle piece begins at scale 1.
-        beamLength = beamWidth + midWidth + endWidth;
+        beamLength = startWidth + midWidth + endWidth;
 
         Vector3 dir = startPoint.right * scale;
         endPoint.position = startPoint.position + dir * beamLength;

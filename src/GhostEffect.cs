@@ -63,14 +63,14 @@ public class GhostEffect : MonoBehaviour
             {
                 spawnCooldown--;
             }
-            float var = baseAlpha;
+            float alpha = baseAlpha;
             // Example: baseAlpha 0.6 with three parts gives a step of 0.2. The newest part gets
             // 0.4, then 0.2, and the oldest 0. With no parts the loop does not run.
-            float var2 = baseAlpha / trailParts.Count;
+            float alphaStep = baseAlpha / trailParts.Count;
             for (int i = trailParts.Count - 1; i >= 0; i--)
             {
-                var -= var2;
-                color.a = var;
+                alpha -= alphaStep;
+                color.a = alpha;
                 trailParts[i].color = color;
             }
         }

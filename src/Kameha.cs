@@ -106,11 +106,9 @@ public class Kameha : BaseSkill
 	private void FindBeamDirection()
 	{
 		// A scale of exactly zero counts as facing left.
-		orientation = ((!(base.transform.localScale.x > 0f)) ? (-1) : 1);
+		orientation = (base.transform.localScale.x > 0f) ? 1 : -1;
 		nowWidth = startPointWidth + endPointWidth;
-		Vector3 position = endPoint.position;
-		position = startPoint.position + startPoint.right * orientation * nowWidth;
-		endPoint.position = position;
+		endPoint.position = startPoint.position + startPoint.right * orientation * nowWidth;
 		Vector2 size = beamColliders.size;
 		size.x = nowWidth;
 		beamColliders.size = size;
@@ -125,13 +123,11 @@ public class Kameha : BaseSkill
 
 	private void MoveBeamWithCharacter()
 	{
-		Vector3 vector = startPoint.right * orientation;
+		Vector3 direction = startPoint.right * orientation;
 		// damageDecay only holds the opponent's push for this frame and is cleared below. For
 		// example, moveSpeed2 3 against a push of 5 shrinks the beam by 2 per second.
 		nowWidth += (moveSpeed2 - damageDecay) * Time.deltaTime;
-		Vector3 position = endPoint.position;
-		position = startPoint.position + vector * (nowWidth - 1f);
-		endPoint.position = position;
+		endPoint.position = startPoint.position + direction * (nowWidth - 1f);
 		Vector2 size = beamColliders.size;
 		size.x = nowWidth;
 		beamColliders.size = size;
@@ -173,34 +169,29 @@ public class Kameha : BaseSkill
 
 	private void BeamHit()
 	{
-		Vector3 vector = (startPoint.position + endPoint.position) / 2f;
-		float num = Vector3.Distance(startPoint.position, endPoint.position);
-		Vector2 size = new Vector2(num, height);
-		Vector2 origin = vector;
-		Vector2 size2 = size;
-		Vector3 eulerAngles = startPoint.eulerAngles;
+		Vector3 center = (startPoint.position + endPoint.position) / 2f;
+		Vector2 size = new Vector2(Vector3.Distance(startPoint.position, endPoint.position), height);
 		// A zero distance makes this an overlap test of the rotated box between the two points.
-		RaycastHit2D[] array = Physics2D.BoxCastAll(origin, size2, eulerAngles.z, Vector2.zero, 0f, targetMask);
-		int num2 = array.Length;
-		if (num2 <= 0)
+		RaycastHit2D[] hits = Physics2D.BoxCastAll(center, size, startPoint.eulerAngles.z, Vector2.zero, 0f, targetMask);
+		if (hits.Length <= 0)
 		{
 			return;
 		}
-		for (int i = 0; i < num2; i++)
+		for (int i = 0; i < hits.Length; i++)
 		{
-			if (array[i].transform.Equals(myTransform))
+			if (hits[i].transform.Equals(myTransform))
 			{
 				continue;
 			}
-			if (array[i].collider.CompareTag("KI_BLAST"))
+			if (hits[i].collider.CompareTag("KI_BLAST"))
 			{
-				array[i].collider.GetComponent<BaseSkill>().GetDestroy();
+				hits[i].collider.GetComponent<BaseSkill>().GetDestroy();
 				continue;
 			}
-			if (array[i].collider.CompareTag("KI_BEAM"))
+			if (hits[i].collider.CompareTag("KI_BEAM"))
 			{
-				BaseSkill component = array[i].collider.GetComponent<BaseSkill>();
-				if (component != null)
+				BaseSkill otherBeam = hits[i].collider.GetComponent<BaseSkill>();
+				if (otherBeam != null)
 				{
 					// Only the first beam contact decides the tug-of-war. After that, this beam
 					// pushes back only if that first check succeeded.
@@ -208,7 +199,7 @@ public class Kameha : BaseSkill
 					{
 						if (isMaxWidth)
 						{
-							component.OppenentPushSpeed(moveSpeed2);
+							otherBeam.OppenentPushSpeed(moveSpeed2);
 							break;
 						}
 					}
@@ -217,10 +208,10 @@ public class Kameha : BaseSkill
 						isOppenentImune = true;
 						// Both beams must have an opponent ahead of them. The break skips the
 						// remaining hits this frame.
-						if (component.CanHitOppenent() && CanHitOppenent())
+						if (otherBeam.CanHitOppenent() && CanHitOppenent())
 						{
 							isMaxWidth = true;
-							component.OppenentPushSpeed(moveSpeed2);
+							otherBeam.OppenentPushSpeed(moveSpeed2);
 							SuperSkillReloadParam superSkillReloadParam = new SuperSkillReloadParam(false, true, false);
 							Owner.currentState.ReloadState(superSkillReloadParam);
 							break;
@@ -228,8 +219,8 @@ public class Kameha : BaseSkill
 					}
 				}
 			}
-			HitboxArea component2 = array[i].collider.GetComponent<HitboxArea>();
-			if (!(component2 != null))
+			HitboxArea hitbox = hits[i].collider.GetComponent<HitboxArea>();
+			if (hitbox == null)
 			{
 				continue;
 			}
@@ -242,16 +233,16 @@ public class Kameha : BaseSkill
 				{
 					skillDamageCounter++;
 					skillHitEffectTimer = Time.time;
-					component2.parent.OnGetHit(beamHitData, array[i].point);
-					Transform transform = Owner.effectSpam.SpawnPrefab(beamHitData.hitFx);
-					transform.position = array[i].point;
+					hitbox.parent.OnGetHit(beamHitData, hits[i].point);
+					Transform hitFx = Owner.effectSpam.SpawnPrefab(beamHitData.hitFx);
+					hitFx.position = hits[i].point;
 				}
 				continue;
 			}
 			isDoneSkill = true;
-			component2.parent.OnGetHit(hitData, array[i].point);
-			Transform transform2 = Owner.effectSpam.SpawnPrefab(hitData.hitFx);
-			transform2.position = array[i].point;
+			hitbox.parent.OnGetHit(hitData, hits[i].point);
+			Transform finalHitFx = Owner.effectSpam.SpawnPrefab(hitData.hitFx);
+			finalHitFx.position = hits[i].point;
 			SuperSkillReloadParam superSkillReloadParam2 = new SuperSkillReloadParam(true, false, false);
 			Owner.currentState.ReloadState(superSkillReloadParam2);
 		}
@@ -259,22 +250,17 @@ public class Kameha : BaseSkill
 
 	public override bool CanHitOppenent()
 	{
-		Vector3 vector = startPoint.right * orientation;
-		Vector3 position = startPoint.position;
-		Vector3 vector2 = position + vector * 1000f;
+		Vector3 direction = startPoint.right * orientation;
+		Vector3 center = startPoint.position + direction * 1000f;
 		// Centred 1000 ahead with length 2000, the box reaches from startPoint to 2000 units
 		// forward.
 		Vector2 size = new Vector2(1000f * 2f, height);
-		Vector2 origin = vector2;
-		Vector2 size2 = size;
-		Vector3 eulerAngles = startPoint.eulerAngles;
-		RaycastHit2D[] array = Physics2D.BoxCastAll(origin, size2, eulerAngles.z, Vector2.zero, 0f, targetMask);
-		int num = array.Length;
-		if (num > 0)
+		RaycastHit2D[] hits = Physics2D.BoxCastAll(center, size, startPoint.eulerAngles.z, Vector2.zero, 0f, targetMask);
+		if (hits.Length > 0)
 		{
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < hits.Length; i++)
 			{
-				if (!array[i].transform.Equals(myTransform) && !array[i].collider.CompareTag("KI_BLAST") && !array[i].collider.CompareTag("KI_BEAM") && array[i].collider.GetComponent<HitboxArea>() != null)
+				if (!hits[i].transform.Equals(myTransform) && !hits[i].collider.CompareTag("KI_BLAST") && !hits[i].collider.CompareTag("KI_BEAM") && hits[i].collider.GetComponent<HitboxArea>() != null)
 				{
 					return true;
 				}

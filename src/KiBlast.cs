@@ -40,8 +40,8 @@ public class KiBlast : BaseSkill
 	{
 		if (isDamage)
 		{
-			Transform transform = Owner.effectSpam.SpawnPrefab(hitData.hitFx);
-			transform.position = myTransform.position;
+			Transform hitFx = Owner.effectSpam.SpawnPrefab(hitData.hitFx);
+			hitFx.position = myTransform.position;
 		}
 	}
 
@@ -52,31 +52,31 @@ public class KiBlast : BaseSkill
 
 	private void Update()
 	{
-		Vector3 vector = myTransform.right * moveSpeed * Time.deltaTime;
+		Vector3 step = myTransform.right * moveSpeed * Time.deltaTime;
 		// The path is checked before moving, so a fast blast cannot skip past a collider within
 		// one frame.
-		CheckIsHit(vector);
-		myTransform.position += vector;
+		CheckIsHit(step);
+		myTransform.position += step;
 	}
 
 	private void CheckIsHit(Vector2 heading)
 	{
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(myTransform.position, myTransform.right, heading.magnitude, targetMask);
-		if ((bool)raycastHit2D)
+		RaycastHit2D hit = Physics2D.Raycast(myTransform.position, myTransform.right, heading.magnitude, targetMask);
+		if (hit)
 		{
 			// Any hit counts, including another blast. In that case both blasts are removed and
 			// neither deals damage.
 			isDamage = true;
-			if (raycastHit2D.collider.CompareTag("KI_BLAST"))
+			if (hit.collider.CompareTag("KI_BLAST"))
 			{
-				raycastHit2D.collider.GetComponent<BaseSkill>().GetDestroy();
+				hit.collider.GetComponent<BaseSkill>().GetDestroy();
 				Owner.effectSpam.DespawnPrefab(myTransform);
 				return;
 			}
-			HitboxArea component = raycastHit2D.collider.GetComponent<HitboxArea>();
-			if (component != null)
+			HitboxArea hitbox = hit.collider.GetComponent<HitboxArea>();
+			if (hitbox != null)
 			{
-				component.parent.OnGetHit(hitData, myTransform.position);
+				hitbox.parent.OnGetHit(hitData, myTransform.position);
 			}
 			Owner.effectSpam.DespawnPrefab(myTransform);
 		}

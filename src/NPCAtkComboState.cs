@@ -50,14 +50,14 @@ public class NPCAtkComboState : BasicState
 
     }
     /// <summary>
-    /// Expects an AtkReloadParam. Any other type, or null, leaves newParam null and the next line
+    /// Expects an AtkReloadParam. Any other type, or null, leaves atkParam null and the next line
     /// throws.
     /// </summary>
     public override void ReloadState(ReloadStateParam reloadData)
     {
-        AtkReloadParam newParam = reloadData as AtkReloadParam;
-        _isHitOP = newParam.isHitOP;
-        _isHitBlock = newParam.isHitBlock;
+        AtkReloadParam atkParam = reloadData as AtkReloadParam;
+        _isHitOP = atkParam.isHitOP;
+        _isHitBlock = atkParam.isHitBlock;
     }
     public override void ExcuseState()
     {
@@ -67,10 +67,10 @@ public class NPCAtkComboState : BasicState
         {
             if (_runStateTime < stateData.moveTime)
             {
-                Vector2 _newVel = _atkDirection * _atkSpeed * Time.deltaTime;
-                _parent.moveHandler.moveATK(_newVel);
+                Vector2 velocity = _atkDirection * _atkSpeed * Time.deltaTime;
+                _parent.moveHandler.moveATK(velocity);
 
-                // Speed decays by friction each frame until it reaches the floor value.
+                // Speed decays by friction each frame while it is above zero.
                 if (_atkSpeed > 0f)
                     _atkSpeed -= stateData.friction * Time.deltaTime;
             }

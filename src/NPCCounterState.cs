@@ -64,9 +64,9 @@ public class NPCCounterState : BasicState
     }
     void SpawnFX(int _index)
     {
-        Transform _prj = _parent.effectSpam.SpawnPrefab(stateData.particleFx[_index].prefab);
-        _prj.position = _parent.CalculatorSpawnPosition(stateData.particleFx[_index].offset);
-        _prj.right = _parent.GetAtkDirection();
+        Transform _fx = _parent.effectSpam.SpawnPrefab(stateData.particleFx[_index].prefab);
+        _fx.position = _parent.CalculatorSpawnPosition(stateData.particleFx[_index].offset);
+        _fx.right = _parent.GetAtkDirection();
     }
     public override void EnterState()
     {

@@ -42,17 +42,17 @@ public class NPCDashState : BasicState
                 // Teleports next to the opponent. CalDashPosition gives an x/y offset added to the
                 // opponent's position, and z is kept.
                 Vector3 _spawnPosition = _parent._oppenent._trans.position;
-                Vector2 _spawnPos = _parent.moveHandler.CalDashPosition(_spawnPosition);
-                _spawnPosition.x += _spawnPos.x;
-                _spawnPosition.y += _spawnPos.y;
+                Vector2 _dashOffset = _parent.moveHandler.CalDashPosition(_spawnPosition);
+                _spawnPosition.x += _dashOffset.x;
+                _spawnPosition.y += _dashOffset.y;
 
                 _parent._trans.position = _spawnPosition;
                 isAtk = true;
                 _parent.UpdateFacingEnemy();
                 // The attack animation plays only when the offset is mostly horizontal.
-                if (Mathf.Abs(_spawnPos.x) > Mathf.Abs(_spawnPos.y))
+                if (Mathf.Abs(_dashOffset.x) > Mathf.Abs(_dashOffset.y))
                 {
-                    if (_spawnPos.x > -259f)
+                    if (_dashOffset.x > -259f)
                     {
                         _parent.animator.Play("Atk_Combo_8");
                     }

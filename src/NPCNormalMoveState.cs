@@ -76,7 +76,7 @@ public class NPCNormalMoveState : BasicState {
         if (_runStateTime <= stateData.endTime) return;
 		_parent.aiControl.NormalMoveThinging(); 
     }
-	public override bool CanEnterState () { return (float)_parent.KI >= stateData.kiCost; }
+	public override bool CanEnterState () { return _parent.KI >= stateData.kiCost; }
 	/// <summary>
 	/// isLeftHand flips on every exit, so consecutive casts alternate hands. Only the left-hand
 	/// pass plays an animation on entry.

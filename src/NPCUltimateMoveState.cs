@@ -36,11 +36,9 @@ public class NPCUltimateMoveState : BasicState {
 	/// Each prefab is registered with its own pool size, numSpamCreate.
 	/// </summary>
 	void AddPrefabs () {
-		int prepareFxLenght = stateData.prepareFx.Length;
-		for (int i = 0 ; i < prepareFxLenght ; i ++) _parent.effectSpam.AddNewPrefab(stateData.prepareFx[i].prefab , stateData.prepareFx[i].numSpamCreate);
+		for (int i = 0 ; i < stateData.prepareFx.Length ; i ++) _parent.effectSpam.AddNewPrefab(stateData.prepareFx[i].prefab , stateData.prepareFx[i].numSpamCreate);
 
-		int auraFxLenght = stateData.auraFx.Length;
-		for (int i = 0 ; i < auraFxLenght ; i ++) _parent.effectSpam.AddNewPrefab(stateData.auraFx[i].prefab , stateData.auraFx[i].numSpamCreate);
+		for (int i = 0 ; i < stateData.auraFx.Length ; i ++) _parent.effectSpam.AddNewPrefab(stateData.auraFx[i].prefab , stateData.auraFx[i].numSpamCreate);
 
 		_parent.effectSpam.AddNewPrefab(stateData.projectile.prefab , stateData.projectile.numSpamCreate);
 	}
@@ -62,7 +60,7 @@ public class NPCUltimateMoveState : BasicState {
 	public override void ExcuseState () {
 		_runStateTime += Time.deltaTime;
 		if (!isSpawnProjectile && _runStateTime > stateData.chargeEnergyTime) { isSpawnProjectile = true; SpawnProjectile(); }
-		// While the timer is below chargeEnergyTime, this fighter can be dash-attacked. DashState
+		// While the timer is below chargeEnergyTime, this fighter can be dash-attacked. PlayerDashState
 		// checks this flag on the opponent.
 		_parent.canBeDashAtk = _runStateTime < stateData.chargeEnergyTime;
 	}
@@ -104,7 +102,7 @@ public class NPCUltimateMoveState : BasicState {
 	}
 
 	public override void EnterState () {
-		_parent.KI           -= (ObscuredFloat)stateData.kiCost;
+		_parent.KI           -= stateData.kiCost;
 		_parent.audioHandle.PlaySound(SoundIndex.POWER_TIME_0);
 		_parent.ForceFacingEnemy();
 		_parent.animator.Play("Skill_Ultimate_4");
@@ -156,5 +154,5 @@ public class NPCUltimateMoveState : BasicState {
 	/// <summary>
 	/// Entry needs KI of at least kiCost, and EnterState then deducts that cost.
 	/// </summary>
-	public override bool CanEnterState () { return (float)_parent.KI >= stateData.kiCost; }
+	public override bool CanEnterState () { return _parent.KI >= stateData.kiCost; }
 }

@@ -62,8 +62,8 @@ public class NpcControl : BaseCharacter
             currentState.ReloadState(null);
             if (counterHit.hitFx != null)
             {
-                var fx0 = effectSpam.SpawnPrefab(counterHit.hitFx);
-                fx0.position = position + GetOpDirection();
+                var counterFx = effectSpam.SpawnPrefab(counterHit.hitFx);
+                counterFx.position = position + GetOpDirection();
             }
         }
         else if (currentState.ID == StateID.HitNormalStateID)
@@ -415,7 +415,7 @@ public class NpcControl : BaseCharacter
     public bool IsMaxKi()
     {
         // An exact float comparison: true only when KI equals MaxKi precisely.
-        return (float)KI == (float)MaxKi;
+        return KI == MaxKi;
     }
 
     public override void OnPause()
@@ -508,8 +508,7 @@ public class NpcControl : BaseCharacter
         normalMoveState.LoadData();
         ultimateMoveState.LoadData();
 
-        int length = currentPowerData.hitDataList.Length;
-        for (int i = 0; i < length; i++)
+        for (int i = 0; i < currentPowerData.hitDataList.Length; i++)
         {
             if (currentPowerData.hitDataList[i].hitFx != null)
             {

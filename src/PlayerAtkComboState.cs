@@ -67,7 +67,7 @@ public class PlayerAtkComboState : BasicState {
         _parent.ghostEffect.StopGhostFx();
         // KI recovers only after hitting the opponent, and only while KI is below maxKI.
         if (!_isHitOP) return;
-		if ((float)_parent.KI >= _parent.currentPowerData.maxKI) return;
+		if (_parent.KI >= _parent.currentPowerData.maxKI) return;
         _parent.RecoveryKI();
 	}
 }

@@ -12,7 +12,7 @@ public class PlayerBlockState : BasicState {
         _parent = fighter;
     }
 
-    public override void ReloadState ([System.Runtime.InteropServices.Optional] ReloadStateParam reloadData) {
+    public override void ReloadState (ReloadStateParam reloadData = null) {
         // Each reload turns the blocker to face the enemy again.
         _parent.ForceFacingEnemy();
     }

@@ -43,7 +43,7 @@ public class PlayerChargeEnergyState : BasicState {
     public override void EnterState () {
     	isMaxKi = false;
 		isActiveCharge = false;
-		if ((float)_parent.KI >= _parent.currentPowerData.maxKI) {
+		if (_parent.KI >= _parent.currentPowerData.maxKI) {
 			if (_parent.isMaxPowerLevel) {
 				isMaxKi = true;
 				_parent.animator.Play("idle_5_5");

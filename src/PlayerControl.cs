@@ -39,11 +39,11 @@ public class PlayerControl : BaseCharacter
         base.gameObject.name = "Player_" + currentPowerData.fighterName;
         _trans = base.transform;
         BodyTransform = _trans.Find("BODY");
-        GameObject gameObject = new GameObject();
-        gameObject.transform.SetParent(BodyTransform);
-        gameObject.transform.localPosition = Vector3.zero;
-        gameObject.transform.localScale = Vector3.one;
-        SpawnTransform = gameObject.transform;
+        GameObject spawnPoint = new GameObject();
+        spawnPoint.transform.SetParent(BodyTransform);
+        spawnPoint.transform.localPosition = Vector3.zero;
+        spawnPoint.transform.localScale = Vector3.one;
+        SpawnTransform = spawnPoint.transform;
         effectSpam = GetComponent<FighterEffectSpam>();
         effectSpam.Init();
         audioHandle = GetComponent<AudioHandle>();
@@ -122,8 +122,8 @@ public class PlayerControl : BaseCharacter
     {
         ChangeAnimation(currentPowerData.animatorController);
         MaxKi = currentPowerData.maxKI;
-        KI = GameManager.I.BoostKi ? (float)MaxKi / 1f : (float)MaxKi / 2f;
-        MaxHp = (ObscuredInt)(int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1f));
+        KI = GameManager.I.BoostKi ? MaxKi / 1f : MaxKi / 2f;
+        MaxHp = (int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1f));
         HP = MaxHp;
         if (GameManager.I.gameMode == GameMode.SURVIVAL && GameManager.I.currentHP > 0)
         {
@@ -143,8 +143,8 @@ public class PlayerControl : BaseCharacter
                 ChangeAnimation(currentPowerData.animatorController);
             }
             MaxKi=currentPowerData.maxKI;
-            MaxHp=(ObscuredInt)(int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1f));
-            HP=(ObscuredInt)((int)HP + ((int)MaxHp - (int)(previousPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1f))));
+            MaxHp=(int)(currentPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1f));
+            HP=HP + (MaxHp - (int)(previousPowerData.maxHP * (GameManager.I.BoostHp ? 1.5f : 1f)));
             Defense=currentPowerData.def;
             LoadState();
             audioHandle.LoadAudio(currentPowerData.soundData);
@@ -308,7 +308,7 @@ public class PlayerControl : BaseCharacter
         {
             return;
         }
-        HP = (ObscuredInt)((int)HP - dame);
+        HP -= dame;
     }
 
     public override void OnDead()

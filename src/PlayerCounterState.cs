@@ -62,8 +62,7 @@ public class PlayerCounterState : BasicState
 	{
 		if (counterActive)
 		{
-			int count = stateData.projectile.Length;
-			for (int i = 0; i < count; i++)
+			for (int i = 0; i < stateData.projectile.Length; i++)
 			{
 				// Spawns each entry once. This needs the entries in ascending timeCreate order, or
 				// a lower-index entry is passed over for good.
@@ -74,8 +73,7 @@ public class PlayerCounterState : BasicState
 				}
 			}
 
-			count = stateData.particleFx.Length;
-			for (int i = 0; i < count; i++)
+			for (int i = 0; i < stateData.particleFx.Length; i++)
 			{
 				if (stateData.particleFx[i].timeCreate < _runStateTime && spawnFXIndex <= i)
 				{
@@ -123,14 +121,12 @@ public class PlayerCounterState : BasicState
 
 	void AddPrefabs()
 	{
-		int count = stateData.particleFx.Length;
-		for (int i = 0; i < count; i++)
+		for (int i = 0; i < stateData.particleFx.Length; i++)
 		{
 			_parent.effectSpam.AddNewPrefab(stateData.particleFx[i].prefab, 1, 5);
 		}
 
-		count = stateData.projectile.Length;
-		for (int i = 0; i < count; i++)
+		for (int i = 0; i < stateData.projectile.Length; i++)
 		{
 			_parent.effectSpam.AddNewPrefab(stateData.projectile[i].prefab, 1, 5);
 		}

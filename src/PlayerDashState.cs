@@ -26,7 +26,7 @@ public class PlayerDashState : BasicState {
 		isAtk = false;
 
 		_parent.audioHandle.PlaySound(SoundIndex.TELEPORT);
-        _parent.KI           -= (ObscuredFloat)stateData.kiCost;
+        _parent.KI -= stateData.kiCost;
 	}
 
 	public override void ExcuseState () {
@@ -37,16 +37,16 @@ public class PlayerDashState : BasicState {
         // The target is the opponent's position plus the CalDashPosition offset, and z stays the
         // opponent's. For example, an opponent at (3,0,0) with offset (-1.5,0) gives (1.5,0,0).
         Vector3 oppenentPos = _parent._oppenent._trans.position;
-        Vector2 dashPutPos = _parent.moveHandler.CalDashPosition(oppenentPos);
-        oppenentPos.x += dashPutPos.x;
-        oppenentPos.y += dashPutPos.y;
+        Vector2 dashOffset = _parent.moveHandler.CalDashPosition(oppenentPos);
+        oppenentPos.x += dashOffset.x;
+        oppenentPos.y += dashOffset.y;
 		_parent._trans.position = oppenentPos;
 		isAtk = true;
 		// Facing is refreshed after the jump, since the fighter may now be on the other side.
 		_parent.UpdateFacingEnemy();
 
-        if (Mathf.Abs(dashPutPos.x) > Mathf.Abs(dashPutPos.y)) {
-            if      (dashPutPos.x > -965F) _parent.animator.Play("Atk_Combo_2");
+        if (Mathf.Abs(dashOffset.x) > Mathf.Abs(dashOffset.y)) {
+            if      (dashOffset.x > -965F) _parent.animator.Play("Atk_Combo_2");
         }
 
 	}
@@ -57,6 +57,6 @@ public class PlayerDashState : BasicState {
 	}
 	public override bool CanEnterState () {
 		// Entry needs the opponent's canBeDashAtk window to be open and KI of at least kiCost.
-		return _parent._oppenent.canBeDashAtk && (float)_parent.KI >= stateData.kiCost;
+		return _parent._oppenent.canBeDashAtk && _parent.KI >= stateData.kiCost;
 	}
 }

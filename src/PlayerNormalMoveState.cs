@@ -56,23 +56,23 @@ public class PlayerNormalMoveState : BasicState
 
     private void SpawnParticleFX()
     {
-        Transform _tempParticaleFx = _parent.effectSpam.SpawnPrefab(stateData.particleFx.prefab);
+        Transform newParticle = _parent.effectSpam.SpawnPrefab(stateData.particleFx.prefab);
 
-        _tempParticaleFx.position = _parent.CalculatorSpawnPosition(stateData.particleFx.offset);
+        newParticle.position = _parent.CalculatorSpawnPosition(stateData.particleFx.offset);
 
         // Setting Transform.right rotates the effect so its local x axis points at the opponent.
-        _tempParticaleFx.right = _parent.GetOpDirection();
+        newParticle.right = _parent.GetOpDirection();
     }
 
     private void SpawnProjectile()
     {
-        Transform _tempProjectile = _parent.effectSpam.SpawnPrefab(stateData.projectile.prefab);
+        Transform newProjectile = _parent.effectSpam.SpawnPrefab(stateData.projectile.prefab);
 
-        _tempProjectile.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
+        newProjectile.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
 
-        _tempProjectile.right = _parent.GetOpDirection();
+        newProjectile.right = _parent.GetOpDirection();
 
-        _tempProjectile.GetComponent<BaseSkill>().StartSkill(_parent);
+        newProjectile.GetComponent<BaseSkill>().StartSkill(_parent);
     }
 
     public override void EnterState()

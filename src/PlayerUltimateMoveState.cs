@@ -169,20 +169,17 @@ public class PlayerUltimateMoveState : BasicState
     private void AddPrefabs()
     {
 
-        // Index
-        int _prepareFxIndex = stateData.prepareFx.Length;
         // Every prepare and aura prefab is registered with the pool once at load, before any
         // spawn.
-        int _auraFxIndex = stateData.auraFx.Length;
 
         // Add Fxs
-        for (int i = 0; i < _prepareFxIndex; i++)
+        for (int i = 0; i < stateData.prepareFx.Length; i++)
         {
             _parent.effectSpam.AddNewPrefab(stateData.prepareFx[i].prefab, 5, 2);
         }
 
         // Add Fxs
-        for (int i = 0; i < _auraFxIndex; i++)
+        for (int i = 0; i < stateData.auraFx.Length; i++)
         {
             _parent.effectSpam.AddNewPrefab(stateData.auraFx[i].prefab, 5, 2);
         }
