@@ -43,7 +43,7 @@ public class AdsFyber : Singleton<AdsFyber> {
         // again. With AutoRequestAds it also starts another pair of loaders.
         rewardVideoCallback += rewardVideoAvailableCallback;
         offerWallCallback += offerWallAvailableCallback;
-        Settings s = Fyber.With(appId).WithSecurityToken(securityToken).Start();
+        Fyber.With(appId).WithSecurityToken(securityToken).Start();
 
         //ad requesting
         if (AutoRequestAds)
@@ -81,7 +81,7 @@ public class AdsFyber : Singleton<AdsFyber> {
         FyberCallback.VirtualCurrencyError -= OnCurrencyErrorResponse;
     }
 
-    private void OnNativeError(string obj)
+    private void OnNativeError(string error)
     {
         
     }
@@ -142,9 +142,9 @@ public class AdsFyber : Singleton<AdsFyber> {
         offerWallCallback(offerWall != null);
     }
 
-    private void OnAdNotAvailable(AdFormat obj)
+    private void OnAdNotAvailable(AdFormat adFormat)
     {
-        switch (obj)
+        switch (adFormat)
         {
             case AdFormat.REWARDED_VIDEO:
                 rewardedVideo = null;
@@ -162,12 +162,12 @@ public class AdsFyber : Singleton<AdsFyber> {
         offerWallCallback(offerWall != null);
     }
 
-    private void OnRequestFail(RequestError obj)
+    private void OnRequestFail(RequestError error)
     {
         waitingForAd = false;
     }
 
-    private void OnVideoRequest()
+    private void RequestVirtualCurrency()
     {
         VirtualCurrencyRequester.Create().Request();
     }
@@ -222,7 +222,7 @@ public class AdsFyber : Singleton<AdsFyber> {
                 case AdFormat.OFFER_WALL:
                     // After the offer wall closes, the coin balance is fetched. The result arrives
                     // in OnCurrencyResponse or OnCurrencyErrorResponse.
-                    OnVideoRequest();
+                    RequestVirtualCurrency();
                     break;
             }
         }
@@ -416,7 +416,7 @@ public class AdsFyber : Singleton<AdsFyber> {
 
         rewardVideoCallback += rewardVideoAvailableCallback;
         offerWallCallback += offerWallAvailableCallback;
-        Settings s = Fyber.With(appId).WithSecurityToken(securityToken).Start();
+        Fyber.With(appId).WithSecurityToken(securityToken).Start();
 
         if (AutoRequestAds)
         {

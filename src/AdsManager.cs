@@ -20,7 +20,7 @@ public class AdsManager : SingletonMono<AdsManager>
   {
   }
 
-  public void UnsubscribeOfferReward(Action<bool> value)
+  public void UnsubscribeOfferReward(Action<bool> callback)
   {
   }
 
@@ -72,7 +72,7 @@ public class AdsManager : SingletonMono<AdsManager>
     return false;
   }
 
-  public void SubscribeOfferReward(Action<bool> value)
+  public void SubscribeOfferReward(Action<bool> callback)
   {
   }
 

@@ -29,8 +29,8 @@ public class ArcadeView : View
     {
         listCharacterItem = new List<CharacterItem>();
 
-        var lst = global::ConfigDataManager.configFighter.records;
-        for (int n = lst.Count, i = 0; i < n; i++)
+        var records = global::ConfigDataManager.configFighter.records;
+        for (int n = records.Count, i = 0; i < n; i++)
         {
 
             var item = Instantiate(characterItem);
@@ -45,30 +45,29 @@ public class ArcadeView : View
 
     private void SetupCharacterItem()
     {
-        var lst = ConfigDataManager.configFighter.records;
-        int n = lst.Count;
+        var records = ConfigDataManager.configFighter.records;
         for (int i = 0; i < listCharacterItem.Count; i++)
         {
             // Per-iteration copy so each click handler keeps its own index.
             int fighterIndex = i;
-            var ci = listCharacterItem[i];
+            var item = listCharacterItem[i];
             // Setup runs again on each visit; clearing first keeps listeners from stacking.
-            ci.BTN_CHOOSE.onClick.RemoveAllListeners();
-            ci.SetChoosed(false);
+            item.BTN_CHOOSE.onClick.RemoveAllListeners();
+            item.SetChoosed(false);
 
             // An item past the end of the records is blacked out, greyed and not clickable.
             if (ConfigDataManager.configFighter.records.Count <= i)
             {
-                ci.IMG_AVATAR.color = Color.black;
-                ci.IMG_BG.material = SingletonMono<GlobalGUI>.I.GrayscaleMaterial;
-                ci.BTN_CHOOSE.interactable = false;
+                item.IMG_AVATAR.color = Color.black;
+                item.IMG_BG.material = SingletonMono<GlobalGUI>.I.GrayscaleMaterial;
+                item.BTN_CHOOSE.interactable = false;
             }
             else
             {
-                if (SingletonMono<DataManager>.I.IsUnlockCharacter(lst[i].name))
+                if (SingletonMono<DataManager>.I.IsUnlockCharacter(records[i].name))
                 {
-                    ci.ShowData(lst[i].image, true);
-                    ci.BTN_CHOOSE.onClick.AddListener(() =>
+                    item.ShowData(records[i].image, true);
+                    item.BTN_CHOOSE.onClick.AddListener(() =>
                     {
                         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
                         ChooseFighter(fighterIndex);
@@ -77,8 +76,8 @@ public class ArcadeView : View
                 }
                 else
                 {
-                    ci.ShowData(lst[i].image, false);
-                    ci.BTN_CHOOSE.onClick.AddListener(() =>
+                    item.ShowData(records[i].image, false);
+                    item.BTN_CHOOSE.onClick.AddListener(() =>
                     {
                         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CHOOSE);
                         MessageWithOptionDialogParams param = new MessageWithOptionDialogParams();

@@ -14,20 +14,18 @@ public class AudioManager : SingletonMono<AudioManager>
     /// </summary>
     private void Start()
     {
-        int num = this.sounds.Length;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < this.sounds.Length; i++)
         {
-            GameObject gameObject = new GameObject("sound_" + i);
-            gameObject.transform.SetParent(this.transform);
-            this.sounds[i].SetSource(gameObject.AddComponent<AudioSource>());
+            GameObject soundObject = new GameObject("sound_" + i);
+            soundObject.transform.SetParent(this.transform);
+            this.sounds[i].SetSource(soundObject.AddComponent<AudioSource>());
         }
 
-        num = this.musics.Length;
-        for (int j = 0; j < num; j++)
+        for (int j = 0; j < this.musics.Length; j++)
         {
-            GameObject gameObject2 = new GameObject("music_" + j);
-            gameObject2.transform.SetParent(this.transform);
-            this.musics[j].SetSource(gameObject2.AddComponent<AudioSource>());
+            GameObject musicObject = new GameObject("music_" + j);
+            musicObject.transform.SetParent(this.transform);
+            this.musics[j].SetSource(musicObject.AddComponent<AudioSource>());
         }
     }
 
@@ -42,8 +40,7 @@ public class AudioManager : SingletonMono<AudioManager>
             return;
         }
 
-        int num = this.sounds.Length;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < this.sounds.Length; i++)
         {
             if (this.sounds[i].soundIndex == _index)
             {
@@ -64,8 +61,7 @@ public class AudioManager : SingletonMono<AudioManager>
             return;
         }
 
-        int num = this.musics.Length;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < this.musics.Length; i++)
         {
             if (this.musics[i].musicIndex == _index)
             {
@@ -82,8 +78,7 @@ public class AudioManager : SingletonMono<AudioManager>
     /// </summary>
     public void StopMusic()
     {
-        int num = this.musics.Length;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < this.musics.Length; i++)
         {
             if (this.musics[i].musicIndex == currentMusic)
             {
@@ -100,8 +95,7 @@ public class AudioManager : SingletonMono<AudioManager>
             return;
         }
 
-        int num = this.sounds.Length;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < this.sounds.Length; i++)
         {
             if (this.sounds[i].soundIndex == _index)
             {
@@ -118,8 +112,7 @@ public class AudioManager : SingletonMono<AudioManager>
             return;
         }
 
-        int num = this.musics.Length;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < this.musics.Length; i++)
         {
             if (this.musics[i].musicIndex == _index)
             {
@@ -132,8 +125,7 @@ public class AudioManager : SingletonMono<AudioManager>
 
     public void StopCurrentMusic()
     {
-        int num = this.musics.Length;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < this.musics.Length; i++)
         {
             if (this.musics[i].musicIndex == currentMusic)
             {

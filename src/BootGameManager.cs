@@ -18,7 +18,7 @@ public class BootGameManager : MonoBehaviour
   {
     Application.targetFrameRate = 30;
     // DOTween runs without recycling, with safe mode on, logging errors only.
-    DOTween.Init(new bool?(false), new bool?(true), new LogBehaviour?(LogBehaviour.ErrorsOnly));
+    DOTween.Init(false, true, LogBehaviour.ErrorsOnly);
     SingletonMono<ConfigDataManager>.I.Init(OnConfigLoaded);
   }
 

@@ -107,16 +107,15 @@ public class CasinoView : View
             return;
         }
 
-        var list = ConfigDataManager.configFighter.records;
-        var listCount = list.Count;
+        var fighters = ConfigDataManager.configFighter.records;
 
         // Searches from the last record backwards, so the highest-index locked fighter that is not
         // priced in diamonds becomes the prize.
-        for (int i = listCount - 1; i >= 0; i--)
+        for (int i = fighters.Count - 1; i >= 0; i--)
         {
-            if (list[i].unlock_price > 0
-                && !SingletonMono<DataManager>.I.IsUnlockCharacter(list[i].name)
-                && list[i].price_type != CurrencyType.DIAMOND)
+            if (fighters[i].unlock_price > 0
+                && !SingletonMono<DataManager>.I.IsUnlockCharacter(fighters[i].name)
+                && fighters[i].price_type != CurrencyType.DIAMOND)
             {
                 fighterConfigId = i;
                 rewardDatas = new RewardEntry[]
@@ -267,7 +266,7 @@ public class CasinoView : View
             // usable.
             isBuying = true;
             SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_START", "placement", "SpinCasino");
-            AdsVideoEnd1(error);
+            SpinAfterVideo(error);
         }
     }
 
@@ -296,8 +295,8 @@ public class CasinoView : View
 
         // Eight entries at 45 degrees each fill the circle, so entry i must sit at slot i of
         // RewardImages on the wheel.
-        var ratio = 45;
-        var startAngleZ = -rewardId * ratio;
+        var slotAngle = 45;
+        var startAngleZ = -rewardId * slotAngle;
         // Random.Range on ints excludes the maximum, so the jitter is -10..9 degrees and the extra
         // turns are 12..17.
         var odd = Random.Range(-10, 10);
@@ -326,11 +325,11 @@ public class CasinoView : View
             .SetEase(eases[Random.Range(0, eases.Length)])
             .OnComplete(() =>
             {
-                Dictionary<string, object> dict = new Dictionary<string, object>();
+                Dictionary<string, object> trackParams = new Dictionary<string, object>();
 
-                dict["currency"] = spinType.ToString();
+                trackParams["currency"] = spinType.ToString();
 
-                SingletonMono<TrackingManager>.I.TrackEvent("CASINO", dict);
+                SingletonMono<TrackingManager>.I.TrackEvent("CASINO", trackParams);
 
                 // rewardId is captured by this closure, so the granted prize is the one picked
                 // above, even if rewardDatas is rebuilt later.
@@ -463,7 +462,7 @@ public class CasinoView : View
         return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, min, sec);
     }
 
-    void AdsVideoEnd1(AdsManager.AdsVideoEndError error)
+    void SpinAfterVideo(AdsManager.AdsVideoEndError error)
     {
         if (error == AdsManager.AdsVideoEndError.None)
         {

@@ -34,10 +34,10 @@ public class DailyTaskPanel : MonoBehaviour
     /// </summary>
     public bool CheckDailyTask()
     {
-        var lst = ConfigDataManager.configDailyMission.records;
-        for (int i = 0; i < lst.Count; i++)
+        var records = ConfigDataManager.configDailyMission.records;
+        for (int i = 0; i < records.Count; i++)
         {
-            if (IsReached(lst[i]) && !IsClaimed(lst[i]))
+            if (IsReached(records[i]) && !IsClaimed(records[i]))
                 return true;
         }
         return false;
@@ -101,8 +101,8 @@ public class DailyTaskPanel : MonoBehaviour
     private void InitTaskRows()
     {
         listTaskRow = new List<TaskRow>();
-        var lst = ConfigDataManager.configDailyMission.records;
-        for (int i = 0; i < lst.Count; i++)
+        var records = ConfigDataManager.configDailyMission.records;
+        for (int i = 0; i < records.Count; i++)
         {
             // Per-iteration copy so each click handler keeps its own index.
             int taskIndex = i;
@@ -128,17 +128,17 @@ public class DailyTaskPanel : MonoBehaviour
 
     private Text CreateText(string name, Transform parent)
     {
-        GameObject obj = new GameObject(name, typeof(RectTransform));
-        obj.transform.SetParent(parent, false);
-        return obj.AddComponent<Text>();
+        GameObject label = new GameObject(name, typeof(RectTransform));
+        label.transform.SetParent(parent, false);
+        return label.AddComponent<Text>();
     }
 
     private void RefreshTaskRows()
     {
-        var lst = ConfigDataManager.configDailyMission.records;
-        for (int i = 0; i < listTaskRow.Count && i < lst.Count; i++)
+        var records = ConfigDataManager.configDailyMission.records;
+        for (int i = 0; i < listTaskRow.Count && i < records.Count; i++)
         {
-            var record = lst[i];
+            var record = records[i];
             var row = listTaskRow[i];
             var data = GetTaskData(record);
             int number = (data != null) ? data.number : 0;

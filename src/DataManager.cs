@@ -18,13 +18,11 @@ public class DataManager : SingletonMono<DataManager>
     {
         get
         {
-            int @int = PlayerPrefs.GetInt("SoundOn", 1);
-            return @int == 1;
+            return PlayerPrefs.GetInt("SoundOn", 1) == 1;
         }
         set
         {
-            int value2 = (value ? 1 : 0);
-            PlayerPrefs.SetInt("SoundOn", value2);
+            PlayerPrefs.SetInt("SoundOn", value ? 1 : 0);
         }
     }
 
@@ -103,12 +101,12 @@ public class DataManager : SingletonMono<DataManager>
     /// </summary>
     private void LoadSaveData()
     {
-        string @string = ObscuredPrefs.GetString("SAVE_GAME_DATA", string.Empty);
-        if (@string != null && @string.Length > 10)
+        string json = ObscuredPrefs.GetString("SAVE_GAME_DATA", string.Empty);
+        if (json != null && json.Length > 10)
         {
             // TypeNameHandling.None ignores any type names in the stored JSON, so only
             // GameSaveData's own shape is built.
-            this.saveData = JsonConvert.DeserializeObject<GameSaveData>(@string, new JsonSerializerSettings
+            this.saveData = JsonConvert.DeserializeObject<GameSaveData>(json, new JsonSerializerSettings
             {
                 TypeNameHandling = TypeNameHandling.None
             });
@@ -167,10 +165,10 @@ public class DataManager : SingletonMono<DataManager>
     /// </summary>
     public void SaveGameData()
     {
-        string text = JsonConvert.SerializeObject(this.saveData);
-        if (text != null && text.Length > 10)
+        string json = JsonConvert.SerializeObject(this.saveData);
+        if (json != null && json.Length > 10)
         {
-            ObscuredPrefs.SetString("SAVE_GAME_DATA", text);
+            ObscuredPrefs.SetString("SAVE_GAME_DATA", json);
             ObscuredPrefs.Save();
         }
     }
@@ -214,18 +212,18 @@ public class DataManager : SingletonMono<DataManager>
     }
 
     /// <summary>
-    /// Adds to the count, and an unseen task starts at num. A negative num lowers the count.
+    /// Adds to the count, and an unseen task starts at amount. A negative amount lowers the count.
     /// </summary>
-    public void AddDailyMissionProgress(int taskID, int num)
+    public void AddDailyMissionProgress(int taskID, int amount)
     {
         if (this.saveData.dailyTask.ContainsKey(taskID))
         {
-            this.saveData.dailyTask[taskID].number += num;
+            this.saveData.dailyTask[taskID].number += amount;
         }
         else
         {
             DailyTaskData dailyTaskData = new DailyTaskData();
-            dailyTaskData.number = num;
+            dailyTaskData.number = amount;
             this.saveData.dailyTask.Add(taskID, dailyTaskData);
         }
 
@@ -243,24 +241,24 @@ public class DataManager : SingletonMono<DataManager>
     /// </summary>
     public void SaveGameDataIfLarge()
     {
-        string text = JsonConvert.SerializeObject(this.saveData);
-        if (text != null && text.Length > 25)
+        string json = JsonConvert.SerializeObject(this.saveData);
+        if (json != null && json.Length > 25)
         {
-            ObscuredPrefs.SetString("SAVE_GAME_DATA", text);
+            ObscuredPrefs.SetString("SAVE_GAME_DATA", json);
             ObscuredPrefs.Save();
         }
     }
 
-    public void UpdateDailyMission(int taskID, int num)
+    public void UpdateDailyMission(int taskID, int amount)
     {
         if (this.saveData.dailyTask.ContainsKey(taskID))
         {
-            this.saveData.dailyTask[taskID].number += num;
+            this.saveData.dailyTask[taskID].number += amount;
         }
         else
         {
             DailyTaskData dailyTaskData = new DailyTaskData();
-            dailyTaskData.number = num;
+            dailyTaskData.number = amount;
             this.saveData.dailyTask.Add(taskID, dailyTaskData);
         }
 
@@ -269,8 +267,7 @@ public class DataManager : SingletonMono<DataManager>
 
     public void WriteSoundOn(bool value)
     {
-        int value2 = (value ? 1 : 0);
-        PlayerPrefs.SetInt("SoundOn", value2);
+        PlayerPrefs.SetInt("SoundOn", value ? 1 : 0);
     }
 
     public void UpdateLoginReward(int day)
@@ -281,8 +278,7 @@ public class DataManager : SingletonMono<DataManager>
 
     public bool ReadSoundOn()
     {
-        int @int = PlayerPrefs.GetInt("SoundOn", 1);
-        return @int == 1;
+        return PlayerPrefs.GetInt("SoundOn", 1) == 1;
     }
 
     /// <summary>
@@ -294,7 +290,7 @@ public class DataManager : SingletonMono<DataManager>
     {
         this.saveData.rewardVideoView++;
         this.saveData.totalAdsWatched++;
-        bool flag = false;
+        bool dialogShown = false;
         foreach (ConfigFighterRecord configFighterRecord in ConfigDataManager.configFighter.records)
         {
             if (configFighterRecord.price_type != CurrencyType.ADS || this.IsUnlockCharacter(configFighterRecord.name) || configFighterRecord.unlock_price > this.saveData.totalAdsWatched)
@@ -303,14 +299,14 @@ public class DataManager : SingletonMono<DataManager>
             }
 
             this.saveData.UnlockNewCharacter(configFighterRecord.name);
-            if (!flag)
+            if (!dialogShown)
             {
                 MessageDialogParams messageDialogParams = new MessageDialogParams();
                 messageDialogParams.msg = "You have unlocked a new warrior through view Ads!!";
                 DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams);
             }
 
-            flag = true;
+            dialogShown = true;
         }
 
         this.SaveGameData();
@@ -343,14 +339,12 @@ public class DataManager : SingletonMono<DataManager>
 
     public bool ReadMusicOn()
     {
-        int @int = PlayerPrefs.GetInt("MusicOn", 1);
-        return @int == 1;
+        return PlayerPrefs.GetInt("MusicOn", 1) == 1;
     }
 
     public void WriteMusicOn(bool value)
     {
-        int value2 = (value ? 1 : 0);
-        PlayerPrefs.SetInt("MusicOn", value2);
+        PlayerPrefs.SetInt("MusicOn", value ? 1 : 0);
     }
 
     public int ReadZeni()
@@ -430,8 +424,7 @@ public class DataManager : SingletonMono<DataManager>
     {
         if (!this.saveData.dailyTask.ContainsKey(taskID))
         {
-            DailyTaskData dailyTaskData = new DailyTaskData();
-            this.saveData.dailyTask.Add(taskID, dailyTaskData);
+            this.saveData.dailyTask.Add(taskID, new DailyTaskData());
         }
 
         return this.saveData.dailyTask[taskID];
@@ -501,8 +494,7 @@ public class DataManager : SingletonMono<DataManager>
     {
         if (!this.saveData.dailyTask.ContainsKey(taskID))
         {
-            DailyTaskData dailyTaskData = new DailyTaskData();
-            this.saveData.dailyTask.Add(taskID, dailyTaskData);
+            this.saveData.dailyTask.Add(taskID, new DailyTaskData());
         }
 
         return this.saveData.dailyTask[taskID];
@@ -521,13 +513,11 @@ public class DataManager : SingletonMono<DataManager>
     {
         get
         {
-            int @int = PlayerPrefs.GetInt("MusicOn", 1);
-            return @int == 1;
+            return PlayerPrefs.GetInt("MusicOn", 1) == 1;
         }
         set
         {
-            int value2 = (value ? 1 : 0);
-            PlayerPrefs.SetInt("MusicOn", value2);
+            PlayerPrefs.SetInt("MusicOn", value ? 1 : 0);
         }
     }
 
@@ -553,7 +543,7 @@ public class DataManager : SingletonMono<DataManager>
     {
         this.saveData.rewardVideoView++;
         this.saveData.totalAdsWatched++;
-        bool flag = false;
+        bool dialogShown = false;
         foreach (ConfigFighterRecord configFighterRecord in ConfigDataManager.configFighter.records)
         {
             if (configFighterRecord.price_type != CurrencyType.ADS || this.IsUnlockCharacter(configFighterRecord.name) || configFighterRecord.unlock_price > this.saveData.totalAdsWatched)
@@ -562,14 +552,14 @@ public class DataManager : SingletonMono<DataManager>
             }
 
             this.saveData.UnlockNewCharacter(configFighterRecord.name);
-            if (!flag)
+            if (!dialogShown)
             {
                 MessageDialogParams messageDialogParams = new MessageDialogParams();
                 messageDialogParams.msg = "You have unlocked a new warrior through view Ads!!";
                 DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams);
             }
 
-            flag = true;
+            dialogShown = true;
         }
 
         this.SaveGameData();

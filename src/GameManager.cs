@@ -71,11 +71,11 @@ public class GameManager : SingletonMono<GameManager>
     /// </summary>
     void RandomAiLevel()
     {
-        var AiList = ConfigDataManager.configAI.GetAiLevel(((int)gameDifficult));
+        var aiList = ConfigDataManager.configAI.GetAiLevel((int)gameDifficult);
 
-        var index = Random.Range(0, AiList.Count);
+        var index = Random.Range(0, aiList.Count);
 
-        _enemyAILevel = AiList[index].id;
+        _enemyAILevel = aiList[index].id;
     }
 
     public void ResetNewMatch()
@@ -298,16 +298,16 @@ public class GameManager : SingletonMono<GameManager>
             // Survival scales by defeats. With a base of 11: 0 defeats give 0, 1 gives 5 (integer
             // halving), 2 give 22, 3 give 44 and 4 give 66.
             int reward = 0;
-            int p = cleardBotID.Count;
-            if (p > 2)
+            int defeated = cleardBotID.Count;
+            if (defeated > 2)
             {
-                reward = (2 * p - 2) * rewardRecord.reward;
+                reward = (2 * defeated - 2) * rewardRecord.reward;
             }
-            else if (p == 2)
+            else if (defeated == 2)
             {
                 reward = rewardRecord.reward * 2;
             }
-            else if (p == 1)
+            else if (defeated == 1)
             {
                 reward = rewardRecord.reward / 2;
             }
@@ -329,16 +329,16 @@ public class GameManager : SingletonMono<GameManager>
         else
         {
             int reward = 0;
-            int p = cleardBotID.Count;
-            if (p > 2)
+            int defeated = cleardBotID.Count;
+            if (defeated > 2)
             {
-                reward = (2 * p - 2) * rewardRecord.reward;
+                reward = (2 * defeated - 2) * rewardRecord.reward;
             }
-            else if (p == 2)
+            else if (defeated == 2)
             {
                 reward = rewardRecord.reward * 2;
             }
-            else if (p == 1)
+            else if (defeated == 1)
             {
                 reward = rewardRecord.reward / 2;
             }

@@ -159,8 +159,7 @@ public class RewardView : View {
 		else {
 			
 			//Get Zeniurm
-			int range = zenium + bonus;
-			SingletonMono<DataManager>.I.AddZeni(range);
+			SingletonMono<DataManager>.I.AddZeni(zenium + bonus);
 			
 			//TO Menu
 			SingletonMono<GameManager>.I.ClearToMenu();
@@ -265,9 +264,9 @@ public class RewardView : View {
 	public void OnRebornDiamond() {
 		// The threshold matches the 5 diamonds Reborn spends.
 		if(SingletonMono<DataManager>.I.diamond < 5) {
-			MessageDialogParams msg = new MessageDialogParams();
-			msg.msg = "Don't have enought diamond!!";
-			DialogManager.Show(DialogIndex.MessageDialog, msg);
+			MessageDialogParams dialogParams = new MessageDialogParams();
+			dialogParams.msg = "Don't have enought diamond!!";
+			DialogManager.Show(DialogIndex.MessageDialog, dialogParams);
 			return;
 		}
 
@@ -304,18 +303,18 @@ public class RewardView : View {
 		// The multiplier is 1 if the video failed or was skipped and 2 on completion. The reward
 		// is paid either way. For example, 40 zeni and a bonus of 5 pay 45, or 90 after a full
 		// video.
-		int added = 1;
+		int multiplier = 1;
 		
 		if (error == AdsManager.AdsVideoEndError.None) {
 			//Tracking
 			SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_DONE", "placement", "Win_Reward");
-			added = 2;
+			multiplier = 2;
 			//Add
 			SingletonMono<DataManager>.I.ViewRewaredAds();
 		}
 		
 		//Update Zenium
-		SingletonMono<DataManager>.I.AddZeni((zenium + bonus) * added);
+		SingletonMono<DataManager>.I.AddZeni((zenium + bonus) * multiplier);
 
 		SingletonMono<GameManager>.I.ClearToMenu();
 		SingletonMono<InGameManager>.I.ChangeScene();

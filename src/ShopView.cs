@@ -65,11 +65,11 @@ public class ShopView : View
         if (listShopItem == null)
             return;
 
-        var lst = ConfigDataManager.configFighter.records;
+        var records = ConfigDataManager.configFighter.records;
         for (int i = 0; i < listShopItem.Count; i++)
         {
             var item = listShopItem[i];
-            var record = lst[item.fighterIndex];
+            var record = records[item.fighterIndex];
             // Ads fighters count the total of ads watched, so their price shows it.
             item.SetPrice(record.price_type, record.unlock_price, SingletonMono<DataManager>.I.saveData.totalAdsWatched);
             item.SetUnlocked(SingletonMono<DataManager>.I.IsUnlockCharacter(record.name));
@@ -131,21 +131,21 @@ public class ShopView : View
     {
         listShopItem = new List<ShopItem>();
 
-        var lst = ConfigDataManager.configFighter.records;
-        for (int n = lst.Count, i = 0; i < n; i++)
+        var records = ConfigDataManager.configFighter.records;
+        for (int i = 0; i < records.Count; i++)
         {
             // Coming-soon fighters get no item, so the list can be shorter than the records.
-            if (lst[i].price_type == CurrencyType.COMMING_SOON) continue;
+            if (records[i].price_type == CurrencyType.COMMING_SOON) continue;
             // Per-iteration copy so each click handler keeps its own index.
             int fighterIndex = i;
-            var obj = Instantiate(shopItem);
-            obj.transform.SetParent(shopItemContent);
-            obj.transform.localScale = Vector3.one;
-            obj.SetActive(true);
+            var itemObject = Instantiate(shopItem);
+            itemObject.transform.SetParent(shopItemContent);
+            itemObject.transform.localScale = Vector3.one;
+            itemObject.SetActive(true);
 
-            var item = obj.GetComponent<ShopItem>();
+            var item = itemObject.GetComponent<ShopItem>();
             item.fighterIndex = fighterIndex;
-            item.IMG_FIGHTER.Skeleton.SetSkin(lst[i].skin_name);
+            item.IMG_FIGHTER.Skeleton.SetSkin(records[i].skin_name);
             item.IMG_FIGHTER.Skeleton.SetSlotsToSetupPose();
             item.BTN_UNLOCK.onClick.AddListener(() => OnUnlock(fighterIndex));
             listShopItem.Add(item);

@@ -18,8 +18,8 @@ public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
                 instance = FindObjectOfType<T>();
                 if (instance == null)
                 {
-                    GameObject gameObject = new GameObject(typeof(T).Name);
-                    instance = gameObject.AddComponent<T>();
+                    GameObject holder = new GameObject(typeof(T).Name);
+                    instance = holder.AddComponent<T>();
                 }
             }
 

@@ -19,10 +19,9 @@ public class UI2DManager : SingletonMono<UI2DManager>
 	/// </summary>
 	public void ShowUI(UI2D ui)
 	{
-        int max = UIList.Length;
         int current = (int)ui;
 
-		for(int i = 0; i<max; i++)
+		for(int i = 0; i<UIList.Length; i++)
         {
             UIList[i].SetActive(i == current);
         }
