@@ -243,8 +243,8 @@ public class Kameha : BaseSkill
 			hitbox.parent.OnGetHit(hitData, hits[i].point);
 			Transform finalHitFx = Owner.effectSpam.SpawnPrefab(hitData.hitFx);
 			finalHitFx.position = hits[i].point;
-			SuperSkillReloadParam superSkillReloadParam2 = new SuperSkillReloadParam(true, false, false);
-			Owner.currentState.ReloadState(superSkillReloadParam2);
+			SuperSkillReloadParam endSkillParam = new SuperSkillReloadParam(true, false, false);
+			Owner.currentState.ReloadState(endSkillParam);
 		}
 	}
 
